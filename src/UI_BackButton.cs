@@ -1,0 +1,32 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Forwards the back button to the ButtonManager on the object named "界面UI".
+/// </summary>
+public class UI_BackButton : MonoBehaviour
+{
+    public ButtonManager Manager;
+
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // The manager is looked up lazily every frame until found, so the button works even if the
+        // UI root appears after this object starts.
+        if (Manager == null)
+        {
+            Manager = GameObject.Find("界面UI").GetComponent<ButtonManager>();
+        }
+    }
+
+    public void Cmd_ButtonDown_Back()
+    {
+        // -1 is the panel index passed for going back.
+        Manager.Cmd_ButtonDown_PanelActive(-1);
+    }
+}

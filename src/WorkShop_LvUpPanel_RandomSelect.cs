@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// 以工作进度之名义
+/// </summary>
+public class WorkShop_LvUpPanel_RandomSelect : MonoBehaviour
+{
+    #region 面板关联相关
+    [Tooltip("引用工坊管理器")]
+    public WorkShop_Manager Manager;
+    #endregion
+
+    /// <summary>
+    /// 选项预制体
+    /// </summary>
+    public GameObject Selection_Prefab;
+    public GameObject Selection_Grid;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+    /// <summary>
+    /// 创建选项
+    /// </summary>
+    public void Cmd_CreatSelection(List<int> Selection) 
+    {
+        //先清空
+        for (int i = Selection_Grid.transform.childCount - 1; i >= 0; i--)
+        {
+            // Destroy takes effect at the end of the frame, so the old options still count as
+            // children until then.
+            Destroy(Selection_Grid.transform.GetChild(i).gameObject);
+        }
+
+        //创建具体间距
+        foreach (int SelectionUnit in Selection)
+        {
+            // One option is created per list entry. An empty list leaves the grid empty but still
+            // pauses, and timeScale 0 halts everything driven by Time.deltaTime.
+            GameObject inst = Instantiate(Selection_Prefab, Selection_Grid.transform);
+        }
+
+        //最后暂停游戏
+        Time.timeScale = 0;
+    }
+}
