@@ -1,0 +1,7 @@
+namespace Play
+{
+	static class MapScene
+	{
+		public static void Build() { }
+	}
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Play
+{
+	/// <summary>The scenes the game loads by name, each built from the real classes as the scene file would hold them.</summary>
+	public static class Scenes
+	{
+		public static readonly Dictionary<string, Action> All = new Dictionary<string, Action>
+		{
+			["MapScene"] = MapScene.Build,
+		};
+
+		public static void Build(string name)
+		{
+			if (All.TryGetValue(name, out var build)) build();
+			else Debug.Log($"scene {name} exists only by name so far");
+		}
+	}
+}
