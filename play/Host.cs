@@ -158,6 +158,7 @@ namespace Play
 			var go = t.gameObject;
 			text.Append(new string(' ', depth * 2)).Append(go.name);
 			if (!go.activeSelf) text.Append(" (inactive)");
+			if (t.localPosition != Vector3.zero) text.Append($" at {(Vector2)t.localPosition}");
 			foreach (var c in go.GetComponents<Component>())
 			{
 				switch (c)

@@ -12,8 +12,9 @@ namespace UnityEngine
 		[Serializable]
 		public class Transition
 		{
-			public string From, To, Parameter;
-			public bool Value;
+			/// <summary>From a state (null: from any), when every bool condition holds ("Name" or "!Name").</summary>
+			public string From, To;
+			public string[] When;
 		}
 
 		/// <summary>State name -> length in seconds, as the scene declares them.</summary>
@@ -47,7 +48,7 @@ namespace UnityEngine
 
 		void TakeTransitions()
 		{
-			var t = Transitions.FirstOrDefault(x => (x.From == null || x.From == CurrentState) && x.To != CurrentState && GetBool(x.Parameter) == x.Value);
+			var t = Transitions.FirstOrDefault(x => (x.From == null || x.From == CurrentState) && x.To != CurrentState && x.When.All(w => GetBool(w.TrimStart('!')) != w.StartsWith("!")));
 			if (t != null) Play(t.To);
 		}
 

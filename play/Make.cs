@@ -9,7 +9,7 @@ using UnityEngine.UI;
 namespace Play
 {
 	/// <summary>What a scene file would hold, made in code: UI objects, art left blank.</summary>
-	static class Build
+	static class Make
 	{
 		public static GameObject Go(string name, Transform parent = null, bool active = true)
 		{
@@ -60,8 +60,9 @@ namespace Play
 			return a;
 		}
 
-		public static void Transition(Animator a, string from, string parameter, bool value, string to) =>
-			a.Transitions.Add(new Animator.Transition { From = from, Parameter = parameter, Value = value, To = to });
+		/// <summary>A transition from a state (null: any) to another when every bool condition ("Name" or "!Name") holds.</summary>
+		public static void Transition(Animator a, string from, string to, params string[] when) =>
+			a.Transitions.Add(new Animator.Transition { From = from, To = to, When = when });
 
 		/// <summary>A UI skeleton with the animations ("name" or "name:seconds") and skins its code reads.</summary>
 		public static SkeletonGraphic Spine(GameObject go, string[] animations, params string[] skins)

@@ -1,0 +1,83 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Play
+{
+	/// <summary>
+	/// The object that outlives every scene, with the game's data as its Inspector would hold it:
+	/// two maps with two modes of 25 levels each (100 levels, level 0 the first), a handful of
+	/// upgrades, the characters they train and the guest types.
+	/// </summary>
+	static class GameData
+	{
+		public const int Maps = 2, Modes = 2, LevelsPerMap = 25;
+
+		/// <summary>Makes the kept object once; later scenes find it already there.</summary>
+		public static void Ensure()
+		{
+			if (QuestData_Calculator.Instance != null) return;
+			var go = new GameObject("游戏数据");
+			Make.Add<QuestData_Calculator>(go, Fill);
+			Make.Add<GC_RestartHelper>(new GameObject("重开助手"));
+			Make.Add<LootManager>(new GameObject("战利品"));
+		}
+
+		static void Fill(QuestData_Calculator data)
+		{
+			data.NowPlayMap = -1;
+			data.NowPlayQuest = -1;
+			data.AllQuestData = new List<QuestData>();
+			data.AllScoreInfo = new List<ScoreInfo>();
+			int id = 0;
+			for (int mode = 0; mode < Modes; mode++)
+				for (int map = 0; map < Maps; map++)
+					for (int n = 1; n <= LevelsPerMap; n++, id++)
+					{
+						data.AllQuestData.Add(new QuestData
+						{
+							MapMode = map,
+							PlayMode = mode,
+							TrueQuestNum = id,
+							QuestNum = n,
+							StarScore_1 = 30 + id * 5,
+							StarScore_2 = 60 + id * 10,
+							StarScore_3 = 90 + id * 15,
+							HPLimit = mode == 1,
+							LikeMode = n % 10 == 5,
+							TipValue = n % 10 == 8 ? 10 : 0,
+							Locked = n == LevelsPerMap && mode == 1,
+						});
+						data.AllScoreInfo.Add(new ScoreInfo { QuestNum = id });
+					}
+			data.CharacterInfoList = new List<LvUpCharacterInfo>
+			{
+				new LvUpCharacterInfo { Type = "厨师" },
+				new LvUpCharacterInfo { Type = "服务员" },
+			};
+			data.LvUpInfoList = new List<LvUpInfo>
+			{
+				Upgrade(0, "自动补货", "厨师", 0, 3, 100),
+				Upgrade(1, "自动按压", "厨师", 0, 3, 120),
+				Upgrade(2, "烤肉加速", "厨师", 0, 5, 80),
+				Upgrade(3, "小蜗", "服务员", 1, 3, 200),
+				Upgrade(4, "吸尘器", "服务员", 1, 3, 150),
+				Upgrade(5, "高峰小费", "服务员", 1, 7, 100),
+			};
+			data.AllGuestInfo = new List<GuestTypeInfo>
+			{
+				new GuestTypeInfo { GuestID = 0, UnlockQuest = 0 },
+			};
+		}
+
+		static LvUpInfo Upgrade(int idNum, string id, string type, int map, int maxLv, int cost) => new LvUpInfo
+		{
+			ID = id,
+			IDNum = idNum,
+			Type = type,
+			UnlcokMap = map,
+			MaxLv = maxLv,
+			Cost_Base = cost,
+			NameLvInfoList = new List<NameLvInfo>(),
+		};
+	}
+}
