@@ -25,7 +25,7 @@ public class ButtonManager : MonoBehaviour
 		if (PanelID == -1)
 		{
 			// 返回：先关闭打开的面板，没有则返回上一场景
-			if (NowPanel != -1)
+			if (Panels.Exists(Panel => Panel.activeSelf))
 			{
 				Cmd_ShowPanel(-1);
 			}

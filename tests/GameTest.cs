@@ -16,6 +16,7 @@ namespace Tests
 
 		protected GameTest()
 		{
+			ResetStatics();
 			Debug.Output = TextWriter.Null;
 			UnityEngine.Random.InitState(7);
 			Host = new Host(SaveDir);
@@ -25,6 +26,17 @@ namespace Tests
 		protected string Do(string command) => Host.Do(command);
 		protected static GameObject Find(string name) => Host.Find(name);
 		protected static T Get<T>(string name) => Host.Find(name).GetComponent<T>();
+
+		/// <summary>A new start of the program: the game's static flags and counters back to their defaults.</summary>
+		static void ResetStatics()
+		{
+			foreach (var type in typeof(QuestData_Calculator).Assembly.GetTypes())
+				foreach (var f in type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+					if (!f.IsInitOnly && !f.IsLiteral && (f.FieldType.IsValueType || typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) && !type.IsGenericTypeDefinition)
+						f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+		}
+
+		protected static QuestData_Calculator Data => QuestData_Calculator.Instance;
 
 		public void Dispose()
 		{
