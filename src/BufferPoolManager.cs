@@ -5,26 +5,16 @@ using UnityEngine.Events;
 /// <summary>
 /// 缓存池：反复使用的物体（金币、飞行图标）用完放回池子，下次取出再用
 /// Object pool keyed by prefab path ("Prefab/Coin", "Prefab/移动动画元件"). GetObj hands an
-/// object to the callback: a pooled one made active again, or a new copy of the prefab registered
-/// for that path (Cmd_AddPrefab, done by the scene). pushObj deactivates an object and keeps it
+/// object to the callback: a pooled one made active again, or a new copy of the prefab loaded from
+/// that path of Resources. pushObj deactivates an object and keeps it
 /// under the pool's root. Objects destroyed with their scene are dropped from the pool.
 /// </summary>
 public class BufferPoolManager : SingletonBase<BufferPoolManager>
 {
 	// 池子：路径 -> 空闲的物体
 	private Dictionary<string, List<GameObject>> PoolDic = new Dictionary<string, List<GameObject>>();
-	// 路径 -> 预制体
-	private Dictionary<string, GameObject> PrefabDic = new Dictionary<string, GameObject>();
 	// 空闲物体的父物体
 	private GameObject PoolRoot;
-
-	/// <summary>
-	/// 登记一个路径对应的预制体
-	/// </summary>
-	public void Cmd_AddPrefab(string Path, GameObject Prefab)
-	{
-		PrefabDic[Path] = Prefab;
-	}
 
 	/// <summary>
 	/// 取出一个物体，交给回调
@@ -43,9 +33,10 @@ public class BufferPoolManager : SingletonBase<BufferPoolManager>
 
 		if (Obj == null)
 		{
-			if (!PrefabDic.TryGetValue(Path, out GameObject Prefab) || Prefab == null)
+			GameObject Prefab = Resources.Load<GameObject>(Path);
+			if (Prefab == null)
 			{
-				Debug.LogError("缓存池没有登记预制体：" + Path);
+				Debug.LogError("没有找到预制体：" + Path);
 				return;
 			}
 			Obj = Object.Instantiate(Prefab);

@@ -16,6 +16,8 @@ public class GC_ChangeScene : MonoBehaviour
 			Debug.LogError("没有设置要切换的场景！");
 			return;
 		}
+		// 离开暂停的结算画面时恢复时间流速
+		Time.timeScale = 1;
 		SceneManager.LoadScene(SceneID);
 	}
 }

@@ -1,0 +1,191 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+	public class NormalLevelTests : GameTest
+	{
+		public NormalLevelTests() => Open("MainScene_Normal");
+
+		static PlayerDataManager Players => PlayerDataManager.Instance;
+		static QuestEventManager Quest => QuestEventManager.Instance;
+		static QuestData_GameFinishInfo Finish => Get<QuestData_GameFinishInfo>("关卡管理");
+
+		/// <summary>The first guest waiting at the head of a line, after waiting for one if needed.</summary>
+		GuestAction Head()
+		{
+			for (int i = 0; i < 100; i++)
+			{
+				var line = Players.GuestLineList.FirstOrDefault(l => l.GuestList.Count > 0 && l.GuestList[0].GuestPhase == 1);
+				if (line != null) return line.GuestList[0];
+				Do("wait 0.5");
+			}
+			throw new System.Exception("no guest came");
+		}
+
+		/// <summary>Makes one dish with the station buttons, as a player would; returns its place on the shelf.</summary>
+		string MakeDish(OrderInfo dish)
+		{
+			if (dish.OrderType == "饮料")
+			{
+				Do("click 饮料按钮");
+				Do("wait 1.1");
+				Do("click 装杯按钮");
+				return "饮料货架_0/饮料(Clone)";
+			}
+			int Count(string id) => dish.OrderList.Where(d => d.ID == id).Sum(d => d.Count);
+			Do("click 面包按钮");
+			for (int i = 0; i < Count("肉饼"); i++) { Do("wait 0.3"); Do("click 肉饼冰箱"); }
+			Do("wait 4.5");
+			Do("click 烤肉台");
+			if (Count("芝士") > 0) Do("click 芝士按钮");
+			Do("wait 0.3");
+			if (Count("生菜") > 0) Do("click 生菜按钮");
+			Do("wait 0.3");
+			Do("click 打包按钮");
+			return "汉堡货架_0/汉堡(Clone)";
+		}
+
+		/// <summary>Serves every dish of the head guest's order; returns that guest.</summary>
+		GuestAction ServeHead()
+		{
+			var guest = Head();
+			while (guest.GuestOrder.Info.Count > 0)
+				Do($"drag {MakeDish(guest.GuestOrder.Info[0])} 队伍{guest.StayPoint}");
+			return guest;
+		}
+
+		void CollectCoins()
+		{
+			Do("wait 0.1");
+			while (Find("货币网格").transform.childCount > 0)
+			{
+				Do("hover 货币网格/Prefab/Coin");
+				Do("wait 0.3");
+			}
+		}
+
+		[Fact]
+		public void N1_AGuestWalksInOrdersWaitsAndLeavesWhenPatienceRunsOut()
+		{
+			var guest = Head();
+			Assert.True(guest.TopLineActive);
+			Assert.True(guest.GuestOrder.Info.Count > 0);
+			Assert.Equal(string.Join(" ", guest.GuestOrder.Info.Select(o => o.Cmd_ReturnOrderWord())), guest.GetComponentInChildren<GuestAction_UI_Order>().Order_Show.text);
+			Do("wait 3");
+			Assert.True(guest.GetComponentInChildren<GuestAction_UI_Timer>().KeepTime_Show.fillAmount > 0);
+			Do($"wait {guest.KeepTime}");
+			Assert.True(guest == null || guest.GuestPhase == 2);
+			Assert.True(Finish.NotClearCount >= 1);
+		}
+
+		[Fact]
+		public void N2_ADishMadeAtTheStationsIsServedAndAThrownDishIsWaste()
+		{
+			var guest = Head();
+			int dishes = guest.GuestOrder.Info.Count;
+			string place = MakeDish(guest.GuestOrder.Info[0]);
+			Do($"drag {place} 队伍{guest.StayPoint}");
+			Assert.Equal(dishes - 1, guest.GuestOrder.Info.Count);
+			Assert.True(guest.PayValue > 0);
+
+			Do("click 饮料按钮");
+			Do("wait 1.1");
+			Do("click 装杯按钮");
+			Do("drag 饮料货架_0/饮料(Clone) 垃圾桶");
+			Do("wait 0.1");
+			Assert.Equal(1, Finish.WasteCount);
+		}
+
+		[Fact]
+		public void N3_ACompleteOrderPaysCoinsThatAreCollectedByHover()
+		{
+			var guest = ServeHead();
+			int pay = guest.PayValue;
+			Assert.True(guest.OrderComplete);
+			Assert.True(Find("货币网格").transform.childCount > 0);
+			CollectCoins();
+			Assert.Equal(pay, Quest.QuestIncome_Now);
+			Assert.Equal(pay.ToString(), Get<Text>("本关收入").text);
+		}
+
+		[Fact]
+		public void N4_AGuestSpeaksOnArrivingAndOrdering()
+		{
+			Head();
+			Do("wait 0.1");
+			Assert.Equal("顾客_点单", GlobalInventory.Instance.SpeakEffectPlayer.LastPlayed.name);
+		}
+
+		[Fact]
+		public void N5_TheLevelEndsAndTheResultLeadsToTheNextLevel()
+		{
+			while (Quest.QuestIncome_Now < 30)
+			{
+				ServeHead();
+				CollectCoins();
+			}
+			int income = Quest.QuestIncome_Now;
+			for (int i = 0; i < 150 && Find("结算界面(Clone)") == null; i++) Do("wait 1");
+			Assert.False(Quest.QuestStart);
+			Assert.Equal(0f, Time.timeScale);
+			Do("wait 12");
+			int cost = Mathf.CeilToInt(income * 0.31f);
+			int stars = income >= 90 ? 3 : income >= 60 ? 2 : income >= 30 ? 1 : 0;
+			Assert.True(stars > 0);
+			Assert.Equal(stars * 2, Data.SelectScoreInfo.Score);
+			Assert.True(Find("星星1").activeSelf);
+			Assert.Equal(((income - cost) * stars).ToString(), Get<Text>("结算界面(Clone)/数值").text);
+			Assert.Equal((income - cost) * stars, Data.Coin);
+			Assert.True(System.IO.File.Exists(System.IO.Path.Combine(SaveDir, "Save", "QuestData.json")));
+
+			Do("click 下一关按钮");
+			Do("wait 0.5");
+			Assert.Equal("MainScene_Normal", Do("scene"));
+			Assert.Equal(1, Data.SelectQuestData.TrueQuestNum);
+			Assert.Equal(1f, Time.timeScale);
+		}
+
+		[Fact]
+		public void N6_ACompleteOrderCountsACombo()
+		{
+			ServeHead();
+			Assert.Equal(1, ComboManager.Instance.NowCombeCount);
+			Assert.True(Find("连击图标").activeSelf);
+			Assert.NotNull(Find("动画网格/点赞(Clone)"));
+			Do("wait 3.1");
+			Assert.Equal(0, ComboManager.Instance.NowCombeCount);
+		}
+
+		[Fact]
+		public void N7_ATipTextShowsForAWhile()
+		{
+			TipManager.Instance.Cmd_TipActive("已满级。");
+			Do("wait 0.1");
+			Assert.True(Find("提示文字").activeSelf);
+			Assert.Equal("已满级。", Get<Text>("提示文字").text);
+			Do("wait 1.5");
+			Assert.False(Find("提示文字").activeSelf);
+		}
+
+		[Fact]
+		public void N8_TheDayIsShown()
+		{
+			Assert.Equal("第1天", Get<Text>("日历").text);
+		}
+
+		[Fact]
+		public void N9_InTipModeAGuestShowsTheTipIconWhilePatient()
+		{
+			Quest.TipMode = true;
+			var guest = Head();
+			Assert.True(guest.transform.Find("小费图标").gameObject.activeSelf);
+			Do($"wait {guest.KeepTime * 0.6f}");
+			Assert.False(guest.GiveTip);
+			Assert.False(guest.transform.Find("小费图标").gameObject.activeSelf);
+		}
+	}
+
+}
