@@ -10,6 +10,7 @@ namespace Play
 		public static readonly Dictionary<string, Action> All = new Dictionary<string, Action>
 		{
 			["MapScene"] = MapScene.Build,
+			["QuestScene"] = QuestScene.Build, ["DataResetScene"] = DataResetScene.Build,
 			["MainScene_Normal"] = MainScene_Normal.Build,
 		};
 
