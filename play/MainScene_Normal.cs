@@ -166,6 +166,7 @@ namespace Play
 			});
 			cup.onClick.AddListener(cupAction.Cmd_ButtonDown_Active);
 			Make.Image("垃圾桶", kitchen);
+			Normal_Pests.Build(players, area, packAction);
 
 			// 货币缓存池的预制体
 			Resources.Add("Prefab/Coin", CoinPrefab());

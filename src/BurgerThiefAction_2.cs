@@ -127,7 +127,8 @@ public class BurgerThiefAction_2 : BurgerThiefAction
     }
 
     /// <summary>
-    /// Phases 2 and 3 each advance on one Complete event; phase 4 is only ever reached from here.
+    /// The one-shot "爬升" completes once, which moves phase 2 straight to 4; phase 4 is only ever
+    /// reached from here.
     /// </summary>
     public override void Cmd_AnimationFinish()
     {
@@ -142,7 +143,7 @@ public class BurgerThiefAction_2 : BurgerThiefAction
                 break;
 
             case 2:
-                GuestPhase = 3;
+                GuestPhase = 4;
                 break;
 
             case 3:

@@ -69,6 +69,10 @@ public class PlayerDataManager : MonoBehaviour
 	public List<int> SPTypeList = new List<int>();
 	[Tooltip("进行中的特殊事件")]
 	public List<int> BeforeSPEvent = new List<int>();
+	[Tooltip("本关可能出现的小偷与害虫")]
+	public List<SPEventInfo> SPEventList = new List<SPEventInfo>();
+	[Tooltip("小偷与害虫的存储网格")]
+	public GameObject SPEvent_Grid;
 
 	private void Awake()
 	{
@@ -110,6 +114,7 @@ public class PlayerDataManager : MonoBehaviour
 		}
 
 		TopTimeActive = Cmd_TopTimeConfirm(Quest.QuestTimer, Quest.QuestTime);
+		Cmd_SPEventConfirm();
 		CreatTimer += Time.deltaTime;
 		if (CreatTimer >= NowCreatTime * (TopTimeActive ? TopTimeRate : 1))
 		{
@@ -268,6 +273,98 @@ public class PlayerDataManager : MonoBehaviour
 		int Max = MinOrderCount + QuestNum / Mathf.Max(OrderGrowValue, 1);
 		Max = Mathf.Clamp(Max, MinOrderCount, Mathf.Max(MaxOrderCount, MinOrderCount));
 		return Random.Range(MinOrderCount, Max + 1);
+	}
+	#endregion
+
+	#region 特殊事件
+	/// <summary>
+	/// 小偷与害虫：本关已解锁、不在场的每一种，不在场满ActiveTime秒就来一个
+	/// </summary>
+	public void Cmd_SPEventConfirm()
+	{
+		int QuestNum = 0;
+		if (QuestData_Calculator.Instance != null && QuestData_Calculator.Instance.SelectQuestData != null)
+		{
+			QuestNum = QuestData_Calculator.Instance.SelectQuestData.TrueQuestNum;
+		}
+		foreach (SPEventInfo Event in SPEventList)
+		{
+			int ID = Event.Info.GuestType;
+			if (Event.UnlockQuest > QuestNum || SPTypeList.Contains(ID) || BeforeSPEvent.Contains(ID))
+			{
+				continue;
+			}
+			Event.Timer += Time.deltaTime;
+			if (Event.Timer >= Event.ActiveTime && Cmd_CreatSPEvent(Event.Info))
+			{
+				// 一帧只来一个：小偷到下一帧的Start才锁定汉堡，同一帧的另一个小偷会选中同一个
+				Event.Timer = 0;
+				return;
+			}
+		}
+	}
+
+	/// <summary>
+	/// 带来一个小偷或害虫，设好它Start要读的字段；偷汉堡的小偷要货架上有汉堡，没有就返回假
+	/// </summary>
+	public bool Cmd_CreatSPEvent(GuestInfo Info)
+	{
+		GameObject Burger = null;
+		if (Info.Guest_Prefab.GetComponent<BurgerThiefAction>() != null)
+		{
+			Burger = Cmd_ReturnShelveBurger();
+			if (Burger == null)
+			{
+				return false;
+			}
+		}
+
+		GameObject Unit = Instantiate(Info.Guest_Prefab, SPEvent_Grid.transform);
+		BurgerThiefAction BurgerThief = Unit.GetComponent<BurgerThiefAction>();
+		ThiefAction CoinThief = Unit.GetComponent<ThiefAction>();
+		WormActicon Worm = Unit.GetComponent<WormActicon>();
+		if (BurgerThief != null)
+		{
+			BurgerThief.Manager = this;
+			BurgerThief.GuestInfo = Info;
+			BurgerThief.CurrectBurger = Burger;
+		}
+		if (CoinThief != null)
+		{
+			CoinThief.Manager = this;
+			CoinThief.GuestInfo = Info;
+		}
+		if (Worm != null)
+		{
+			Worm.Manager = this;
+		}
+
+		// 小偷是特殊顾客，离开时从SPTypeList移除；害虫是特殊事件，蠕虫被打死时从BeforeSPEvent移除
+		if (BurgerThief != null || CoinThief != null)
+		{
+			SPTypeList.Add(Info.GuestType);
+		}
+		else
+		{
+			BeforeSPEvent.Add(Info.GuestType);
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// 货架上随机一个还能用的汉堡，没有则返回空
+	/// </summary>
+	public GameObject Cmd_ReturnShelveBurger()
+	{
+		List<GameObject> Able = new List<GameObject>();
+		foreach (EventUnit_Inventory Inventory in GlobalInventory.Instance.InventoryList)
+		{
+			if (Inventory.OrderType == "汉堡" && !Inventory.UnableUse && Inventory.GetComponentInParent<ShelvesManager>() != null)
+			{
+				Able.Add(Inventory.gameObject);
+			}
+		}
+		return Able.Count > 0 ? Able[Random.Range(0, Able.Count)] : null;
 	}
 	#endregion
 

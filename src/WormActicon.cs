@@ -156,6 +156,7 @@ public class WormActicon : MonoBehaviour
                     RandomPos.y = Random.Range(RandomPos.y - (float)PlayerDataManager.Instance.CoinRandomValue.y, RandomPos.y + (float)PlayerDataManager.Instance.CoinRandomValue.y);
                     Coin.transform.GetComponent<RectTransform>().anchoredPosition = RandomPos;
                     Coin.GetComponent<GuestAction_UI_Coin>().CoinValue = 1;
+                    Coin.GetComponent<GuestAction_UI_Coin>().Refresh = true;
 
                 });
             }
