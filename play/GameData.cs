@@ -6,9 +6,11 @@ namespace Play
 	/// <summary>
 	/// The object that outlives every scene, with the game's data as its Inspector would hold it:
 	/// two maps with two modes of 25 levels each (100 levels, level 0 the first), a handful of
-	/// upgrades, the characters they train and the guest types.
+	/// upgrades, the characters they train and the guest types. The special guests unlock one after
+	/// another in the first map's levels 3-24; the second map's first levels (25, 26, ...) each list
+	/// one special guest only (QuestData.GuestTypeList), who opens that level: see Introductions.
 	/// </summary>
-	static class GameData
+	public static class GameData
 	{
 		public const int Maps = 2, Modes = 2, LevelsPerMap = 25;
 
@@ -19,7 +21,27 @@ namespace Play
 			var go = new GameObject("游戏数据");
 			Make.Add<QuestData_Calculator>(go, Fill);
 			Make.Add<GC_RestartHelper>(new GameObject("重开助手"));
-			Make.Add<LootManager>(new GameObject("战利品"));
+			Make.Add<LootManager>(new GameObject("战利品"), FillLoot);
+		}
+
+		/// <summary>The special guests in the order the levels bring them in; Introductions[i] opens level 25 + i.</summary>
+		public static readonly int[] Introductions =
+		{
+			SpecialGuests.Avenger, SpecialGuests.Doctor, SpecialGuests.ManRay, SpecialGuests.SeaGod, SpecialGuests.BarnacleBoy,
+			SpecialGuests.Adventurer, SpecialGuests.Cooker, SpecialGuests.Choco, SpecialGuests.PatrickStar, SpecialGuests.MisPuff,
+			SpecialGuests.Pumpkin, SpecialGuests.HealthInspector, SpecialGuests.Doctor_SeaGod,
+		};
+
+		/// <summary>Chooses a level before a level scene opens (`--level N`), as picking its icon does.</summary>
+		public static void SelectLevel(int trueQuestNum)
+		{
+			// Made as a scene load makes it: Awake (which loads the save) after the data is filled.
+			PlayerLoop.Suspend();
+			try { Ensure(); }
+			finally { PlayerLoop.Resume(); }
+			var data = QuestData_Calculator.Instance;
+			data.SelectQuestData = data.AllQuestData.Find(q => q.TrueQuestNum == trueQuestNum);
+			data.SelectScoreInfo = data.Cmd_FindCurrectScore(trueQuestNum);
 		}
 
 		static void Fill(QuestData_Calculator data)
@@ -67,6 +89,21 @@ namespace Play
 			{
 				new GuestTypeInfo { GuestID = 0, UnlockQuest = 0 },
 			};
+			for (int i = 0; i < Introductions.Length; i++)
+			{
+				int unlock = 3 + i * 21 / (Introductions.Length - 1);
+				data.AllGuestInfo.Add(new GuestTypeInfo { GuestID = Introductions[i], UnlockQuest = unlock });
+				if (Introductions[i] == SpecialGuests.BarnacleBoy)
+					data.AllGuestInfo.Add(new GuestTypeInfo { GuestID = SpecialGuests.MermaidMan, UnlockQuest = unlock });
+				data.AllQuestData[LevelsPerMap + i].GuestTypeList.Add(Introductions[i]);
+			}
+		}
+
+		/// <summary>PatrickStar wears the pirate skin, whose skill (6) adds 10 per level to his pay.</summary>
+		static void FillLoot(LootManager loot)
+		{
+			loot.GuestSkinList.Add(new GuestSkinInfo { GuestType = SpecialGuests.PatrickStar, GuestSkinID = "客人/海盗" });
+			loot.SkinList.Add(new SkinInfo { CurrectCharacter = SpecialGuests.PatrickStar, SkinID = "客人/海盗", SkinSkillID = 6, Lv = 2 });
 		}
 
 		static LvUpInfo Upgrade(int idNum, string id, string type, int map, int maxLv, int cost) => new LvUpInfo

@@ -86,7 +86,7 @@ namespace Play
 				p.MinOrderCount = 1;
 				p.MaxOrderCount = 2;
 				p.CoinRandomValue = new Vector2(40, 20);
-				p.GuestInfoList = new List<GuestInfo> { new GuestInfo { GuestType = 0, Guest_Prefab = GuestPrefab(), GuestRate = 1 } };
+				p.GuestInfoList = new List<GuestInfo> { new GuestInfo { GuestType = 0, Guest_Prefab = Make.Prefab(GuestBody("顾客预制体_普通", out _)), GuestRate = 3 } };
 				for (int i = 0; i < 3; i++)
 				{
 					p.GuestLineList.Add(new GuestLine { LineCount = i, LinePoint = Place("队伍" + i, area, -400 + 400 * i, 0), LineSpace = new Vector2(0, 150) });
@@ -168,6 +168,8 @@ namespace Play
 			Make.Image("垃圾桶", kitchen);
 			Normal_Pests.Build(players, area, packAction);
 
+			SpecialGuests.Add(managers, hud, area, kitchen, players, table, grillStock);
+
 			// 货币缓存池的预制体
 			Resources.Add("Prefab/Coin", CoinPrefab());
 			Resources.Add("Prefab/移动动画元件", FlyPrefab());
@@ -193,16 +195,16 @@ namespace Play
 			data.SelectScoreInfo = data.AllScoreInfo[0];
 		}
 
-		static RectTransform Place(string name, GameObject parent, float x, float y)
+		internal static RectTransform Place(string name, GameObject parent, float x, float y)
 		{
 			var rect = Make.Go(name, parent).GetComponent<RectTransform>();
 			rect.anchoredPosition = new Vector2(x, y);
 			return rect;
 		}
 
-		static Data_Trans Item(string id, int count, int max = 0) => new Data_Trans { ID = id, Count = count, MaxCount = max };
+		internal static Data_Trans Item(string id, int count, int max = 0) => new Data_Trans { ID = id, Count = count, MaxCount = max };
 
-		static EventUnit_Inventory Inventory(string id, GameObject parent, params Data_Trans[] items) =>
+		internal static EventUnit_Inventory Inventory(string id, GameObject parent, params Data_Trans[] items) =>
 			Make.Add<EventUnit_Inventory>(Make.Go(id, parent), i =>
 			{
 				i.InventoryID = id;
@@ -210,7 +212,7 @@ namespace Play
 				i.Info_Show = Make.Text("内容", i.gameObject);
 			});
 
-		static EventUnit_Transport_Out Transport(string name, GameObject parent, string item, EventUnit_Inventory from, EventUnit_Inventory to)
+		internal static EventUnit_Transport_Out Transport(string name, GameObject parent, string item, EventUnit_Inventory from, EventUnit_Inventory to)
 		{
 			var button = Make.Button(name, parent, null);
 			var t = Make.Add<EventUnit_Transport_Out>(button.gameObject, o =>
@@ -227,7 +229,7 @@ namespace Play
 			return t;
 		}
 
-		static ShelvesManager Shelves(string name, GameObject parent, int count)
+		internal static ShelvesManager Shelves(string name, GameObject parent, int count)
 		{
 			var shelf = Make.Go(name, parent);
 			return Make.Add<ShelvesManager>(shelf, s =>
@@ -237,7 +239,7 @@ namespace Play
 			});
 		}
 
-		static GameObject DishPrefab(string type)
+		internal static GameObject DishPrefab(string type)
 		{
 			var dish = Make.Go(type);
 			dish.AddComponent<Image>();
@@ -250,12 +252,16 @@ namespace Play
 			return Make.Prefab(dish);
 		}
 
-		/// <summary>The plain guest: order bubble, patience bar, tip icon, voices and the shared bounce animator.</summary>
-		static GameObject GuestPrefab()
+		/// <summary>
+		/// A guest's body, every guest prefab's base: order bubble, patience bar, tip icon, voices, the
+		/// shared bounce animator and the Spine art "形象" (walk and idle; a special guest adds its own).
+		/// </summary>
+		internal static GameObject GuestBody(string name, out GuestAction action, bool voices = true)
 		{
-			var guest = Make.Go("顾客预制体_普通");
+			var guest = Make.Go(name);
 			guest.AddComponent<Image>();
-			var action = Make.Add<GuestAction>(guest, g =>
+			Make.Spine(Make.Go("形象", guest), new[] { "待机", "移动" });
+			action = Make.Add<GuestAction>(guest, g =>
 			{
 				g.MoveSpeed = 600;
 				g.BaseKeepTime = 25;
@@ -268,7 +274,7 @@ namespace Play
 			Make.Text("菜品", icon);
 			Make.Add<GuestAction_UI_Order>(bubble, o =>
 			{
-				o.guestAction = action;
+				o.guestAction = guest.GetComponent<GuestAction>();
 				o.OrderUnit = Make.Go("气泡", bubble, false);
 				o.Order_Show = Make.Text("订单", o.OrderUnit);
 				o.Icon_Grid = Make.Go("菜品网格", o.OrderUnit);
@@ -278,15 +284,15 @@ namespace Play
 			var bar = Make.Go("耐心条", guest);
 			var timer = Make.Add<GuestAction_UI_Timer>(bar, t =>
 			{
-				t.Owner = action;
+				t.Owner = guest.GetComponent<GuestAction>();
 				t.KeepTimeUnit = Make.Go("耐心", bar, false);
 				t.KeepTime_Show = Make.Image("耐心进度", t.KeepTimeUnit);
 				t.BarAni = Make.Animator(bar, "耐心条_默认", "耐心条_震动");
 			});
 			Make.Add<GuestAction_Tip>(guest, t => { t.GuestTimer = timer; t.Icon = Make.Image("小费图标", guest).gameObject; });
-			Make.Add<Guest_Audio>(guest, a =>
+			if (voices) Make.Add<Guest_Audio>(guest, a =>
 			{
-				a.CurrectGuest = action;
+				a.CurrectGuest = guest.GetComponent<GuestAction>();
 				a.AudioList = new List<GuestAudio>
 				{
 					new GuestAudio { CurrectPhase = 0, SpcialType = 0, CurrectAudio = new List<AudioClip> { Make.Clip("顾客_进店") } },
@@ -294,13 +300,13 @@ namespace Play
 					new GuestAudio { CurrectPhase = 2, SpcialType = 2, CurrectAudio = new List<AudioClip> { Make.Clip("顾客_满意") } },
 				};
 			});
-			return Make.Prefab(guest);
+			return guest;
 		}
 
 		/// <summary>"Prefab/Coin": a pooled note, picked up by hover.</summary>
-		static GameObject CoinPrefab()
+		internal static GameObject CoinPrefab(string name = "Coin")
 		{
-			var coin = Make.Go("Coin");
+			var coin = Make.Go(name);
 			var art = Make.Go("图案", coin);
 			Make.Add<GuestAction_UI_Coin>(coin, c =>
 			{

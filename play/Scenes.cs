@@ -12,6 +12,7 @@ namespace Play
 			["MapScene"] = MapScene.Build,
 			["QuestScene"] = QuestScene.Build, ["DataResetScene"] = DataResetScene.Build,
 			["MainScene_Normal"] = MainScene_Normal.Build,
+			["DiningCarScene"] = DiningCarScene.Build,
 		};
 
 		public static void Build(string name)

@@ -10,6 +10,12 @@ using UnityEngine;
 /// point), counts a combo and leaves. If patience runs out it leaves unserved and raises "未给齐".
 /// 2: walks out and is destroyed. Other phase numbers belong to the special guests' scripts, which
 /// also write several fields here (GuestPhase, MoveSpeedRate, BaseKeepTime, SkillMode, ...).
+/// Special phases run here: a served guest may first play CompletePhase (9 "好吃极了", 12 "要糖",
+/// 14 "满足", 20 the cooker's ice creams, 21 the conch hand-over) and an impatient one
+/// ImpatientPhase (5 MisPuff inflating) before leaving; an ice cream from Sandy's items is eaten
+/// (3002, then 3003: patience full again) or refused (-3003, then -3004); the magic conch makes
+/// the head guest wait for delivery (-3011), bounce on receiving it (-3012) and be served (-3013).
+/// Each such phase moves on by itself after SpecialPhaseTime if its Spine script has not moved it.
 /// </summary>
 public class GuestAction : MonoBehaviour
 {
@@ -95,12 +101,30 @@ public class GuestAction : MonoBehaviour
 	[Tooltip("额外的小费")]
 	public int Base_ExtraTip;
 
+	[Header("特殊阶段——————————————————————")]
+	[Tooltip("订单完成后进入的阶段：2直接离开，其他为特殊顾客离开前的表演")]
+	public int CompletePhase = 2;
+	[Tooltip("耐心耗尽后进入的阶段：2直接离开，其他为特殊顾客离开前的表演")]
+	public int ImpatientPhase = 2;
+	[Tooltip("特殊阶段最长持续的时间，之后进入下一阶段")]
+	public float SpecialPhaseTime = 1.5f;
+	[Tooltip("是否拒绝冰淇淋")]
+	public bool RefuseIceCream;
+	[Tooltip("可选的付款方式数量，0为不选择（只付钞票）")]
+	public int PaySelectionCount;
+	[Tooltip("标志图标：技能状态时显示\"技能\"")]
+	public GuestAction_MarkUnit Mark;
+
 	// 上一帧的行动阶段
 	private int PhaseLocalSave = int.MinValue;
 	// 是否已确定等待时间
 	private bool KeepTimeConfirm;
 	// 是否已处理离场
 	private bool LeaveConfirm;
+	// 本阶段已持续的时间
+	private float PhaseTimer;
+	// 是否已选择付款方式
+	private bool PayConfirm;
 
 	private void Awake()
 	{
@@ -150,7 +174,12 @@ public class GuestAction : MonoBehaviour
 				break;
 			case 1:
 				Cmd_Move();
+				Cmd_PaySelectionConfirm();
 				Cmd_WaitConfirm();
+				if (SkillMode && Mark != null)
+				{
+					Mark.Cmd_ActiveCurrectMark("技能");
+				}
 				break;
 			case 2:
 				Cmd_Move();
@@ -158,6 +187,9 @@ public class GuestAction : MonoBehaviour
 				{
 					Destroy(this.gameObject);
 				}
+				break;
+			default:
+				Cmd_SpecialPhase();
 				break;
 		}
 	}
@@ -180,6 +212,7 @@ public class GuestAction : MonoBehaviour
 	/// </summary>
 	public void Cmd_PhaseEnter()
 	{
+		PhaseTimer = 0;
 		switch (GuestPhase)
 		{
 			case 0:
@@ -248,8 +281,104 @@ public class GuestAction : MonoBehaviour
 		if (Timer >= KeepTime)
 		{
 			Timer = KeepTime;
-			GuestPhase = 2;
+			GuestPhase = ImpatientPhase;
 		}
+	}
+
+	/// <summary>
+	/// 特殊阶段：吃完冰淇淋或拒绝后继续等待，收到海螺送来的菜后完成订单；
+	/// 其余特殊阶段在SpecialPhaseTime后进入下一阶段（动画脚本通常在动画结束时更早推进）
+	/// </summary>
+	public void Cmd_SpecialPhase()
+	{
+		PhaseTimer += Time.deltaTime;
+		switch (GuestPhase)
+		{
+			case 3003:
+				// 吃完冰淇淋：耐心回满
+				Timer = 0;
+				GuestPhase = 1;
+				return;
+			case -3004:
+				GuestPhase = 1;
+				return;
+			case -3013:
+				Cmd_DeliverOrder();
+				return;
+		}
+		if (PhaseTimer < SpecialPhaseTime)
+		{
+			return;
+		}
+		switch (GuestPhase)
+		{
+			case 3002: GuestPhase = 3003; break;
+			case -3003: GuestPhase = -3004; break;
+			case -3011: GuestPhase = -3012; break;
+			case -3012: GuestPhase = -3013; break;
+			case 5:
+			case 9:
+			case 12:
+			case 14:
+			case 20:
+			case 21:
+				GuestPhase = 2;
+				break;
+		}
+	}
+
+	/// <summary>
+	/// 付款方式：队头等待时选一次（例如派大星翻找身上的东西），选中后通知动画
+	/// </summary>
+	public void Cmd_PaySelectionConfirm()
+	{
+		if (PaySelectionCount <= 0 || PayConfirm || !TopLineActive)
+		{
+			return;
+		}
+		PayConfirm = true;
+		PaySelection = Random.Range(0, PaySelectionCount);
+		P_ChangeSelection = true;
+	}
+
+	/// <summary>
+	/// 收到一个冰淇淋：队头等待的客人吃掉它，不爱吃的拒绝；收下了返回真
+	/// </summary>
+	public bool Cmd_GetIceCream()
+	{
+		if (GuestPhase != 1 || !TopLineActive || OrderComplete)
+		{
+			return false;
+		}
+		GuestPhase = RefuseIceCream ? -3003 : 3002;
+		return true;
+	}
+
+	/// <summary>
+	/// 神奇海螺：队头等待的客人等待送货，送到后订单完成；开始等待返回真
+	/// </summary>
+	public bool Cmd_WaitDelivery()
+	{
+		if (GuestPhase != 1 || !TopLineActive || OrderComplete)
+		{
+			return false;
+		}
+		GuestPhase = -3011;
+		return true;
+	}
+
+	/// <summary>
+	/// 送到的菜：订单里剩下的菜都算上齐
+	/// </summary>
+	public void Cmd_DeliverOrder()
+	{
+		foreach (OrderInfo Dish in GuestOrder.Info)
+		{
+			PayValue += Dish.Value;
+			ServedList.Add(Dish.OrderType);
+		}
+		GuestOrder.Info.Clear();
+		Cmd_OrderFinish();
 	}
 
 	/// <summary>
@@ -330,7 +459,18 @@ public class GuestAction : MonoBehaviour
 
 		if (!CustomCoinDrop)
 		{
-			Cmd_CoinDrop_Confirm(0, -1);
+			Cmd_CoinDrop_Confirm(PaySelection, -1);
+		}
+		// 派大星的第4种付款方式是钻石
+		if (PaySelectionCount > 3 && PaySelection == 3)
+		{
+			ExtraAction_PatrickStar.DiamondCount++;
+		}
+		// 厨师按上齐的菜数发冰淇淋
+		GuestAction_Cooker Cooker = GetComponent<GuestAction_Cooker>();
+		if (Cooker != null && Cooker.enabled)
+		{
+			Cooker.Cmd_GetIceCtream(ServedList.Count);
 		}
 
 		// 小费模式：耐心还充足时给小费
@@ -353,7 +493,7 @@ public class GuestAction : MonoBehaviour
 			}
 		}
 
-		GuestPhase = 2;
+		GuestPhase = CompletePhase;
 	}
 
 	/// <summary>

@@ -45,7 +45,15 @@ public class GuestAction_Doctor : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-      
+        // Fires once, like the sea-god doctor's skill: waiting at the head of the line with the
+        // waited fraction at or above TrueActiveRate.
+        if (Action.GuestPhase == 1 && !Active && Action.TopLineActive && Action.Timer / Action.KeepTime >= TrueActiveRate)
+        {
+            Active = true;
+            CurrectSpine.Cmd_SkillActive();
+            Action.SkillMode = true;
+            Cmd_ChangeBurgerToSalad();
+        }
     }
 
     public void Cmd_ChangeBurgerToSalad()

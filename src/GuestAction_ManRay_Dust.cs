@@ -35,6 +35,14 @@ public class GuestAction_ManRay_Dust : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Tapping the dust sweeps it away, which unlocks the inventory in OnDestroy.
+    /// </summary>
+    public void Cmd_ButtonDown_Clean()
+    {
+        Destroy(this.gameObject);
+    }
+
     private void OnDestroy()
     {
         if (CurrectInventory != null)

@@ -14,4 +14,6 @@ public class GuestInfo
 	public int GuestRate = 1;
 	[Tooltip("是否是特殊顾客（场上同时只能有一个）")]
 	public bool Special;
+	[Tooltip("同伴的顾客类型：这类客人来时同伴一起来（-1为没有）")]
+	public int PartnerType = -1;
 }

@@ -9,6 +9,10 @@ using UnityEngine;
 /// place: the first of each line is at the head (TopLineActive) at LinePoint, the others behind.
 /// Also holds the coin drop points (one per line) and the difficulty: Cmd_HardInfoConfirm is the
 /// number of dishes a guest orders.
+/// Special guests (GuestInfo.Special) come one of a type at a time; a level whose QuestData lists
+/// guest types (GuestTypeList) brings only those special guests, thieves and pests, the first
+/// listed as its first guest. A guest type with a partner (GuestInfo.PartnerType) brings the partner along into
+/// another line.
 /// </summary>
 public class PlayerDataManager : MonoBehaviour
 {
@@ -132,8 +136,15 @@ public class PlayerDataManager : MonoBehaviour
 	/// </summary>
 	public GuestAction Cmd_CreatGuest()
 	{
+		return Cmd_CreatGuest(Cmd_ReturnRandomGuestInfo());
+	}
+
+	/// <summary>
+	/// 带一位这种客人（和他的同伴）进入最短的队伍；队伍都满了时返回空
+	/// </summary>
+	public GuestAction Cmd_CreatGuest(GuestInfo Info)
+	{
 		GuestLine Line = Cmd_ReturnShortLine();
-		GuestInfo Info = Cmd_ReturnRandomGuestInfo();
 		if (Line == null || Info == null || Guest_Grid == null)
 		{
 			return null;
@@ -158,6 +169,10 @@ public class PlayerDataManager : MonoBehaviour
 			SPTypeList.Add(Info.GuestType);
 		}
 		Cmd_TopLineConfirm();
+		if (Info.PartnerType >= 0)
+		{
+			Cmd_CreatGuest(GuestInfoList.Find((GuestInfo g) => g.GuestType == Info.PartnerType));
+		}
 		return Guest;
 	}
 
@@ -191,12 +206,22 @@ public class PlayerDataManager : MonoBehaviour
 	public GuestInfo Cmd_ReturnRandomGuestInfo()
 	{
 		List<GuestInfo> Able = new List<GuestInfo>();
+		List<int> LevelTypes = Cmd_ReturnLevelTypes();
 		int Total = 0;
 		foreach (GuestInfo Info in GuestInfoList)
 		{
 			if (Info.Guest_Prefab == null || !Cmd_GuestUnlockConfirm(Info.GuestType))
 			{
 				continue;
+			}
+			if (Info.Special && LevelTypes != null && !LevelTypes.Contains(Info.GuestType))
+			{
+				continue;
+			}
+			// 列出特殊顾客的关卡以第一位列出的客人开场
+			if (LevelTypes != null && GuestCount == 0 && Info.GuestType == LevelTypes[0])
+			{
+				return Info;
 			}
 			if (Info.Special && SPTypeList.Contains(Info.GuestType))
 			{
@@ -223,6 +248,19 @@ public class PlayerDataManager : MonoBehaviour
 			}
 		}
 		return Able[Able.Count - 1];
+	}
+
+	/// <summary>
+	/// 本关列出的特殊顾客、小偷和害虫类型；没有列出时返回空（所有已解锁的都可以来）
+	/// </summary>
+	public List<int> Cmd_ReturnLevelTypes()
+	{
+		QuestData_Calculator Data = QuestData_Calculator.Instance;
+		if (Data == null || Data.SelectQuestData == null || Data.SelectQuestData.GuestTypeList.Count == 0)
+		{
+			return null;
+		}
+		return Data.SelectQuestData.GuestTypeList;
 	}
 
 	/// <summary>
@@ -287,10 +325,11 @@ public class PlayerDataManager : MonoBehaviour
 		{
 			QuestNum = QuestData_Calculator.Instance.SelectQuestData.TrueQuestNum;
 		}
+		List<int> LevelTypes = Cmd_ReturnLevelTypes();
 		foreach (SPEventInfo Event in SPEventList)
 		{
 			int ID = Event.Info.GuestType;
-			if (Event.UnlockQuest > QuestNum || SPTypeList.Contains(ID) || BeforeSPEvent.Contains(ID))
+			if (Event.UnlockQuest > QuestNum || SPTypeList.Contains(ID) || BeforeSPEvent.Contains(ID) || LevelTypes != null && !LevelTypes.Contains(ID))
 			{
 				continue;
 			}

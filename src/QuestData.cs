@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -32,4 +33,6 @@ public class QuestData
 	public int StarScore_3;
 	[Tooltip("小费模式的小费目标")]
 	public int TipValue;
+	[Tooltip("本关出现的特殊顾客、小偷和害虫类型，第一位开场就来；空则为所有已解锁的")]
+	public List<int> GuestTypeList = new List<int>();
 }

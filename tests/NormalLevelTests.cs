@@ -5,67 +5,9 @@ using Xunit;
 
 namespace Tests
 {
-	public class NormalLevelTests : GameTest
+	public class NormalLevelTests : LevelTest
 	{
 		public NormalLevelTests() => Open("MainScene_Normal");
-
-		static PlayerDataManager Players => PlayerDataManager.Instance;
-		static QuestEventManager Quest => QuestEventManager.Instance;
-		static QuestData_GameFinishInfo Finish => Get<QuestData_GameFinishInfo>("关卡管理");
-
-		/// <summary>The first guest waiting at the head of a line, after waiting for one if needed.</summary>
-		GuestAction Head()
-		{
-			for (int i = 0; i < 100; i++)
-			{
-				var line = Players.GuestLineList.FirstOrDefault(l => l.GuestList.Count > 0 && l.GuestList[0].GuestPhase == 1);
-				if (line != null) return line.GuestList[0];
-				Do("wait 0.5");
-			}
-			throw new System.Exception("no guest came");
-		}
-
-		/// <summary>Makes one dish with the station buttons, as a player would; returns its place on the shelf.</summary>
-		string MakeDish(OrderInfo dish)
-		{
-			if (dish.OrderType == "饮料")
-			{
-				Do("click 饮料按钮");
-				Do("wait 1.1");
-				Do("click 装杯按钮");
-				return "饮料货架_0/饮料(Clone)";
-			}
-			int Count(string id) => dish.OrderList.Where(d => d.ID == id).Sum(d => d.Count);
-			Do("click 面包按钮");
-			for (int i = 0; i < Count("肉饼"); i++) { Do("wait 0.3"); Do("click 肉饼冰箱"); }
-			Do("wait 4.5");
-			Do("click 烤肉台");
-			if (Count("芝士") > 0) Do("click 芝士按钮");
-			Do("wait 0.3");
-			if (Count("生菜") > 0) Do("click 生菜按钮");
-			Do("wait 0.3");
-			Do("click 打包按钮");
-			return "汉堡货架_0/汉堡(Clone)";
-		}
-
-		/// <summary>Serves every dish of the head guest's order; returns that guest.</summary>
-		GuestAction ServeHead()
-		{
-			var guest = Head();
-			while (guest.GuestOrder.Info.Count > 0)
-				Do($"drag {MakeDish(guest.GuestOrder.Info[0])} 队伍{guest.StayPoint}");
-			return guest;
-		}
-
-		void CollectCoins()
-		{
-			Do("wait 0.1");
-			while (Find("货币网格").transform.childCount > 0)
-			{
-				Do("hover 货币网格/Prefab/Coin");
-				Do("wait 0.3");
-			}
-		}
 
 		[Fact]
 		public void N1_AGuestWalksInOrdersWaitsAndLeavesWhenPatienceRunsOut()
