@@ -62,6 +62,12 @@ namespace Play
 				Upgrade(3, "小蜗", "服务员", 1, 3, 200),
 				Upgrade(4, "吸尘器", "服务员", 1, 3, 150),
 				Upgrade(5, "高峰小费", "服务员", 1, 7, 100),
+				Upgrade(6, "高峰时段", "服务员", 1, 3, 100),
+				Upgrade(7, "排队有序", "服务员", 1, 3, 100),
+				Upgrade(8, "自动补充", "厨师", 1, 3, 100),
+				Upgrade(9, "海神补充", "厨师", 1, 3, 100),
+				Upgrade(10, "海神加速", "厨师", 1, 3, 100),
+				Upgrade(11, "炸锅加速", "厨师", 1, 5, 80),
 			};
 			data.AllGuestInfo = new List<GuestTypeInfo>
 			{

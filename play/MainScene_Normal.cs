@@ -181,6 +181,8 @@ namespace Play
 				f.HP_Grid = hpGrid;
 				f.HP_Prefab = HpPrefab();
 			});
+
+			Normal_Upgrades.Build(ui, kitchen, area, players);
 		}
 
 		/// <summary>Opened straight from the command line nothing is chosen yet: play the first level.</summary>

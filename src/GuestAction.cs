@@ -328,6 +328,12 @@ public class GuestAction : MonoBehaviour
 		}
 		OrderComplete = true;
 
+		// 高峰期服务的客人计入小费成堆
+		if (LvUp_TopTimeChip.Instance != null && Manager != null && Manager.TopTimeActive)
+		{
+			LvUp_TopTimeChip.Instance.NowGuestCount++;
+		}
+
 		if (!CustomCoinDrop)
 		{
 			Cmd_CoinDrop_Confirm(0, -1);

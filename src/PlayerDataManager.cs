@@ -163,10 +163,12 @@ public class PlayerDataManager : MonoBehaviour
 	{
 		List<GuestLine> Able = new List<GuestLine>();
 		int Min = int.MaxValue;
+		// 排队有序：高峰期每条队伍多排Lv位客人
+		int MaxCount = MaxLineGuestCount + (TopTimeActive && LvUp_TopTimeLine.Instance != null ? LvUp_TopTimeLine.Instance.Lv : 0);
 		foreach (GuestLine Line in GuestLineList)
 		{
 			int Count = Line.GuestList.Count;
-			if (Count >= MaxLineGuestCount || Count > Min)
+			if (Count >= MaxCount || Count > Min)
 			{
 				continue;
 			}

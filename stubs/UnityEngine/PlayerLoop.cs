@@ -141,7 +141,7 @@ namespace UnityEngine
 			return messages[(type, name)] = found;
 		}
 
-		/// <summary>One frame: Start where due, Update, the engine's own components, then destroys and scene loads.</summary>
+		/// <summary>One frame: Start where due, Update, the 2D triggers, the engine's own components, then destroys and scene loads.</summary>
 		public static void Step(float dt)
 		{
 			inFrame = true;
@@ -155,6 +155,7 @@ namespace UnityEngine
 				}
 			foreach (var c in frame)
 				if (c.started && !c.destroyed && c is Behaviour b && b.isActiveAndEnabled) Send(c, "Update");
+			Physics2D.Step(frame);
 			foreach (var c in frame)
 				if (c is IEngineUpdate u && !c.destroyed && c is Behaviour b && b.isActiveAndEnabled) u.EngineUpdate(Time.deltaTime);
 			inFrame = false;
