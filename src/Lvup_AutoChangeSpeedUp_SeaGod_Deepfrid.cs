@@ -110,6 +110,7 @@ public class Lvup_AutoChangeSpeedUp_SeaGod_Deepfrid : MonoBehaviour, IPointerEnt
         // The passive boost applies every frame, whatever Active or the mouse is doing. Level 2 at
         // 0.25 per level adds 0.5.
         tempSpeed += Skill2Lv * Skill2RatePerLv;
+        Debug.LogError(gameObject.name + "速度提升" + Skill2Lv * Skill2RatePerLv);
         if (Active)
         {
             if (Input.GetMouseButton(0) && MouseInZone)
@@ -133,6 +134,7 @@ public class Lvup_AutoChangeSpeedUp_SeaGod_Deepfrid : MonoBehaviour, IPointerEnt
                     if (Timer > 0.3F)//短暂延迟长按
                     {
                         PressEvent.PremiseEvent.Active = true;
+                        Debug.LogError(gameObject.name + "触发长按，加速炸东西");
                         // Base 0.5 with 0.2 per level at level 3 adds 1.1 on top of the passive
                         // boost.
                         tempSpeed += SkillRate_Base + SkillLv * SkillRatePerLv;
@@ -153,6 +155,7 @@ public class Lvup_AutoChangeSpeedUp_SeaGod_Deepfrid : MonoBehaviour, IPointerEnt
                 Timer = 0;
             }
         }
+        Debug.LogError(gameObject.name + "最终速度" + tempSpeed);
         // kCount is never raised in this class, so the written speed equals tempSpeed.
         CurrectAutoChange.ChangeSpeed = tempSpeed * kCount;
         // Punish speed passes through unchanged, since no cover event or floor applies here.

@@ -16,7 +16,7 @@ public class MapSelect_Test : MonoBehaviour
 
     /// <summary>
     /// Test helper: marks every level of the current map and mode as fully scored, raises that
-    /// map's upgrades to max, saves, then reloads the quest scene.
+    /// map's upgrades to max, then reloads the quest scene.
     /// </summary>
     public void Cmd_UnlockQuestData()
     {
@@ -74,7 +74,6 @@ public class MapSelect_Test : MonoBehaviour
             }
         }
 
-        QuestData_Calculator.Instance.Cmd_SaveScoreData();
         SceneManager.LoadScene("QuestScene");
     }
 }
