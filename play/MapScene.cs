@@ -111,6 +111,7 @@ namespace Play
 
 			Make.Add<WorkShop_Manager>(start, w => w.Open = true);
 			var workshopPanel = Make.Go("工坊面板", ui, false);
+			WorkShopScene.Entry(start.GetComponent<WorkShop_Manager>(), workshopPanel);
 			Make.Add<WorkShow_Panel>(ui, w => w.WorkShopPanels = new List<GameObject> { workshopPanel });
 			var workshop = Make.Button("工坊按钮", start, null);
 			var status = Make.Add<WorkShop_ButtonStatus>(workshop.gameObject, w => w.button = workshop);

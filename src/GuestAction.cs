@@ -478,6 +478,11 @@ public class GuestAction : MonoBehaviour
 		{
 			Cooker.Cmd_GetIceCtream(ServedList.Count);
 		}
+		GuestAction_Cooker_WS Cooker_WS = GetComponent<GuestAction_Cooker_WS>();
+		if (Cooker_WS != null && Cooker_WS.enabled)
+		{
+			Cooker_WS.Cmd_GetIceCtream(ServedList.Count);
+		}
 
 		// 小费模式：耐心还充足时给小费
 		if (GiveTip && QuestEventManager.Instance != null && QuestEventManager.Instance.TipMode && QuestData_GameFinishInfo_Tip.Instance != null)

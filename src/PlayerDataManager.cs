@@ -142,7 +142,7 @@ public class PlayerDataManager : MonoBehaviour
 	/// <summary>
 	/// 带一位这种客人（和他的同伴）进入最短的队伍；队伍都满了时返回空
 	/// </summary>
-	public GuestAction Cmd_CreatGuest(GuestInfo Info)
+	public GuestAction Cmd_CreatGuest(GuestInfo Info, int Number = -1)
 	{
 		GuestLine Line = Cmd_ReturnShortLine();
 		if (Line == null || Info == null || Guest_Grid == null)
@@ -151,6 +151,15 @@ public class PlayerDataManager : MonoBehaviour
 		}
 
 		GameObject NewGuest = Instantiate(Info.Guest_Prefab, Guest_Grid.transform);
+		// 工坊场景的客人名为"WS_<预制体>(Clone)_<编号>"，同伴与带他来的客人同号
+		if (Number < 0)
+		{
+			Number = GuestCount;
+		}
+		if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name.StartsWith("WS_"))
+		{
+			NewGuest.name = "WS_" + NewGuest.name + "_" + Number;
+		}
 		GuestAction Guest = NewGuest.GetComponent<GuestAction>();
 		Guest.Manager = this;
 		Guest.CurrectGuestInfo = Info;
@@ -171,7 +180,7 @@ public class PlayerDataManager : MonoBehaviour
 		Cmd_TopLineConfirm();
 		if (Info.PartnerType >= 0)
 		{
-			Cmd_CreatGuest(GuestInfoList.Find((GuestInfo g) => g.GuestType == Info.PartnerType));
+			Cmd_CreatGuest(GuestInfoList.Find((GuestInfo g) => g.GuestType == Info.PartnerType), Number);
 		}
 		return Guest;
 	}

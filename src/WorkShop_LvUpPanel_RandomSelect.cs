@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// 以工作进度之名义
@@ -45,12 +46,31 @@ public class WorkShop_LvUpPanel_RandomSelect : MonoBehaviour
         //创建具体间距
         foreach (int SelectionUnit in Selection)
         {
-            // One option is created per list entry. An empty list leaves the grid empty but still
+            // One option is created per list entry, showing its upgrade and the level it leads
+            // to; clicking it picks that upgrade. An empty list leaves the grid empty but still
             // pauses, and timeScale 0 halts everything driven by Time.deltaTime.
             GameObject inst = Instantiate(Selection_Prefab, Selection_Grid.transform);
+            LvUpInfo Info = Manager.Cmd_ReturnLvUpInfo(SelectionUnit);
+            inst.name = Selection_Prefab.name + "_" + Info.ID;
+            inst.GetComponentInChildren<Text>().text = Info.ID + " Lv" + (Info.NowLv + 1);
+            inst.GetComponent<Button>().onClick.AddListener(() => Cmd_ButtonDown_Select(SelectionUnit));
         }
 
         //最后暂停游戏
         Time.timeScale = 0;
+    }
+
+    /// <summary>
+    /// 选择选项：清空选项，恢复游戏，提升对应的升级项
+    /// </summary>
+    public void Cmd_ButtonDown_Select(int Selection)
+    {
+        for (int i = Selection_Grid.transform.childCount - 1; i >= 0; i--)
+        {
+            Destroy(Selection_Grid.transform.GetChild(i).gameObject);
+        }
+
+        Time.timeScale = 1;
+        Manager.Cmd_LvUpSelect(Selection);
     }
 }

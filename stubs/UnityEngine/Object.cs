@@ -28,6 +28,7 @@ namespace UnityEngine
 		public override string ToString() => name;
 
 		public static void Destroy(Object obj) => PlayerLoop.Destroy(obj);
+		public static void DestroyImmediate(Object obj) => PlayerLoop.DestroyImmediate(obj);
 		public static void DontDestroyOnLoad(Object target) => PlayerLoop.DontDestroyOnLoad(target);
 
 		public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);

@@ -185,6 +185,8 @@ namespace UnityEngine
 			toDestroy.Add(obj);
 		}
 
+		internal static void DestroyImmediate(Object obj) => DestroyNow(obj);
+
 		static void DestroyNow(Object obj)
 		{
 			if (obj.destroyed) return;
