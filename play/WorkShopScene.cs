@@ -50,9 +50,9 @@ namespace Play
 		/// <summary>On the map: the workshop panel's start button enters the run.</summary>
 		public static void Entry(WorkShop_Manager workshop, GameObject panel)
 		{
-			workshop.WorkShopSceneID = Name;
-			workshop.WorkShopQuestData = RunData();
-			Make.Button("开始工坊", panel, workshop.Cmd_EnterWorkShop);
+			workshop.WorkShopSceneIDList.Add(Name);
+			workshop.WorkShopQuestDataList.Add(RunData());
+			Make.Button("开始工坊", panel, () => workshop.Cmd_EnterWorkShop(0));
 		}
 
 		public static void Build()

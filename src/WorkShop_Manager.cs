@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement; //切换场景时需要添加此命名空间
 /// <summary>
 /// Workshop state for the scene it is in. Instance is null outside scenes that have one, which
 /// the _WS components and the map's workshop button test.
-/// On the map it starts a workshop run (Cmd_EnterWorkShop). In the run's scene ("WS_...") it
+/// On the map it starts a workshop run of the chosen kind (Cmd_EnterWorkShop). In the run's scene ("WS_...") it
 /// offers a random upgrade pick every SelectionTime seconds while the level is open; a pick raises
 /// that upgrade one level for the run, refreshes the helpers, and is given back when the run's
 /// scene closes.
@@ -20,10 +20,10 @@ public class WorkShop_Manager : MonoBehaviour
 	public int NowSelectCookerType;
 
 	[Header("进入工坊——————————————————————")]
-	[Tooltip("工坊的场景名（以WS_开头）")]
-	public string WorkShopSceneID;
-	[Tooltip("工坊使用的关卡数据")]
-	public QuestData WorkShopQuestData;
+	[Tooltip("每种工坊的场景名（以WS_开头）")]
+	public List<string> WorkShopSceneIDList = new List<string>();
+	[Tooltip("每种工坊使用的关卡数据，与场景名一一对应")]
+	public List<QuestData> WorkShopQuestDataList = new List<QuestData>();
 
 	[Header("随机升级——————————————————————")]
 	[Tooltip("随机升级面板")]
@@ -79,15 +79,15 @@ public class WorkShop_Manager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 进入工坊：以工坊关卡数据为当前关卡（得分只记在内存里），载入工坊场景
+	/// 进入第RunID种工坊：以它的关卡数据为当前关卡（得分只记在内存里），载入它的场景
 	/// </summary>
-	public void Cmd_EnterWorkShop()
+	public void Cmd_EnterWorkShop(int RunID)
 	{
-		QuestData_Calculator.Instance.SelectQuestData = WorkShopQuestData;
-		QuestData_Calculator.Instance.SelectScoreInfo = new ScoreInfo { QuestNum = WorkShopQuestData.TrueQuestNum };
+		QuestData_Calculator.Instance.SelectQuestData = WorkShopQuestDataList[RunID];
+		QuestData_Calculator.Instance.SelectScoreInfo = new ScoreInfo { QuestNum = WorkShopQuestDataList[RunID].TrueQuestNum };
 		QuestData_Calculator.Instance.NowPlayQuest = -1;
 
-		SceneManager.LoadScene(WorkShopSceneID);
+		SceneManager.LoadScene(WorkShopSceneIDList[RunID]);
 	}
 
 	/// <summary>
