@@ -13,6 +13,7 @@ namespace Play
 			["QuestScene"] = QuestScene.Build, ["DataResetScene"] = DataResetScene.Build,
 			["MainScene_Normal"] = MainScene_Normal.Build,
 			["DiningCarScene"] = DiningCarScene.Build,
+			[IceScene.Name] = IceScene.Build,
 		};
 
 		public static void Build(string name)

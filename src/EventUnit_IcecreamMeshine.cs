@@ -55,6 +55,7 @@ public class EventUnit_IcecreamMeshine : MonoBehaviour
     private void Start()
     {
         NowActive = false;
+        Event_IcecreamCraftComplete.Cmd_LoadEvent();
         IcecreamAnimator.Play("冰淇淋机_默认");
     }
 

@@ -163,6 +163,8 @@ public class EventUnit_Icecream_GetFavor : MonoBehaviour, IBeginDragHandler, IDr
                 IcecreamFaverInfo.NowFavor = FavorID;
 
                 IcecreamFaverInfo.ChangeFavor = true;
+                CurrectSource.Count--;
+                if (WebGrid != null) WebGrid.RefreshIcon = true;
                 IcecreamFaverInfo = null;
                 IceInfo = null;
                 EventCenter.Instance.ChangeEvent.Invoke();

@@ -185,6 +185,8 @@ public class EventUnit_Sp_IceOrderConfirm : MonoBehaviour ,IBeginDragHandler,IDr
                     // The serve event fires only after a successful order match, never for a wrong
                     // dessert or a bin drop.
                     IcePlayerSpeedManager.Instance.SandOrderEvent.Invoke();
+                    if (CurrectSoundEffect != null && GlobalInventory.Instance != null)
+                        GlobalInventory.Instance.SoundEffectPlayer.PlayOneShot(CurrectSoundEffect);
                 }
                 else
                 {
@@ -206,16 +208,13 @@ public class EventUnit_Sp_IceOrderConfirm : MonoBehaviour ,IBeginDragHandler,IDr
                 this.GetComponent<EventUnit_IcecreamInventory>().Cmd_CleanIcecreamInfo();
 
             }
+            if (RubbishSoundEffect != null && GlobalInventory.Instance != null)
+            {
+                GlobalInventory.Instance.SoundEffectPlayer.PlayOneShot(RubbishSoundEffect);
+            }
         }
             EventUnit_IcecreamInventory_SetAlpha.Instance.Cmd_SetIcecreamColor(null);
 
-        // This sound plays on every release, not only on bin drops, whenever a clip and the
-        // inventory exist.
-        if (RubbishSoundEffect != null && GlobalInventory.Instance != null)
-        {
-            GlobalInventory.Instance.SoundEffectPlayer.PlayOneShot(RubbishSoundEffect);
-        }
-        
 
         // Both targets are cleared so the next drag starts from nothing.
         OrderTarget = null;

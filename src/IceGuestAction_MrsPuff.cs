@@ -61,9 +61,7 @@ public class IceGuestAction_MrsPuff : MonoBehaviour
                                 // guest itself.
                                 if (this.CurrectAction != guest && guest.GuestPhase >= 1)
                                 {
-                                    // The phase is written through the GuestAction component on
-                                    // the guest, not through the IceGuestAction reference.
-                                    guest.GetComponent<GuestAction>().GuestPhase = 2;
+                                    guest.GuestPhase = 2;
                                 }
                             }
                         }

@@ -7,6 +7,7 @@ namespace UnityEngine.UI
 	public class Graphic : Behaviour
 	{
 		public virtual Color color { get; set; } = Color.white;
+		public bool raycastTarget = true;
 	}
 
 	public class Image : Graphic
