@@ -5,7 +5,7 @@ namespace Play
 {
 	/// <summary>
 	/// The object that outlives every scene, with the game's data as its Inspector would hold it:
-	/// two maps with two modes of 25 levels each (100 levels, level 0 the first), a handful of
+	/// two maps with two modes of 25 levels each and the ice-cream shop's five levels (105 levels, level 0 the first), a handful of
 	/// upgrades, the characters they train and the guest types. The special guests unlock one after
 	/// another in the first map's levels 3-24; the second map's first levels (25, 26, ...) each list
 	/// one special guest only (QuestData.GuestTypeList), who opens that level: see Introductions.
@@ -13,6 +13,8 @@ namespace Play
 	public static class GameData
 	{
 		public const int Maps = 2, Modes = 2, LevelsPerMap = 25;
+		/// <summary>The third area: the ice-cream shop, with a few levels of the first mode after the 100 others.</summary>
+		public const int IceMap = 2, IceLevels = 5;
 
 		/// <summary>Makes the kept object once; later scenes find it already there.</summary>
 		public static void Ensure()
@@ -52,6 +54,7 @@ namespace Play
 			data.AllScoreInfo = new List<ScoreInfo>();
 			int id = 0;
 			for (int mode = 0; mode < Modes; mode++)
+			{
 				for (int map = 0; map < Maps; map++)
 					for (int n = 1; n <= LevelsPerMap; n++, id++)
 					{
@@ -71,6 +74,13 @@ namespace Play
 						});
 						data.AllScoreInfo.Add(new ScoreInfo { QuestNum = id });
 					}
+				// The ice-cream shop's levels follow the second map's in the first mode.
+				for (int n = 1; n <= IceLevels && mode == 0; n++, id++)
+				{
+					data.AllQuestData.Add(new QuestData { MapMode = IceMap, TrueQuestNum = id, QuestNum = n, StarScore_1 = 30, StarScore_2 = 60, StarScore_3 = 90 });
+					data.AllScoreInfo.Add(new ScoreInfo { QuestNum = id });
+				}
+			}
 			data.CharacterInfoList = new List<LvUpCharacterInfo>
 			{
 				new LvUpCharacterInfo { Type = "厨师" },

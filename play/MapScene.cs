@@ -7,7 +7,7 @@ namespace Play
 	/// <summary>The map (area select): areas, mode tabs, infinity, currencies, workshop, the car.</summary>
 	static class MapScene
 	{
-		public static readonly int[] NeedLvUpPoint = { 0, 3 };
+		public static readonly int[] NeedLvUpPoint = { 0, 3, 6 };
 
 		public static void Build()
 		{
@@ -50,7 +50,7 @@ namespace Play
 				m.MapButtons = new List<MapSelect_Button>();
 			});
 
-			for (int map = 0; map < GameData.Maps; map++)
+			for (int map = 0; map <= GameData.IceMap; map++)
 			{
 				var area = Make.Go("地图按钮_" + map, start);
 				var b = Make.Add<MapSelect_Button>(area, a =>

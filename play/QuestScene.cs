@@ -39,7 +39,7 @@ namespace Play
 				c.QuestNum_Show = Make.Text("关卡编号", info);
 				c.StarScore_Show = new List<Text> { Make.Text("一星目标", info), Make.Text("二星目标", info), Make.Text("三星目标", info) };
 				c.QuestRule_Show = Make.Text("关卡规则", info);
-				c.QuestSceneID = "MainScene_Normal";
+				c.QuestSceneID = new List<string> { "MainScene_Normal", "MainScene_Normal", IceScene.Name };
 				c.ChangeSceneUnit = change;
 			});
 			creator.StartButton = Make.Button("开始按钮", info, creator.Cmd_ButtonDown_StartQuest, false).gameObject;
