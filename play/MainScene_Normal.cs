@@ -174,13 +174,14 @@ namespace Play
 			// 结算
 			var finishGrid = Make.Go("结算网格", ui);
 			var hpGrid = Make.Go("血量", hud);
-			Make.Add<QuestData_GameFinishInfo>(managers, f =>
-			{
-				f.GameFinish_Prefab = ResultPrefab();
-				f.GameFinish_Grid = finishGrid.transform;
-				f.HP_Grid = hpGrid;
-				f.HP_Prefab = HpPrefab();
-			});
+			if (!Normal_Modes.Finish(managers, hud, combo, finishGrid, hpGrid))
+				Make.Add<QuestData_GameFinishInfo>(managers, f =>
+				{
+					f.GameFinish_Prefab = ResultPrefab();
+					f.GameFinish_Grid = finishGrid.transform;
+					f.HP_Grid = hpGrid;
+					f.HP_Prefab = HpPrefab();
+				});
 		}
 
 		/// <summary>Opened straight from the command line nothing is chosen yet: play the first level.</summary>
@@ -322,7 +323,7 @@ namespace Play
 			return Make.Prefab(fly);
 		}
 
-		static GameObject HpPrefab()
+		public static GameObject HpPrefab()
 		{
 			var hp = Make.Go("血量图标");
 			Make.Add<GameFinishInfo_HP>(hp, h => { h.HP_Full = Make.Image("有血", hp).gameObject; h.HP_Lost = Make.Image("失血", hp, false).gameObject; });

@@ -97,7 +97,7 @@ namespace Play
 			Make.Add<RogueMode_DataTransmitter>(infinity.gameObject, r =>
 			{
 				r.RogueSceneID = "MainScene_Infinity";
-				r.RogueQuestData = new QuestData { MapMode = -1, TrueQuestNum = -1, StarScore_1 = 100, StarScore_2 = 200, StarScore_3 = 300, HPLimit = true };
+				r.RogueQuestData = new QuestData { MapMode = -1, TrueQuestNum = 100, StarScore_1 = 100, StarScore_2 = 200, StarScore_3 = 300, HPLimit = true };
 			});
 
 			Make.Button("抽奖", start, manager.Cmd_ExtraInfoShow_Lottery);

@@ -11,6 +11,7 @@ namespace Play
 		{
 			["MapScene"] = MapScene.Build,
 			["MainScene_Normal"] = MainScene_Normal.Build,
+			["MainScene_Infinity"] = MainScene_Normal.Build,
 		};
 
 		public static void Build(string name)

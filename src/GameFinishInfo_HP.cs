@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// 血量图标：第HP颗心，管理器的血量低于HP时显示失去状态
 /// One life icon made by a settlement script, which sets HP (1-based) and its own reference. Each
-/// frame the icon compares HP with its manager's PlayerHP. Manager_I and Manager_R are held as
-/// MonoBehaviour until the ice and rogue settlements join the build; their icons stay full.
+/// frame the icon compares HP with its manager's PlayerHP. Manager_I is held as MonoBehaviour
+/// until the ice settlement joins the build; its icons stay full.
 /// </summary>
 public class GameFinishInfo_HP : MonoBehaviour
 {
@@ -13,7 +13,7 @@ public class GameFinishInfo_HP : MonoBehaviour
 	[Tooltip("冰淇淋关卡的结算管理器")]
 	public MonoBehaviour Manager_I;
 	[Tooltip("无尽模式的结算管理器")]
-	public MonoBehaviour Manager_R;
+	public QuestData_GameFinishInfo_Rogue Manager_R;
 	[Tooltip("小费关卡的结算管理器")]
 	public QuestData_GameFinishInfo_Tip Manager_T;
 	[Tooltip("这是第几颗心")]
@@ -48,6 +48,10 @@ public class GameFinishInfo_HP : MonoBehaviour
 		if (Manager_T != null)
 		{
 			return Manager_T.PlayerHP;
+		}
+		if (Manager_R != null)
+		{
+			return Manager_R.PlayerHP;
 		}
 		return HP;
 	}

@@ -203,16 +203,11 @@ public class QuestData_GameFinishInfo_Rogue : MonoBehaviour
             Panel.transform.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
             Panel.transform.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
 
-            QuestData_GameFinishPanel Cmd_GameFinish = Panel.GetComponent<QuestData_GameFinishPanel>();
+            QuestData_GameFinishPanel_Rogue Cmd_GameFinish = Panel.GetComponent<QuestData_GameFinishPanel_Rogue>();
             Cmd_GameFinish.QuestScore = GetStar;
             Cmd_GameFinish.QuestCost = GetCost;
             Cmd_GameFinish.BaseValue = BonasValue;
             Cmd_GameFinish.FinalBonas = BaseValue;
-
-            // The panel starts with all stars hidden.
-            Cmd_GameFinish.Star_1.SetActive(false);
-            Cmd_GameFinish.Star_2.SetActive(false);
-            Cmd_GameFinish.Star_3.SetActive(false);
 
             //强制关卡结束，创建结束界面
             QuestEventManager.Instance.QuestFinish = true;
