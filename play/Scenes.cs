@@ -14,6 +14,7 @@ namespace Play
 			["MainScene_Normal"] = MainScene_Normal.Build,
 			["DiningCarScene"] = DiningCarScene.Build,
 			[IceScene.Name] = IceScene.Build,
+			["MainScene_Infinity"] = MainScene_Normal.Build,
 		};
 
 		public static void Build(string name)
