@@ -7,7 +7,7 @@ namespace Play
 	/// The object that outlives every scene, with the game's data as its Inspector would hold it:
 	/// two maps with two modes of 25 levels each and the ice-cream shop's five levels (105 levels, level 0 the first), a handful of
 	/// upgrades, the characters they train and the guest types. The special guests unlock one after
-	/// another in the first map's levels 3-24; the second map's first levels (25, 26, ...) each list
+	/// another in the first map's levels 11-24 (the thieves and pests come from level 10); the second map's first levels (25, 26, ...) each list
 	/// one special guest only (QuestData.GuestTypeList), who opens that level: see Introductions.
 	/// </summary>
 	public static class GameData
@@ -107,7 +107,7 @@ namespace Play
 			};
 			for (int i = 0; i < Introductions.Length; i++)
 			{
-				int unlock = 3 + i * 21 / (Introductions.Length - 1);
+				int unlock = 11 + i * 13 / (Introductions.Length - 1);
 				data.AllGuestInfo.Add(new GuestTypeInfo { GuestID = Introductions[i], UnlockQuest = unlock });
 				if (Introductions[i] == SpecialGuests.BarnacleBoy)
 					data.AllGuestInfo.Add(new GuestTypeInfo { GuestID = SpecialGuests.MermaidMan, UnlockQuest = unlock });

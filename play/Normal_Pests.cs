@@ -5,7 +5,7 @@ using UnityEngine.UI;
 namespace Play
 {
 	/// <summary>
-	/// The thieves and pests of a normal level, from the second level (level 1) on: the worm
+	/// The thieves and pests of a normal level, from level 10 on: the worm
 	/// comes 3 s after opening, the burger thief and the climbing thief as soon as a burger waits
 	/// on the shelf after 5 s, the coin thief at 10 s and the jellyfish at 20 s; each comes again
 	/// that long after it has gone, but the jellyfish, which never frees its place, comes once. They
@@ -29,7 +29,7 @@ namespace Play
 		}
 
 		static SPEventInfo Event(int type, GameObject prefab, float time) =>
-			new SPEventInfo { Info = new GuestInfo { GuestType = type, Guest_Prefab = prefab }, UnlockQuest = 1, ActiveTime = time };
+			new SPEventInfo { Info = new GuestInfo { GuestType = type, Guest_Prefab = prefab }, UnlockQuest = 10, ActiveTime = time };
 
 		/// <summary>The burger's art hides while a thief carries it; its touch zone is off while it is locked; it can fly to the trash.</summary>
 		static void Burger(GameObject burger)

@@ -4,10 +4,10 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>The thieves and pests, which come from the second level on.</summary>
+	/// <summary>The thieves and pests, which come from level 10 on.</summary>
 	public class PestTests : GameTest
 	{
-		public PestTests() => OpenLevel(1);
+		public PestTests() => OpenLevel(10);
 
 		/// <summary>Opens a normal level as the level select does: that level chosen, then the level scene.</summary>
 		void OpenLevel(int level)
