@@ -235,6 +235,7 @@ namespace Play
 				f.GameFinish_Prefab = ResultPrefab();
 				f.GameFinish_Grid = finishGrid.transform;
 			});
+			IceUpgrades.Build(ui, managers, kitchen);
 		}
 
 		static RectTransform Place(string name, GameObject parent, float x, float y)

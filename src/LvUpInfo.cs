@@ -100,13 +100,15 @@ public class LvUpInfo
 	}
 
 	/// <summary>
-	/// Finds the prerequisite in the store that holds this item. Only QuestData_Calculator can be
-	/// named while LvUpData.cs is outside the build; once it joins, its store goes first here:
-	/// if (LvUpData.Instance != null &amp;&amp; LvUpData.Instance.LvUpInfoList.Contains(this))
-	///     return LvUpData.Instance.Cmd_ReturnCurrectLvUpInfo(PremiseID);
+	/// Finds the prerequisite in the store that holds this item: the ice-cream store (LvUpData) or
+	/// the main game's (QuestData_Calculator).
 	/// </summary>
 	private LvUpInfo Cmd_ReturnPremiseLvUpInfo(string PremiseID)
 	{
+		if (LvUpData.Instance != null && LvUpData.Instance.LvUpInfoList.Contains(this))
+		{
+			return LvUpData.Instance.Cmd_ReturnCurrectLvUpInfo(PremiseID);
+		}
 		if (QuestData_Calculator.Instance != null && QuestData_Calculator.Instance.LvUpInfoList != null && QuestData_Calculator.Instance.LvUpInfoList.Contains(this))
 		{
 			return QuestData_Calculator.Instance.Cmd_ReturnCurrectLvUpInfo(PremiseID);

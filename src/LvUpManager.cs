@@ -191,7 +191,8 @@ public class LvUpManager : MonoBehaviour
     // 更新面板的移动和缩放
     private void UpdatePanelTransition()
     {
-        transitionProgress -= Time.deltaTime;
+        // Unscaled time: the panel also opens by itself at the end of the day, when the game is paused.
+        transitionProgress -= Time.unscaledDeltaTime;
 
         // 计算进度
         float progress = (transitionDuration - transitionProgress) / transitionDuration;
@@ -302,9 +303,10 @@ public class LvUpManager : MonoBehaviour
     }
     public void LvUpConfirm(){
         // The level is raised before paying, so NowCost here is still the cost that was set before
-        // the level-up.
+        // the level-up; then it is recomputed for the next level, the price the texts show.
         NowSelectIcon.linkedInfo.NowLv ++;
         LvUpData.Instance.CoinCount -= NowSelectIcon.linkedInfo.NowCost;
+        NowSelectIcon.linkedInfo.NowCost = NowSelectIcon.linkedInfo.GetNowCost();
         this.CloseDoubleChackPanel();
         foreach(LvUp_Icon icon in AllSelection){
             icon.UpdateIconInfo();

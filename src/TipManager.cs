@@ -38,7 +38,9 @@ public class TipManager : MonoBehaviour
                 this.TipText.gameObject.SetActive(true);
             }
 
-            Timer -= Time.deltaTime;
+            // Unscaled time, so a tip also goes away while the game is paused (the ice upgrade
+            // panel after the day ends).
+            Timer -= Time.unscaledDeltaTime;
             
             if (Timer<=0){
 

@@ -311,7 +311,7 @@ namespace Tests
 			Assert.True(income > 0);
 			for (int i = 0; i < 300 && Find("冰淇淋结算界面(Clone)") == null; i++) Do("wait 1");
 			Assert.Equal(0f, Time.timeScale);
-			Assert.True(LvUpData.Instance.AutoOpenPanel);
+			Assert.True(Find("升级界面").activeSelf);
 			Do("wait 2.1");
 			Assert.Equal(income.ToString(), Get<Text>("冰淇淋结算界面(Clone)/数值").text);
 			Assert.True(Find("选关按钮").activeSelf);
