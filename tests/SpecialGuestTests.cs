@@ -26,6 +26,12 @@ namespace Tests
 
 		static string Spine(GuestAction guest) => guest.GetComponentInChildren<SkeletonGraphic>().AnimationState.GetCurrent(0).Animation.Name;
 
+		/// <summary>Brings guests in now, as the level's timer does, until every line holds one, so a skill that reaches other lines finds their heads.</summary>
+		void FillLines()
+		{
+			while (Players.GuestLineList.Any(l => l.GuestList.Count == 0)) Assert.NotNull(Players.Cmd_CreatGuest());
+		}
+
 		void WaitUntil(Func<bool> done, float seconds = 60)
 		{
 			for (float t = 0; t < seconds && !done(); t += 0.1f) Do("wait 0.1");
@@ -44,6 +50,7 @@ namespace Tests
 			Assert.Equal("拳击", Spine(avenger));
 			Assert.Equal("场景_震动", Get<Animator>("关卡UI").CurrentState);
 			WaitUntil(() => victim == null || victim.GuestPhase == 2, 2);
+			Do("wait 0.1");
 			Assert.True(victim == null || victim.HideOrder);
 			Assert.True(Finish.NotClearCount >= 1);
 		}
@@ -52,7 +59,10 @@ namespace Tests
 		public void G2_TheDoctorTurnsTheNeighboursOrdersIntoSalads()
 		{
 			var doctor = Level(SpecialGuests.Doctor);
+			FillLines();
 			var neighbours = Players.GuestLineList.Where(l => Math.Abs(l.LineCount - doctor.StayPoint) == 1);
+			// a drink for a neighbour, so its order holds something the doctor turns into a salad
+			neighbours.First().GuestList[0].GuestOrder.Info.Add(OrderManager.Instance.OtherOrderList[0].Cmd_Copy());
 			WaitUntil(() => doctor.GetComponent<GuestAction_Doctor>().Active && neighbours.Any(l => l.GuestList.Count > 0));
 			Assert.Equal("不健康2", Spine(doctor));
 			Assert.True(doctor.SkillMode);
@@ -65,6 +75,7 @@ namespace Tests
 		public void G2_TheSeaGodDoctorWantsSaladsAndMakesItsNeighboursWantThemToo()
 		{
 			var doctor = Level(SpecialGuests.Doctor_SeaGod);
+			FillLines();
 			Assert.All(doctor.GuestOrder.Info, o => Assert.Equal("沙拉", o.OrderType));
 			WaitUntil(() => doctor.GetComponent<GuestAction_Doctor_SeaGod>().Active);
 			var neighbours = Players.GuestLineList.Where(l => Math.Abs(l.LineCount - doctor.StayPoint) == 1 && l.GuestList.Count > 0).ToList();
@@ -117,6 +128,7 @@ namespace Tests
 		public void G4_TheSeaGodAddsOrdersOrRefillsTheStations()
 		{
 			var god = Level(SpecialGuests.SeaGod);
+			FillLines();
 			var skill = god.GetComponent<GuestAction_SeaGod>();
 			WaitUntil(() => skill.SkillReady);
 			if (skill.SkillType == 0)
