@@ -5,7 +5,7 @@ namespace Play
 {
 	/// <summary>
 	/// The object that outlives every scene, with the game's data as its Inspector would hold it:
-	/// two maps with two modes of 25 levels each and the ice-cream shop's five levels (105 levels, level 0 the first), a handful of
+	/// two maps with two modes of 25 levels each (the first map's levels 5, 15, ... count likes and 8, 18, ... set a tip target) and the ice-cream shop's five levels (105 levels, level 0 the first), a handful of
 	/// upgrades, the characters they train and the guest types. The special guests unlock one after
 	/// another in the first map's levels 11-24 (the thieves and pests come from level 10); the second map's first levels (25, 26, ...) each list
 	/// one special guest only (QuestData.GuestTypeList), who opens that level: see Introductions.
@@ -68,8 +68,8 @@ namespace Play
 							StarScore_2 = 60 + id * 10,
 							StarScore_3 = 90 + id * 15,
 							HPLimit = mode == 1,
-							LikeMode = n % 10 == 5,
-							TipValue = n % 10 == 8 ? 10 : 0,
+							LikeMode = map == 0 && n % 10 == 5,
+							TipValue = map == 0 && n % 10 == 8 ? 10 : 0,
 							Locked = n == LevelsPerMap && mode == 1,
 						});
 						data.AllScoreInfo.Add(new ScoreInfo { QuestNum = id });

@@ -42,7 +42,8 @@ namespace Tests
 		public void G1_TheAvengerJumpsToANeighbourLineAndPunchesItsHeadOut()
 		{
 			var avenger = Level(SpecialGuests.Avenger);
-			Assert.Equal(8, avenger.GuestOrder.Info.Count(o => o.OrderType == "汉堡"));
+			// Four burgers and one more every 5 levels past his unlock: level 25, unlocked at 11.
+			Assert.Equal(6, avenger.GuestOrder.Info.Count(o => o.OrderType == "汉堡"));
 			int line = avenger.StayPoint;
 			WaitUntil(() => avenger.StayPoint != line);
 			var victim = Players.GuestLineList[avenger.StayPoint].GuestList[1];
