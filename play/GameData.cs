@@ -5,14 +5,16 @@ namespace Play
 {
 	/// <summary>
 	/// The object that outlives every scene, with the game's data as its Inspector would hold it:
-	/// two maps with two modes of 25 levels each (100 levels, level 0 the first), a handful of
+	/// two maps with two modes of 25 levels each (the first map's levels 5, 15, ... count likes and 8, 18, ... set a tip target) and the ice-cream shop's five levels (105 levels, level 0 the first), a handful of
 	/// upgrades, the characters they train and the guest types. The special guests unlock one after
-	/// another in the first map's levels 3-24; the second map's first levels (25, 26, ...) each list
+	/// another in the first map's levels 11-24 (the thieves and pests come from level 10); the second map's first levels (25, 26, ...) each list
 	/// one special guest only (QuestData.GuestTypeList), who opens that level: see Introductions.
 	/// </summary>
 	public static class GameData
 	{
 		public const int Maps = 2, Modes = 2, LevelsPerMap = 25;
+		/// <summary>The third area: the ice-cream shop, with a few levels of the first mode after the 100 others.</summary>
+		public const int IceMap = 2, IceLevels = 5;
 
 		/// <summary>Makes the kept object once; later scenes find it already there.</summary>
 		public static void Ensure()
@@ -52,6 +54,7 @@ namespace Play
 			data.AllScoreInfo = new List<ScoreInfo>();
 			int id = 0;
 			for (int mode = 0; mode < Modes; mode++)
+			{
 				for (int map = 0; map < Maps; map++)
 					for (int n = 1; n <= LevelsPerMap; n++, id++)
 					{
@@ -65,12 +68,19 @@ namespace Play
 							StarScore_2 = 60 + id * 10,
 							StarScore_3 = 90 + id * 15,
 							HPLimit = mode == 1,
-							LikeMode = n % 10 == 5,
-							TipValue = n % 10 == 8 ? 10 : 0,
+							LikeMode = map == 0 && n % 10 == 5,
+							TipValue = map == 0 && n % 10 == 8 ? 10 : 0,
 							Locked = n == LevelsPerMap && mode == 1,
 						});
 						data.AllScoreInfo.Add(new ScoreInfo { QuestNum = id });
 					}
+				// The ice-cream shop's levels follow the second map's in the first mode.
+				for (int n = 1; n <= IceLevels && mode == 0; n++, id++)
+				{
+					data.AllQuestData.Add(new QuestData { MapMode = IceMap, TrueQuestNum = id, QuestNum = n, StarScore_1 = 30, StarScore_2 = 60, StarScore_3 = 90 });
+					data.AllScoreInfo.Add(new ScoreInfo { QuestNum = id });
+				}
+			}
 			data.CharacterInfoList = new List<LvUpCharacterInfo>
 			{
 				new LvUpCharacterInfo { Type = "厨师" },
@@ -97,7 +107,7 @@ namespace Play
 			};
 			for (int i = 0; i < Introductions.Length; i++)
 			{
-				int unlock = 3 + i * 21 / (Introductions.Length - 1);
+				int unlock = 11 + i * 13 / (Introductions.Length - 1);
 				data.AllGuestInfo.Add(new GuestTypeInfo { GuestID = Introductions[i], UnlockQuest = unlock });
 				if (Introductions[i] == SpecialGuests.BarnacleBoy)
 					data.AllGuestInfo.Add(new GuestTypeInfo { GuestID = SpecialGuests.MermaidMan, UnlockQuest = unlock });

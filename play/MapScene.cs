@@ -7,7 +7,7 @@ namespace Play
 	/// <summary>The map (area select): areas, mode tabs, infinity, currencies, workshop, the car.</summary>
 	static class MapScene
 	{
-		public static readonly int[] NeedLvUpPoint = { 0, 3 };
+		public static readonly int[] NeedLvUpPoint = { 0, 3, 6 };
 
 		public static void Build()
 		{
@@ -50,7 +50,7 @@ namespace Play
 				m.MapButtons = new List<MapSelect_Button>();
 			});
 
-			for (int map = 0; map < GameData.Maps; map++)
+			for (int map = 0; map <= GameData.IceMap; map++)
 			{
 				var area = Make.Go("地图按钮_" + map, start);
 				var b = Make.Add<MapSelect_Button>(area, a =>
@@ -97,7 +97,7 @@ namespace Play
 			Make.Add<RogueMode_DataTransmitter>(infinity.gameObject, r =>
 			{
 				r.RogueSceneID = "MainScene_Infinity";
-				r.RogueQuestData = new QuestData { MapMode = -1, TrueQuestNum = -1, StarScore_1 = 100, StarScore_2 = 200, StarScore_3 = 300, HPLimit = true };
+				r.RogueQuestData = new QuestData { MapMode = -1, TrueQuestNum = 100, StarScore_1 = 100, StarScore_2 = 200, StarScore_3 = 300, HPLimit = true };
 			});
 
 			Make.Button("抽奖", start, manager.Cmd_ExtraInfoShow_Lottery);

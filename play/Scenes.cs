@@ -13,6 +13,8 @@ namespace Play
 			["QuestScene"] = QuestScene.Build, ["DataResetScene"] = DataResetScene.Build,
 			["MainScene_Normal"] = MainScene_Normal.Build,
 			["DiningCarScene"] = DiningCarScene.Build,
+			[IceScene.Name] = IceScene.Build,
+			["MainScene_Infinity"] = MainScene_Normal.Build,
 			[WorkShopScene.Name] = WorkShopScene.Build,
 		};
 
