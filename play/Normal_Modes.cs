@@ -6,7 +6,7 @@ namespace Play
 {
 	/// <summary>
 	/// The settlement a level carries by its mode, in place of the normal one: the Infinity run
-	/// (scene "MainScene_Infinity"), a tip-target level (QuestData.TipValue) or a like-mode level
+	/// (scene "MainScene_Infinity", or the workshop's "WS_MainScene_Infinity"), a tip-target level (QuestData.TipValue) or a like-mode level
 	/// (QuestData.LikeMode), each with its HUD parts and result panel prefab.
 	/// </summary>
 	static class Normal_Modes
@@ -15,7 +15,7 @@ namespace Play
 		public static bool Finish(GameObject managers, GameObject hud, GameObject combo, GameObject finishGrid, GameObject hpGrid)
 		{
 			var level = (QuestData_Calculator.Instance ?? Host.Find("游戏数据").GetComponent<QuestData_Calculator>()).SelectQuestData;
-			if (SceneManager.GetActiveScene().name == "MainScene_Infinity")
+			if (SceneManager.GetActiveScene().name.EndsWith("MainScene_Infinity"))
 			{
 				Make.Add<RogueMode_Manager>(managers);
 				Make.Add<InfinityMode_ComboShow>(combo, c => c.Manager = combo.GetComponent<ComboManager>());

@@ -15,7 +15,7 @@ namespace Play
 			["DiningCarScene"] = DiningCarScene.Build,
 			[IceScene.Name] = IceScene.Build,
 			["MainScene_Infinity"] = MainScene_Normal.Build,
-			[WorkShopScene.Name] = WorkShopScene.Build,
+			[WorkShopScene.Name] = WorkShopScene.Build, [WorkShopScene.InfinityName] = WorkShopScene.Build,
 		};
 
 		public static void Build(string name)

@@ -12,11 +12,13 @@ namespace Play
 	/// (the special guests' skills, the upgrade helpers, the result) swapped for that twin, keeping
 	/// its Inspector values, and the WorkShop_Manager with the random upgrade panel. The run's level
 	/// data brings the special guests that have a twin; its upgrade picks are the helpers that
-	/// re-read their level (LvUpUnit). The map's workshop panel starts it (Entry).
+	/// re-read their level (LvUpUnit). The map's workshop panel starts it (Entry) as a plain run, a
+	/// tip-target run (its level data has a TipValue) or an Infinity run (its own scene, whose name
+	/// ends as the Infinity run's does), each ending on its mode's workshop result.
 	/// </summary>
 	public static class WorkShopScene
 	{
-		public const string Name = "WS_MainScene_Normal";
+		public const string Name = "WS_MainScene_Normal", InfinityName = "WS_MainScene_Infinity";
 
 		static readonly Dictionary<Type, Type> Twins = new Dictionary<Type, Type>
 		{
@@ -36,6 +38,8 @@ namespace Play
 			[typeof(Lvup_AutoChangeSpeedUp_SeaGod)] = typeof(Lvup_AutoChangeSpeedUp_SeaGod_WS),
 			[typeof(Lvup_AutoChangeSpeedUp_SeaGod_Deepfrid)] = typeof(Lvup_AutoChangeSpeedUp_SeaGod_Deepfrid_WS),
 			[typeof(QuestData_GameFinishInfo)] = typeof(QuestData_GameFinishInfo_WS),
+			[typeof(QuestData_GameFinishInfo_Tip)] = typeof(QuestData_GameFinishInfo_Tip_WS),
+			[typeof(QuestData_GameFinishInfo_Rogue)] = typeof(QuestData_GameFinishInfo_Rogue_WS),
 		};
 
 		/// <summary>The run's level: the special guests that have a workshop twin, every one unlocked.</summary>
@@ -47,12 +51,18 @@ namespace Play
 			return run;
 		}
 
-		/// <summary>On the map: the workshop panel's start button enters the run.</summary>
+		/// <summary>On the map: the workshop panel's start buttons enter a plain, a tip-target or an Infinity run.</summary>
 		public static void Entry(WorkShop_Manager workshop, GameObject panel)
 		{
-			workshop.WorkShopSceneIDList.Add(Name);
-			workshop.WorkShopQuestDataList.Add(RunData());
+			var tip = RunData();
+			tip.TipValue = 15;
+			var infinity = RunData();
+			infinity.HPLimit = true;
+			workshop.WorkShopSceneIDList.AddRange(new[] { Name, Name, InfinityName });
+			workshop.WorkShopQuestDataList.AddRange(new[] { RunData(), tip, infinity });
 			Make.Button("开始工坊", panel, () => workshop.Cmd_EnterWorkShop(0));
+			Make.Button("小费工坊", panel, () => workshop.Cmd_EnterWorkShop(1));
+			Make.Button("无尽工坊", panel, () => workshop.Cmd_EnterWorkShop(2));
 		}
 
 		public static void Build()

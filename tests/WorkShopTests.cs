@@ -65,6 +65,20 @@ namespace Tests
 			Assert.Equal(0, Level("自动按压"));
 		}
 
+		[Theory]
+		[InlineData("小费工坊", "小费结算界面(Clone)")]
+		[InlineData("无尽工坊", "无尽结算界面(Clone)")]
+		public void TheTipAndInfinityWorkshopRunsEndOnTheirResults(string start, string result)
+		{
+			Open("MapScene");
+			Do("wait 4");
+			Do("click 工坊按钮");
+			Do("click " + start);
+			Get<WorkShop_Manager>("关卡管理").SelectionTime = float.MaxValue;
+			for (int i = 0; i < 100 && Find(result) == null; i++) Do("wait 1");
+			Assert.NotNull(Find(result));
+		}
+
 		[Fact]
 		public void APickRaisesItsHelpersLevel()
 		{
