@@ -3,15 +3,14 @@ using UnityEngine;
 /// <summary>
 /// 血量图标：第HP颗心，管理器的血量低于HP时显示失去状态
 /// One life icon made by a settlement script, which sets HP (1-based) and its own reference. Each
-/// frame the icon compares HP with its manager's PlayerHP. Manager_I is held as MonoBehaviour
-/// until the ice settlement joins the build; its icons stay full.
+/// frame the icon compares HP with its manager's PlayerHP.
 /// </summary>
 public class GameFinishInfo_HP : MonoBehaviour
 {
 	[Tooltip("普通关卡的结算管理器")]
 	public QuestData_GameFinishInfo Manager_N;
 	[Tooltip("冰淇淋关卡的结算管理器")]
-	public MonoBehaviour Manager_I;
+	public QuestData_GameFinishInfo_Ice Manager_I;
 	[Tooltip("无尽模式的结算管理器")]
 	public QuestData_GameFinishInfo_Rogue Manager_R;
 	[Tooltip("小费关卡的结算管理器")]
@@ -52,6 +51,10 @@ public class GameFinishInfo_HP : MonoBehaviour
 		if (Manager_R != null)
 		{
 			return Manager_R.PlayerHP;
+		}
+		if (Manager_I != null)
+		{
+			return Manager_I.PlayerHP;
 		}
 		return HP;
 	}
