@@ -9,7 +9,6 @@ namespace Spine.Unity
 	public class SkeletonDataAsset : UnityEngine.Object
 	{
 		public SkeletonData Data = new SkeletonData();
-		public SkeletonData GetSkeletonData(bool quiet) => Data;
 	}
 
 	public class SkeletonGraphic : UnityEngine.UI.Graphic, IEngineUpdate

@@ -48,7 +48,6 @@ namespace Spine
 		public SkeletonData Data { get; }
 		public Skin Skin { get; private set; }
 		public void SetSkin(Skin newSkin) => Skin = newSkin;
-		public void SetSkin(string skinName) => Skin = Data.FindSkin(skinName);
 		public void SetSlotsToSetupPose() { }
 	}
 
@@ -58,7 +57,6 @@ namespace Spine
 		public Animation Animation { get; internal set; }
 		public bool Loop { get; set; }
 		public int TrackIndex { get; internal set; }
-		public float TrackTime => time;
 		public override string ToString() => Animation?.Name;
 	}
 

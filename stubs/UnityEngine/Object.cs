@@ -253,7 +253,6 @@ namespace UnityEngine
 		}
 
 		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
 
 		public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
 	}
