@@ -31,14 +31,6 @@ public class DailyManager : MonoBehaviour
 		SaveDaily = NowDaily;
 	}
 
-	private void OnDestroy()
-	{
-		if (Instance == this)
-		{
-			Instance = null;
-		}
-	}
-
 	/// <summary>
 	/// 过去若干天
 	/// </summary>

@@ -32,14 +32,6 @@ public class EventCenter : MonoBehaviour
 		}
 	}
 
-	private void OnDestroy()
-	{
-		if (Instance == this)
-		{
-			Instance = null;
-		}
-	}
-
 	/// <summary>
 	/// 返回对应ID的事件，没有则登记一个新的（未激活）
 	/// </summary>

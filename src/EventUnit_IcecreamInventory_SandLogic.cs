@@ -28,14 +28,6 @@ public class EventUnit_IcecreamInventory_SandLogic : MonoBehaviour
 		Instance = this;
 	}
 
-	private void OnDestroy()
-	{
-		if (Instance == this)
-		{
-			Instance = null;
-		}
-	}
-
 	/// <summary>
 	/// 包装类型对应的菜品类型
 	/// </summary>

@@ -30,14 +30,6 @@ public class EventUnit_IcecreamInventory_SetAlpha : MonoBehaviour
 		Instance = this;
 	}
 
-	private void OnDestroy()
-	{
-		if (Instance == this)
-		{
-			Instance = null;
-		}
-	}
-
 	/// <summary>
 	/// 只有目标冰淇淋不透明，目标为空时全部不透明
 	/// </summary>

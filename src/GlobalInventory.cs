@@ -28,14 +28,6 @@ public class GlobalInventory : MonoBehaviour
 		Instance = this;
 	}
 
-	private void OnDestroy()
-	{
-		if (Instance == this)
-		{
-			Instance = null;
-		}
-	}
-
 	public void Cmd_AddInventory(EventUnit_Inventory Inventory)
 	{
 		if (Inventory != null && !InventoryList.Contains(Inventory))

@@ -34,14 +34,6 @@ public class IcePlayerSpeedManager : MonoBehaviour
 		SandOrderEvent.AddListener(Cmd_SandOrder);
 	}
 
-	private void OnDestroy()
-	{
-		if (Instance == this)
-		{
-			Instance = null;
-		}
-	}
-
 	/// <summary>
 	/// 送出了一份冰淇淋
 	/// </summary>

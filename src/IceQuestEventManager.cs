@@ -45,14 +45,6 @@ public class IceQuestEventManager : MonoBehaviour
 		Instance = this;
 	}
 
-	private void OnDestroy()
-	{
-		if (Instance == this)
-		{
-			Instance = null;
-		}
-	}
-
 	private void Update()
 	{
 		if (!Opened)

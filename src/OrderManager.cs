@@ -42,14 +42,6 @@ public class OrderManager : MonoBehaviour
 		Instance = this;
 	}
 
-	private void OnDestroy()
-	{
-		if (Instance == this)
-		{
-			Instance = null;
-		}
-	}
-
 	/// <summary>
 	/// 生成一位客人的订单，包含OrderCount份菜
 	/// </summary>

@@ -89,14 +89,6 @@ public class PlayerDataManager : MonoBehaviour
 		Instance = this;
 	}
 
-	private void OnDestroy()
-	{
-		if (Instance == this)
-		{
-			Instance = null;
-		}
-	}
-
 	private void Start()
 	{
 		for (int i = 0; i < GuestLineList.Count; i++)

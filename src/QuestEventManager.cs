@@ -56,14 +56,6 @@ public class QuestEventManager : MonoBehaviour
 		Instance = this;
 	}
 
-	private void OnDestroy()
-	{
-		if (Instance == this)
-		{
-			Instance = null;
-		}
-	}
-
 	private void Start()
 	{
 		QuestStart = false;

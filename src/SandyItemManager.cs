@@ -33,14 +33,6 @@ public class SandyItemManager : MonoBehaviour
 		Instance = this;
 	}
 
-	private void OnDestroy()
-	{
-		if (Instance == this)
-		{
-			Instance = null;
-		}
-	}
-
 	private void Start()
 	{
 		Cmd_RefreshInfo();

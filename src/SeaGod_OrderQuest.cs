@@ -30,14 +30,6 @@ public class SeaGod_OrderQuest : MonoBehaviour
 		Instance = this;
 	}
 
-	private void OnDestroy()
-	{
-		if (Instance == this)
-		{
-			Instance = null;
-		}
-	}
-
 	private void Start()
 	{
 		QuestUnit.SetActive(false);

@@ -27,14 +27,6 @@ public class UI_Icecream_Spoon : MonoBehaviour
 		Instance = this;
 	}
 
-	private void OnDestroy()
-	{
-		if (Instance == this)
-		{
-			Instance = null;
-		}
-	}
-
 	private void Update()
 	{
 		foreach (EventUnit_Transport_Out Button in ScoopButtons)

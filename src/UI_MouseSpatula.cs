@@ -30,14 +30,6 @@ public class UI_MouseSpatula : MonoBehaviour
 		Instance = this;
 	}
 
-	private void OnDestroy()
-	{
-		if (Instance == this)
-		{
-			Instance = null;
-		}
-	}
-
 	private void Update()
 	{
 		transform.position = Input.mousePosition;

@@ -21,14 +21,6 @@ public class UI_SceneAnimater : MonoBehaviour
 		Instance = this;
 	}
 
-	private void OnDestroy()
-	{
-		if (Instance == this)
-		{
-			Instance = null;
-		}
-	}
-
 	/// <summary>
 	/// 播放场景动画
 	/// </summary>
