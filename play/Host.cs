@@ -177,6 +177,10 @@ namespace Play
 						if (x.sprite != null) text.Append($" sprite:{x.sprite.name}");
 						break;
 					case Button x: text.Append(x.enabled && x.interactable ? " [button]" : " [button-off]"); break;
+					case AudioSource x:
+						text.Append(" {AudioSource}");
+						if (x.LastPlayed != null) text.Append($" played:{x.LastPlayed.name}");
+						break;
 					case Animator x: text.Append($" anim:{x.CurrentState}@{x.GetCurrentAnimatorStateInfo(0).normalizedTime:0.##}"); break;
 					case Behaviour b: text.Append(" {").Append(c.GetType().Name).Append(b.enabled ? "" : " off").Append('}'); break;
 				}

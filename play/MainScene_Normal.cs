@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -86,7 +87,7 @@ namespace Play
 				p.MinOrderCount = 1;
 				p.MaxOrderCount = 2;
 				p.CoinRandomValue = new Vector2(40, 20);
-				p.GuestInfoList = new List<GuestInfo> { new GuestInfo { GuestType = 0, Guest_Prefab = Make.Prefab(GuestBody("顾客预制体_普通", out _)), GuestRate = 3 } };
+				p.GuestInfoList = new List<GuestInfo> { new GuestInfo { GuestType = 0, Guest_Prefab = PlainGuest(), GuestRate = 3 } };
 				for (int i = 0; i < 3; i++)
 				{
 					p.GuestLineList.Add(new GuestLine { LineCount = i, LinePoint = Place("队伍" + i, area, -400 + 400 * i, 0), LineSpace = new Vector2(0, 150) });
@@ -304,6 +305,25 @@ namespace Play
 				};
 			});
 			return guest;
+		}
+
+		/// <summary>
+		/// The plain guest: the body with the shared look driver GuestAction_Spine_PatrickStar, wired as on
+		/// the special guests, on a skeleton with the 通用_ animations and the skin 客人/普通 it asks for.
+		/// </summary>
+		static GameObject PlainGuest()
+		{
+			var guest = GuestBody("顾客预制体_普通", out var action);
+			var spine = guest.transform.Find("形象").GetComponent<SkeletonGraphic>();
+			foreach (var a in new[] { "通用_走动", "通用_待机", "通用_吃冰", "通用_找东西" }) spine.skeletonDataAsset.Data.FindAnimation(a);
+			spine.skeletonDataAsset.Data.Skins.Add(new Spine.Skin("客人/普通"));
+			Make.Add<GuestAction_Spine_PatrickStar>(guest, s =>
+			{
+				s.Action = action;
+				s.CurrectSpine = spine;
+				s.ArtRect = spine.transform;
+			});
+			return Make.Prefab(guest);
 		}
 
 		/// <summary>"Prefab/Coin": a pooled note, picked up by hover.</summary>

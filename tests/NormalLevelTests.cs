@@ -1,4 +1,5 @@
 using System.Linq;
+using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -54,11 +55,23 @@ namespace Tests
 		}
 
 		[Fact]
-		public void N4_AGuestSpeaksOnArrivingAndOrdering()
+		public void N4_APlainGuestWalksWaitsAndLeavesOnItsAnimationsAndSpeaks()
 		{
-			Head();
+			while (Find("顾客网格").transform.childCount == 0) Do("wait 0.1");
 			Do("wait 0.1");
+			var look = Find("顾客网格").GetComponentInChildren<SkeletonGraphic>();
+			Assert.Equal("通用_走动", look.AnimationState.GetCurrent(0).Animation.Name);
+			Assert.Equal("客人/普通", look.Skeleton.Skin.Name);
+
+			var guest = Head();
+			Do("wait 0.1");
+			Assert.Equal("通用_待机", guest.GetComponentInChildren<SkeletonGraphic>().AnimationState.GetCurrent(0).Animation.Name);
 			Assert.Equal("顾客_点单", GlobalInventory.Instance.SpeakEffectPlayer.LastPlayed.name);
+
+			Serve(guest);
+			Do("wait 0.1");
+			Assert.Equal("通用_走动", guest.GetComponentInChildren<SkeletonGraphic>().AnimationState.GetCurrent(0).Animation.Name);
+			Assert.Equal("顾客_满意", GlobalInventory.Instance.SpeakEffectPlayer.LastPlayed.name);
 		}
 
 		[Fact]
