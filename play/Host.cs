@@ -127,7 +127,7 @@ namespace Play
 			if (button == null) return go.name + " has no button";
 			if (!go.activeInHierarchy || !button.enabled || !button.interactable) return go.name + " does not take clicks now";
 			Input.mousePosition = go.transform.position;
-			button.onClick.Invoke();
+			PlayerLoop.RaiseEvent(button.onClick.Invoke);
 			return Done();
 		}
 
@@ -136,13 +136,16 @@ namespace Play
 		{
 			Input.mousePosition = under.transform.position;
 			var data = new PointerEventData { pointerCurrentRaycast = new RaycastResult { gameObject = under }, position = under.transform.position };
-			for (Transform t = go.transform; t != null; t = t.parent)
+			PlayerLoop.RaiseEvent(() =>
 			{
-				var handlers = t.gameObject.GetComponents<T>().Where(h => !(h is Behaviour b) || b.isActiveAndEnabled).ToList();
-				if (handlers.Count == 0) continue;
-				foreach (var h in handlers) call(h, data);
-				return;
-			}
+				for (Transform t = go.transform; t != null; t = t.parent)
+				{
+					var handlers = t.gameObject.GetComponents<T>().Where(h => !(h is Behaviour b) || b.isActiveAndEnabled).ToList();
+					if (handlers.Count == 0) continue;
+					foreach (var h in handlers) call(h, data);
+					return;
+				}
+			});
 		}
 
 		/// <summary>The tree under an object (or every root) with what a player would see of each.</summary>

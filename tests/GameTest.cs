@@ -38,10 +38,13 @@ namespace Tests
 
 		protected static QuestData_Calculator Data => QuestData_Calculator.Instance;
 
+		/// <summary>Ends the game; a test fails if the game's code threw in any frame of it.</summary>
 		public void Dispose()
 		{
+			var thrown = PlayerLoop.Exceptions.ToArray();
 			PlayerLoop.Reset();
 			if (Directory.Exists(SaveDir)) Directory.Delete(SaveDir, true);
+			Assert.Empty(thrown);
 		}
 	}
 }

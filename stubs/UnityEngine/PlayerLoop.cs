@@ -22,8 +22,8 @@ namespace UnityEngine
 		/// <summary>Builds the named scene's objects; set by the host.</summary>
 		public static Action<string> SceneBuilder;
 		public static string ActiveScene { get; private set; } = "";
-		/// <summary>Errors logged or thrown by the game's code since the last Reset.</summary>
-		public static readonly List<string> Errors = new List<string>();
+		/// <summary>What the game's code threw in a message since the last Reset; the engine logs it and goes on.</summary>
+		public static readonly List<Exception> Exceptions = new List<Exception>();
 
 		public static IEnumerable<GameObject> Roots => roots.ToList();
 
@@ -34,7 +34,7 @@ namespace UnityEngine
 			all.Clear();
 			deferred.Clear();
 			toDestroy.Clear();
-			Errors.Clear();
+			Exceptions.Clear();
 			suspended = 0;
 			pendingScene = null;
 			ActiveScene = "";
@@ -125,6 +125,7 @@ namespace UnityEngine
 			try { m.Invoke(c, args); }
 			catch (TargetInvocationException e)
 			{
+				Exceptions.Add(e.InnerException);
 				Debug.LogError($"{message} of {c.GetType().Name} on {c.gameObject.name}: {e.InnerException}");
 			}
 		}
@@ -159,6 +160,18 @@ namespace UnityEngine
 			foreach (var c in frame)
 				if (c is IEngineUpdate u && !c.destroyed && c is Behaviour b && b.isActiveAndEnabled) u.EngineUpdate(Time.deltaTime);
 			inFrame = false;
+			EndOfFrame();
+		}
+
+		/// <summary>
+		/// A pointer event, raised as the event system does after the frame's updates: what it destroys
+		/// or loads goes at that frame's end, before the next frame's Start.
+		/// </summary>
+		public static void RaiseEvent(Action raise)
+		{
+			inFrame = true;
+			try { raise(); }
+			finally { inFrame = false; }
 			EndOfFrame();
 		}
 
@@ -241,8 +254,6 @@ namespace UnityEngine
 					if (go.name == name && go.activeInHierarchy) return go;
 			return null;
 		}
-
-		internal static void Error(string text) => Errors.Add(text);
 	}
 
 	/// <summary>The engine's own per-frame work of a component (animators, skeletons).</summary>

@@ -44,11 +44,7 @@ namespace UnityEngine
 		public static void Log(object message) => Output.WriteLine(message);
 		public static void LogWarning(object message) => Output.WriteLine("warning: " + message);
 
-		public static void LogError(object message)
-		{
-			Output.WriteLine("error: " + message);
-			PlayerLoop.Error(message?.ToString());
-		}
+		public static void LogError(object message) => Output.WriteLine("error: " + message);
 	}
 
 	public static class Application
