@@ -419,6 +419,7 @@ namespace Play
 				p.Icon = pop;
 				p.Rect = pop.GetComponent<RectTransform>();
 				p.CurrectPhace = 1;
+				p.PaySelection_LocalSave = -1;
 				p.PaySelectionIcon = new List<GivePayInfo>();
 				foreach (var pay in new[] { "金币", "勋章", "金币和勋章", "空钱包" })
 					p.PaySelectionIcon.Add(new GivePayInfo { Name = pay, SpriteInfo = Make.Sprite("付款_" + pay), Size = new Vector2(60, 60) });

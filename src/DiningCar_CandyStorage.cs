@@ -5,8 +5,8 @@ using UnityEngine.UI;
 /// 餐车糖果库：收下客人带来的糖果
 /// In the dining-car scene a guest served in time brings a candy (GuestAction_DiningCar_Candy): it
 /// moves "糖果入库位置" to itself, raises CandyInEvent and EventCenter.ChangeEvent. This listener then
-/// stores the candy in LootManager.CandyCount. While fewer than MaxCandy candies were stored this
-/// level, CandyAbleEvent is active, which the guests need to bring one.
+/// stores the candy in LootManager.CandyCount. CandyAbleEvent, which the guests need to bring one,
+/// stays active.
 /// </summary>
 public class DiningCar_CandyStorage : MonoBehaviour
 {
@@ -14,10 +14,6 @@ public class DiningCar_CandyStorage : MonoBehaviour
 	public PremiseEventInfo CandyAbleEvent;
 	[Tooltip("糖果入库事件")]
 	public PremiseEventInfo CandyInEvent;
-	[Tooltip("本关最多收下的糖果数")]
-	public int MaxCandy = 10;
-	[Tooltip("本关已收下的糖果数")]
-	public int StoredCount;
 	[Tooltip("糖果数显示")]
 	public Text Candy_Show;
 	[Tooltip("入库音效")]
@@ -27,7 +23,7 @@ public class DiningCar_CandyStorage : MonoBehaviour
 	{
 		CandyAbleEvent.Cmd_LoadEvent();
 		CandyInEvent.Cmd_LoadEvent();
-		CandyAbleEvent.PremiseEvent.Active = StoredCount < MaxCandy;
+		CandyAbleEvent.PremiseEvent.Active = true;
 		EventCenter.Instance.ChangeEvent.AddListener(Cmd_CandyInConfirm);
 		Cmd_RefreshInfo();
 	}
@@ -50,16 +46,11 @@ public class DiningCar_CandyStorage : MonoBehaviour
 			return;
 		}
 		CandyInEvent.PremiseEvent.Active = false;
-		StoredCount++;
-		if (LootManager.Instance != null)
-		{
-			LootManager.Instance.CandyCount++;
-		}
+		LootManager.Instance.CandyCount++;
 		if (StoreSoundEffect != null && GlobalInventory.Instance != null)
 		{
 			GlobalInventory.Instance.SoundEffectPlayer.PlayOneShot(StoreSoundEffect);
 		}
-		CandyAbleEvent.PremiseEvent.Active = StoredCount < MaxCandy;
 		Cmd_RefreshInfo();
 	}
 
@@ -67,7 +58,7 @@ public class DiningCar_CandyStorage : MonoBehaviour
 	{
 		if (Candy_Show != null)
 		{
-			Candy_Show.text = "糖果" + (LootManager.Instance != null ? LootManager.Instance.CandyCount : StoredCount);
+			Candy_Show.text = "糖果" + LootManager.Instance.CandyCount;
 		}
 	}
 }

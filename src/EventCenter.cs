@@ -26,10 +26,6 @@ public class EventCenter : MonoBehaviour
 			return;
 		}
 		Instance = this;
-		if (ChangeEvent == null)
-		{
-			ChangeEvent = new UnityEvent();
-		}
 	}
 
 	/// <summary>
@@ -37,10 +33,6 @@ public class EventCenter : MonoBehaviour
 	/// </summary>
 	public EventInfoData Cmd_ReturnCurrectEvent(string EventID)
 	{
-		if (EventID == null)
-		{
-			EventID = "";
-		}
 		foreach (EventInfoData Info in EventList)
 		{
 			if (Info.EventID == EventID)
@@ -51,13 +43,5 @@ public class EventCenter : MonoBehaviour
 		EventInfoData NewInfo = new EventInfoData { EventID = EventID, Active = false };
 		EventList.Add(NewInfo);
 		return NewInfo;
-	}
-
-	/// <summary>
-	/// 触发（激活）对应ID的事件
-	/// </summary>
-	public void Cmd_ActiveEvent(string EventID)
-	{
-		Cmd_ReturnCurrectEvent(EventID).Active = true;
 	}
 }

@@ -164,7 +164,7 @@ public class EventUnit_Icecream_GetSource_Single : MonoBehaviour
             }
         }
         //开始拖动
-        if (TempCheckInput && !Using && Able)
+        if (TempCheckInput && !Using)
 
         {
             Using = true;

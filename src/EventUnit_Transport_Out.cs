@@ -82,10 +82,14 @@ public class EventUnit_Transport_Out : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 按下按钮
+	/// 按下按钮；禁用（类型4）的按钮按不下
 	/// </summary>
 	public void Cmd_ButtonDown_Active()
 	{
+		if (ButtonType == 4)
+		{
+			return;
+		}
 		ActiveTimer = 0.1f;
 		Active = true;
 		if (!Cmd_AbleConfirm() || LeftCount > 0)

@@ -40,19 +40,4 @@ public class GlobalInventory : MonoBehaviour
 	{
 		InventoryList.Remove(Inventory);
 	}
-
-	/// <summary>
-	/// 返回第一个ID相同的仓库
-	/// </summary>
-	public EventUnit_Inventory Cmd_ReturnInventory(string InventoryID)
-	{
-		foreach (EventUnit_Inventory Inventory in InventoryList)
-		{
-			if (Inventory != null && Inventory.InventoryID == InventoryID)
-			{
-				return Inventory;
-			}
-		}
-		return null;
-	}
 }

@@ -46,8 +46,7 @@ public class IceGuestAction_Pop_PatrickStar : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // -1 matches no selection, so the first one chosen, 0 included, sets the icon.
-        PaySelection_LocalSave = -1;
+        
     }
 
     // Update is called once per frame

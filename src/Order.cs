@@ -11,17 +11,4 @@ public class Order
 {
 	[Tooltip("订单里的菜")]
 	public List<OrderInfo> Info = new List<OrderInfo>();
-
-	/// <summary>
-	/// 订单里所有菜的总价
-	/// </summary>
-	public int Cmd_ReturnValue()
-	{
-		int Value = 0;
-		foreach (OrderInfo Dish in Info)
-		{
-			Value += Dish.Value;
-		}
-		return Value;
-	}
 }

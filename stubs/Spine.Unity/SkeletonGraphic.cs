@@ -15,13 +15,12 @@ namespace Spine.Unity
 	{
 		public SkeletonDataAsset skeletonDataAsset;
 		public string startingAnimation = "";
-		public bool startingLoop = true;
 		public Vector2 PhysicsPositionInheritanceFactor { get; set; } = new Vector2(1, 1);
 		[System.NonSerialized] AnimationState state;
 		[System.NonSerialized] Skeleton skeleton;
 
 		public AnimationState AnimationState { get { if (state == null) Initialize(false); return state; } }
-		public Skeleton Skeleton { get { if (state == null) Initialize(false); return skeleton; } set => skeleton = value; }
+		public Skeleton Skeleton { get { if (state == null) Initialize(false); return skeleton; } }
 		public SkeletonData SkeletonData => Skeleton.Data;
 
 		public void Initialize(bool overwrite)
@@ -30,7 +29,7 @@ namespace Spine.Unity
 			if (skeletonDataAsset == null) skeletonDataAsset = new SkeletonDataAsset();
 			skeleton = new Skeleton(skeletonDataAsset.Data);
 			state = new AnimationState(skeletonDataAsset.Data);
-			if (!string.IsNullOrEmpty(startingAnimation)) state.SetAnimation(0, startingAnimation, startingLoop);
+			if (!string.IsNullOrEmpty(startingAnimation)) state.SetAnimation(0, startingAnimation, true);
 		}
 
 		void IEngineUpdate.EngineUpdate(float deltaTime) => AnimationState.Update(deltaTime);

@@ -49,7 +49,6 @@ namespace UnityEngine
 		internal bool isPrefab;
 		internal bool kept;
 
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name)
 		{
