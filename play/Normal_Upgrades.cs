@@ -114,7 +114,7 @@ namespace Play
 				s.SnailMeowSE = Make.Clip("小蜗_喵");
 				s.BasicMoveSpeed = 200;
 				s.MoveSpeedGrow_Lv = 50;
-				s.CalmRate = 0.2f;
+				s.CalmRate = 0.05f;
 			});
 
 			// 吸尘器：冷却后打开自动拾取金币一段时间

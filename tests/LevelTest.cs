@@ -1,4 +1,6 @@
 using System.Linq;
+using Play;
+using UnityEngine;
 using Xunit;
 
 namespace Tests
@@ -9,6 +11,13 @@ namespace Tests
 		protected static PlayerDataManager Players => PlayerDataManager.Instance;
 		protected static QuestEventManager Quest => QuestEventManager.Instance;
 		protected static QuestData_GameFinishInfo Finish => Get<QuestData_GameFinishInfo>("关卡管理");
+
+		/// <summary>Opens a normal level as picking its icon does (`--level N`): that level chosen, then the level scene.</summary>
+		protected void OpenLevel(int level)
+		{
+			GameData.SelectLevel(level);
+			Open("MainScene_Normal");
+		}
 
 		/// <summary>The first guest (of the given type, if any) waiting at the head of a line, after waiting for one if needed.</summary>
 		protected GuestAction Head(int type = -1)
@@ -63,10 +72,11 @@ namespace Tests
 		/// <summary>Serves every dish of the head guest's order; returns that guest.</summary>
 		protected GuestAction ServeHead() => Serve(Head());
 
+		/// <summary>Hovers the coins on the floor until none is left or the level has ended (the game paused).</summary>
 		protected void CollectCoins()
 		{
 			Do("wait 0.1");
-			while (Find("货币网格").transform.childCount > 0)
+			while (Find("货币网格").transform.childCount > 0 && Time.timeScale > 0)
 			{
 				Do("hover " + Find("货币网格").transform.GetChild(0).name);
 				Do("wait 0.3");

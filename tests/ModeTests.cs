@@ -6,17 +6,8 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>The tip-target level, the Infinity run and the like-mode level (R1-R3).</summary>
-	public class ModeTests : GameTest
+	public class ModeTests : LevelTest
 	{
-		/// <summary>Chooses a level as the level select does (it is not in play yet) and opens it.</summary>
-		void Play(int level)
-		{
-			Open("MapScene");
-			Data.SelectQuestData = Data.AllQuestData[level];
-			Data.SelectScoreInfo = Data.AllScoreInfo[level];
-			Open("MainScene_Normal");
-		}
-
 		void EnterInfinity()
 		{
 			Open("MapScene");
@@ -25,52 +16,11 @@ namespace Tests
 			Do("click 无尽模式");
 		}
 
-		GuestAction Head()
+		/// <summary>Serves the head guest and collects the coins.</summary>
+		void ServeAndCollect()
 		{
-			for (int i = 0; i < 100; i++)
-			{
-				var line = PlayerDataManager.Instance.GuestLineList.FirstOrDefault(l => l.GuestList.Count > 0 && l.GuestList[0].GuestPhase == 1);
-				if (line != null) return line.GuestList[0];
-				Do("wait 0.5");
-			}
-			throw new System.Exception("no guest came");
-		}
-
-		/// <summary>Makes and serves every dish of the head guest's order with the station buttons.</summary>
-		void ServeHead()
-		{
-			var guest = Head();
-			while (guest.GuestOrder.Info.Count > 0)
-			{
-				var dish = guest.GuestOrder.Info[0];
-				string place = "汉堡货架_0/汉堡(Clone)";
-				if (dish.OrderType == "饮料")
-				{
-					Do("click 饮料按钮");
-					Do("wait 1.1");
-					Do("click 装杯按钮");
-					place = "饮料货架_0/饮料(Clone)";
-				}
-				else
-				{
-					Do("click 面包按钮");
-					for (int i = dish.OrderList.Where(d => d.ID == "肉饼").Sum(d => d.Count); i > 0; i--) { Do("wait 0.3"); Do("click 肉饼冰箱"); }
-					Do("wait 4.5");
-					Do("click 烤肉台");
-					if (dish.OrderList.Any(d => d.ID == "芝士")) Do("click 芝士按钮");
-					Do("wait 0.3");
-					if (dish.OrderList.Any(d => d.ID == "生菜")) Do("click 生菜按钮");
-					Do("wait 0.3");
-					Do("click 打包按钮");
-				}
-				Do($"drag {place} 队伍{guest.StayPoint}");
-			}
-			Do("wait 0.1");
-			while (Find("货币网格").transform.childCount > 0 && Time.timeScale > 0)
-			{
-				Do("hover 货币网格/Prefab/Coin");
-				Do("wait 0.3");
-			}
+			ServeHead();
+			CollectCoins();
 		}
 
 		/// <summary>A drink made and thrown away: one waste.</summary>
@@ -94,9 +44,9 @@ namespace Tests
 		[Fact]
 		public void R1_TipsFromServedGuestsReachTheTargetAndPassTheLevel()
 		{
-			Play(7);
+			OpenLevel(7);
 			Assert.Equal("5", Text("小费目标"));
-			while (Find("小费结算界面(Clone)") == null) ServeHead();
+			while (Find("小费结算界面(Clone)") == null) ServeAndCollect();
 			int tips = QuestData_GameFinishInfo_Tip.TipCount;
 			Assert.Equal(tips.ToString(), Text("小费数"));
 			Assert.Equal($"{tips}/5", Text("小费结算界面(Clone)/数值"));
@@ -111,7 +61,7 @@ namespace Tests
 		[Fact]
 		public void R1_ATipLevelFailsWhenTimeRunsOutShortOfTheTarget()
 		{
-			Play(7);
+			OpenLevel(7);
 			Do("wait 61.2");
 			Assert.True(Find("小费结算界面(Clone)/未通关").activeSelf);
 			Assert.False(Find("小费结算界面(Clone)/通关").activeSelf);
@@ -127,7 +77,7 @@ namespace Tests
 		{
 			EnterInfinity();
 			Assert.Equal("MainScene_Infinity", Do("scene"));
-			ServeHead();
+			ServeAndCollect();
 			int income = QuestEventManager.Instance.QuestIncome_Now;
 			Assert.True(income > 0);
 			WaitFor("无尽结算界面(Clone)");
@@ -154,8 +104,8 @@ namespace Tests
 		[Fact]
 		public void R3_ALikeLevelEndsOnItsLikePanelAndPaysTheLikes()
 		{
-			Play(4);
-			ServeHead();
+			OpenLevel(4);
+			ServeAndCollect();
 			WaitFor("集赞结算界面(Clone)");
 			Assert.Equal("获赞：", Text("集赞结算界面(Clone)/说明"));
 			Assert.Equal("1", Text("集赞结算界面(Clone)/数值"));
@@ -173,7 +123,7 @@ namespace Tests
 		public void R3_ALikeLevelLostOnLivesShowsOnlyTheGameOverPanel()
 		{
 			Open("MapScene");
-			Play(Data.AllQuestData.FindIndex(q => q.LikeMode && q.HPLimit));
+			OpenLevel(Data.AllQuestData.FindIndex(q => q.LikeMode && q.HPLimit));
 			Do("wait 2");
 			Waste();
 			Waste();

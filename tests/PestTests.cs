@@ -5,20 +5,9 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>The thieves and pests, which come from level 10 on.</summary>
-	public class PestTests : GameTest
+	public class PestTests : LevelTest
 	{
 		public PestTests() => OpenLevel(10);
-
-		/// <summary>Opens a normal level as the level select does: that level chosen, then the level scene.</summary>
-		void OpenLevel(int level)
-		{
-			Open("MainScene_Normal");
-			Data.SelectQuestData = Data.AllQuestData[level];
-			Data.SelectScoreInfo = Data.AllScoreInfo[level];
-			Open("MainScene_Normal");
-		}
-
-		static QuestEventManager Quest => QuestEventManager.Instance;
 
 		/// <summary>Makes a burger with the station buttons; it lands on the burger shelf.</summary>
 		void MakeBurger()

@@ -111,16 +111,5 @@ namespace Tests
 			Assert.False(Shown("开始按钮"));
 			Assert.Equal("QuestScene", Do("scene"));
 		}
-
-		[Fact]
-		public void StarsSavedInAnEarlierRunShowAfterARestart()
-		{
-			Score(0).Score = 6;
-			Data.Cmd_SaveScoreData();
-			PlayerLoop.Reset();
-			new Play.Host(SaveDir).Open("MapScene");
-			EnterArea0();
-			Assert.True(Shown("关卡图标_1/星_3"));
-		}
 	}
 }

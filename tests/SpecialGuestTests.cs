@@ -14,15 +14,11 @@ namespace Tests
 		/// <summary>Opens the level that lists only this special guest; it is the level's first guest.</summary>
 		GuestAction Level(int type)
 		{
-			OpenLevel(type);
+			OpenIntroduction(type);
 			return Head(type);
 		}
 
-		void OpenLevel(int type)
-		{
-			GameData.SelectLevel(GameData.LevelsPerMap + Array.IndexOf(GameData.Introductions, type));
-			Open("MainScene_Normal");
-		}
+		void OpenIntroduction(int type) => OpenLevel(GameData.LevelsPerMap + Array.IndexOf(GameData.Introductions, type));
 
 		static string Spine(GuestAction guest) => guest.GetComponentInChildren<SkeletonGraphic>().AnimationState.GetCurrent(0).Animation.Name;
 
@@ -111,7 +107,7 @@ namespace Tests
 		[Fact]
 		public void G3_ManRaysLaserTurnsAShelfBurgerToDustThatIsSweptAway()
 		{
-			OpenLevel(SpecialGuests.ManRay);
+			OpenIntroduction(SpecialGuests.ManRay);
 			string burger = MakeDish(new OrderInfo { OrderType = "汉堡", OrderList = { new Data_Trans { ID = "面包", Count = 1 }, new Data_Trans { ID = "肉饼", Count = 1 } } });
 			var dish = Find(burger).GetComponent<EventUnit_Inventory>();
 			var manRay = Head(SpecialGuests.ManRay);

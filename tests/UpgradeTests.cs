@@ -4,9 +4,8 @@ using Xunit;
 
 namespace Tests
 {
-	public class UpgradeTests : GameTest
+	public class UpgradeTests : LevelTest
 	{
-		static PlayerDataManager Players => PlayerDataManager.Instance;
 		static EventUnit_AutoChange Grill(string name) => Get<EventUnit_AutoChange>(name);
 		static int Count(string inventory, string item) => Get<EventUnit_Inventory>(inventory).Cmd_ReturnCount(item);
 
@@ -16,47 +15,6 @@ namespace Tests
 			Open("MainScene_Normal");
 			foreach (var (id, lv) in levels) Data.Cmd_ReturnCurrectLvUpInfo(id).NowLv = lv;
 			Open("MainScene_Normal");
-		}
-
-		GuestAction Head()
-		{
-			for (int i = 0; i < 100; i++)
-			{
-				var line = Players.GuestLineList.FirstOrDefault(l => l.GuestList.Count > 0 && l.GuestList[0].GuestPhase == 1);
-				if (line != null) return line.GuestList[0];
-				Do("wait 0.5");
-			}
-			throw new System.Exception("no guest came");
-		}
-
-		/// <summary>Makes and serves every dish of the head guest's order at the stations; returns that guest.</summary>
-		GuestAction ServeHead()
-		{
-			var guest = Head();
-			while (guest.GuestOrder.Info.Count > 0)
-			{
-				var dish = guest.GuestOrder.Info[0];
-				if (dish.OrderType == "饮料")
-				{
-					Do("click 饮料按钮");
-					Do("wait 1.1");
-					Do("click 装杯按钮");
-					Do($"drag 饮料货架_0/饮料(Clone) 队伍{guest.StayPoint}");
-					continue;
-				}
-				Do("click 面包按钮");
-				foreach (var item in dish.OrderList.Where(d => d.ID != "面包"))
-					for (int i = 0; i < item.Count; i++)
-					{
-						Do(item.ID == "肉饼" ? "click 肉饼冰箱" : item.ID == "芝士" ? "click 芝士按钮" : "click 生菜按钮");
-						Do("wait 0.3");
-					}
-				Do("wait 4.5");
-				Do("click 烤肉台");
-				Do("click 打包按钮");
-				Do($"drag 汉堡货架_0/汉堡(Clone) 队伍{guest.StayPoint}");
-			}
-			return guest;
 		}
 
 		static int CoinsOnTheFloor() => Find("货币网格").GetComponentsInChildren<GuestAction_UI_Coin>().Sum(c => c.CoinValue);
@@ -111,6 +69,18 @@ namespace Tests
 			for (int i = 0; i < 100 && !snail.MeowActive; i++) Do("wait 0.2");
 			Assert.Equal("小蜗技能2", snail.CurrectSpine.AnimationState.GetCurrent(0).Animation.Name);
 			Assert.Contains(Players.GuestLineList.Where(l => l.GuestList.Count > 0), l => l.GuestList[0].GetComponentInChildren<GuestAction_UI_Timer>().BarAni.CurrentState == "耐心条_震动");
+		}
+
+		[Fact]
+		public void AtTheSnailsTopLevelAnUnservedGuestStillRunsOutOfPatience()
+		{
+			Play(("小蜗", 3));
+			var guest = Head();
+			Do("wait 0.1");
+			float patience = guest.KeepTime, waited = 0;
+			for (; waited < 3 * patience && guest != null && guest.GuestPhase == 1; waited += 0.5f) Do("wait 0.5");
+			Assert.True(guest == null || guest.GuestPhase == 2);
+			Assert.True(waited > patience);
 		}
 
 		[Fact]
