@@ -7,12 +7,12 @@ using UnityEngine;
 /// </summary>
 public class AnimationRangeInfo : MonoBehaviour
 {
-	[Tooltip("动画物体存储网格")]
-	public GameObject Animation_Grid_Set;
-	public static GameObject Animation_Grid;
+    [Tooltip("动画物体存储网格")]
+    public GameObject Animation_Grid_Set;
+    public static GameObject Animation_Grid;
 
-	private void Awake()
-	{
-		Animation_Grid = Animation_Grid_Set;
-	}
+    private void Awake()
+    {
+        Animation_Grid = Animation_Grid_Set;
+    }
 }

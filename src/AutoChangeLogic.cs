@@ -9,12 +9,12 @@ using UnityEngine;
 [System.Serializable]
 public class AutoChangeLogic
 {
-	[Tooltip("正在变化（烤制中）事件")]
-	public EventInfoData ChangeEvent = new EventInfoData();
-	[Tooltip("状态：0空 1变化中 2完成")]
-	public int State;
-	[Tooltip("当前状态的进度（0到1）")]
-	public float Progress;
-	[Tooltip("显示这个位置的图片")]
-	public UnityEngine.UI.Image Art;
+    [Tooltip("正在变化（烤制中）事件")]
+    public EventInfoData ChangeEvent = new EventInfoData();
+    [Tooltip("状态：0空 1变化中 2完成")]
+    public int State;
+    [Tooltip("当前状态的进度（0到1）")]
+    public float Progress;
+    [Tooltip("显示这个位置的图片")]
+    public UnityEngine.UI.Image Art;
 }

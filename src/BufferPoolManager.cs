@@ -11,74 +11,74 @@ using UnityEngine.Events;
 /// </summary>
 public class BufferPoolManager : SingletonBase<BufferPoolManager>
 {
-	// 池子：路径 -> 空闲的物体
-	private Dictionary<string, List<GameObject>> PoolDic = new Dictionary<string, List<GameObject>>();
-	// 空闲物体的父物体
-	private GameObject PoolRoot;
+    // 池子：路径 -> 空闲的物体
+    private Dictionary<string, List<GameObject>> PoolDic = new Dictionary<string, List<GameObject>>();
+    // 空闲物体的父物体
+    private GameObject PoolRoot;
 
-	/// <summary>
-	/// 取出一个物体，交给回调
-	/// </summary>
-	public void GetObj(string Path, UnityAction<GameObject> CallBack)
-	{
-		GameObject Obj = null;
-		if (PoolDic.TryGetValue(Path, out List<GameObject> List))
-		{
-			while (List.Count > 0 && Obj == null)
-			{
-				Obj = List[List.Count - 1];
-				List.RemoveAt(List.Count - 1);
-			}
-		}
+    /// <summary>
+    /// 取出一个物体，交给回调
+    /// </summary>
+    public void GetObj(string Path, UnityAction<GameObject> CallBack)
+    {
+        GameObject Obj = null;
+        if (PoolDic.TryGetValue(Path, out List<GameObject> List))
+        {
+            while (List.Count > 0 && Obj == null)
+            {
+                Obj = List[List.Count - 1];
+                List.RemoveAt(List.Count - 1);
+            }
+        }
 
-		if (Obj == null)
-		{
-			GameObject Prefab = Resources.Load<GameObject>(Path);
-			if (Prefab == null)
-			{
-				Debug.LogError("没有找到预制体：" + Path);
-				return;
-			}
-			Obj = Object.Instantiate(Prefab);
-			Obj.name = Path;
-		}
-		else
-		{
-			Obj.transform.SetParent(null);
-		}
+        if (Obj == null)
+        {
+            GameObject Prefab = Resources.Load<GameObject>(Path);
+            if (Prefab == null)
+            {
+                Debug.LogError("没有找到预制体：" + Path);
+                return;
+            }
+            Obj = Object.Instantiate(Prefab);
+            Obj.name = Path;
+        }
+        else
+        {
+            Obj.transform.SetParent(null);
+        }
 
-		Obj.SetActive(true);
-		if (CallBack != null)
-		{
-			CallBack(Obj);
-		}
-	}
+        Obj.SetActive(true);
+        if (CallBack != null)
+        {
+            CallBack(Obj);
+        }
+    }
 
-	/// <summary>
-	/// 放回池子
-	/// </summary>
-	public void pushObj(string Path, GameObject Obj)
-	{
-		if (Obj == null)
-		{
-			return;
-		}
-		if (PoolRoot == null)
-		{
-			PoolRoot = new GameObject("Pool");
-			// 场景换了，旧池子里的物体已随旧场景销毁
-			PoolDic.Clear();
-		}
-		if (!PoolDic.TryGetValue(Path, out List<GameObject> List))
-		{
-			List = new List<GameObject>();
-			PoolDic[Path] = List;
-		}
-		Obj.SetActive(false);
-		Obj.transform.SetParent(PoolRoot.transform);
-		if (!List.Contains(Obj))
-		{
-			List.Add(Obj);
-		}
-	}
+    /// <summary>
+    /// 放回池子
+    /// </summary>
+    public void pushObj(string Path, GameObject Obj)
+    {
+        if (Obj == null)
+        {
+            return;
+        }
+        if (PoolRoot == null)
+        {
+            PoolRoot = new GameObject("Pool");
+            // 场景换了，旧池子里的物体已随旧场景销毁
+            PoolDic.Clear();
+        }
+        if (!PoolDic.TryGetValue(Path, out List<GameObject> List))
+        {
+            List = new List<GameObject>();
+            PoolDic[Path] = List;
+        }
+        Obj.SetActive(false);
+        Obj.transform.SetParent(PoolRoot.transform);
+        if (!List.Contains(Obj))
+        {
+            List.Add(Obj);
+        }
+    }
 }

@@ -7,6 +7,6 @@ using UnityEngine;
 /// </summary>
 public class ButtonTarget : MonoBehaviour
 {
-	[Tooltip("目标ID")]
-	public string TargetID;
+    [Tooltip("目标ID")]
+    public string TargetID;
 }

@@ -7,36 +7,36 @@ using UnityEngine;
 /// </summary>
 public class DailyManager : MonoBehaviour
 {
-	public static DailyManager Instance;
+    public static DailyManager Instance;
 
-	[Tooltip("当前天数")]
-	public int NowDaily = 1;
+    [Tooltip("当前天数")]
+    public int NowDaily = 1;
 
-	// 跨场景记录的天数，0表示还没有记录
-	private static int SaveDaily;
+    // 跨场景记录的天数，0表示还没有记录
+    private static int SaveDaily;
 
-	private void Awake()
-	{
-		// 单例模式管理
-		if (Instance != null)
-		{
-			Destroy(this);
-			return;
-		}
-		Instance = this;
-		if (SaveDaily > 0)
-		{
-			NowDaily = SaveDaily;
-		}
-		SaveDaily = NowDaily;
-	}
+    private void Awake()
+    {
+        // 单例模式管理
+        if (Instance != null)
+        {
+            Destroy(this);
+            return;
+        }
+        Instance = this;
+        if (SaveDaily > 0)
+        {
+            NowDaily = SaveDaily;
+        }
+        SaveDaily = NowDaily;
+    }
 
-	/// <summary>
-	/// 过去若干天
-	/// </summary>
-	public void DailyUpdate(int Days)
-	{
-		NowDaily += Days;
-		SaveDaily = NowDaily;
-	}
+    /// <summary>
+    /// 过去若干天
+    /// </summary>
+    public void DailyUpdate(int Days)
+    {
+        NowDaily += Days;
+        SaveDaily = NowDaily;
+    }
 }

@@ -10,55 +10,55 @@ using UnityEngine.UI;
 /// </summary>
 public class DiningCar_CandyStorage : MonoBehaviour
 {
-	[Tooltip("糖果可以入库的事件")]
-	public PremiseEventInfo CandyAbleEvent;
-	[Tooltip("糖果入库事件")]
-	public PremiseEventInfo CandyInEvent;
-	[Tooltip("糖果数显示")]
-	public Text Candy_Show;
-	[Tooltip("入库音效")]
-	public AudioClip StoreSoundEffect;
+    [Tooltip("糖果可以入库的事件")]
+    public PremiseEventInfo CandyAbleEvent;
+    [Tooltip("糖果入库事件")]
+    public PremiseEventInfo CandyInEvent;
+    [Tooltip("糖果数显示")]
+    public Text Candy_Show;
+    [Tooltip("入库音效")]
+    public AudioClip StoreSoundEffect;
 
-	private void Start()
-	{
-		CandyAbleEvent.Cmd_LoadEvent();
-		CandyInEvent.Cmd_LoadEvent();
-		CandyAbleEvent.PremiseEvent.Active = true;
-		EventCenter.Instance.ChangeEvent.AddListener(Cmd_CandyInConfirm);
-		Cmd_RefreshInfo();
-	}
+    private void Start()
+    {
+        CandyAbleEvent.Cmd_LoadEvent();
+        CandyInEvent.Cmd_LoadEvent();
+        CandyAbleEvent.PremiseEvent.Active = true;
+        EventCenter.Instance.ChangeEvent.AddListener(Cmd_CandyInConfirm);
+        Cmd_RefreshInfo();
+    }
 
-	private void OnDestroy()
-	{
-		if (EventCenter.Instance != null)
-		{
-			EventCenter.Instance.ChangeEvent.RemoveListener(Cmd_CandyInConfirm);
-		}
-	}
+    private void OnDestroy()
+    {
+        if (EventCenter.Instance != null)
+        {
+            EventCenter.Instance.ChangeEvent.RemoveListener(Cmd_CandyInConfirm);
+        }
+    }
 
-	/// <summary>
-	/// 状态改变时：有糖果入库就收下
-	/// </summary>
-	public void Cmd_CandyInConfirm()
-	{
-		if (CandyInEvent.PremiseEvent == null || !CandyInEvent.PremiseEvent.Active)
-		{
-			return;
-		}
-		CandyInEvent.PremiseEvent.Active = false;
-		LootManager.Instance.CandyCount++;
-		if (StoreSoundEffect != null && GlobalInventory.Instance != null)
-		{
-			GlobalInventory.Instance.SoundEffectPlayer.PlayOneShot(StoreSoundEffect);
-		}
-		Cmd_RefreshInfo();
-	}
+    /// <summary>
+    /// 状态改变时：有糖果入库就收下
+    /// </summary>
+    public void Cmd_CandyInConfirm()
+    {
+        if (CandyInEvent.PremiseEvent == null || !CandyInEvent.PremiseEvent.Active)
+        {
+            return;
+        }
+        CandyInEvent.PremiseEvent.Active = false;
+        LootManager.Instance.CandyCount++;
+        if (StoreSoundEffect != null && GlobalInventory.Instance != null)
+        {
+            GlobalInventory.Instance.SoundEffectPlayer.PlayOneShot(StoreSoundEffect);
+        }
+        Cmd_RefreshInfo();
+    }
 
-	private void Cmd_RefreshInfo()
-	{
-		if (Candy_Show != null)
-		{
-			Candy_Show.text = "糖果" + LootManager.Instance.CandyCount;
-		}
-	}
+    private void Cmd_RefreshInfo()
+    {
+        if (Candy_Show != null)
+        {
+            Candy_Show.text = "糖果" + LootManager.Instance.CandyCount;
+        }
+    }
 }

@@ -10,38 +10,38 @@ using UnityEngine.Events;
 /// </summary>
 public class EventCenter : MonoBehaviour
 {
-	public static EventCenter Instance;
+    public static EventCenter Instance;
 
-	[Tooltip("状态改变事件（仓库可用状态等变化时广播）")]
-	public UnityEvent ChangeEvent = new UnityEvent();
-	[Tooltip("已登记的事件列表")]
-	public List<EventInfoData> EventList = new List<EventInfoData>();
+    [Tooltip("状态改变事件（仓库可用状态等变化时广播）")]
+    public UnityEvent ChangeEvent = new UnityEvent();
+    [Tooltip("已登记的事件列表")]
+    public List<EventInfoData> EventList = new List<EventInfoData>();
 
-	private void Awake()
-	{
-		// 单例模式管理
-		if (Instance != null)
-		{
-			Destroy(this);
-			return;
-		}
-		Instance = this;
-	}
+    private void Awake()
+    {
+        // 单例模式管理
+        if (Instance != null)
+        {
+            Destroy(this);
+            return;
+        }
+        Instance = this;
+    }
 
-	/// <summary>
-	/// 返回对应ID的事件，没有则登记一个新的（未激活）
-	/// </summary>
-	public EventInfoData Cmd_ReturnCurrectEvent(string EventID)
-	{
-		foreach (EventInfoData Info in EventList)
-		{
-			if (Info.EventID == EventID)
-			{
-				return Info;
-			}
-		}
-		EventInfoData NewInfo = new EventInfoData { EventID = EventID, Active = false };
-		EventList.Add(NewInfo);
-		return NewInfo;
-	}
+    /// <summary>
+    /// 返回对应ID的事件，没有则登记一个新的（未激活）
+    /// </summary>
+    public EventInfoData Cmd_ReturnCurrectEvent(string EventID)
+    {
+        foreach (EventInfoData Info in EventList)
+        {
+            if (Info.EventID == EventID)
+            {
+                return Info;
+            }
+        }
+        EventInfoData NewInfo = new EventInfoData { EventID = EventID, Active = false };
+        EventList.Add(NewInfo);
+        return NewInfo;
+    }
 }

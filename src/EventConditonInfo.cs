@@ -6,11 +6,11 @@ using UnityEngine;
 /// </summary>
 public class EventConditonInfo
 {
-	/// <summary>
-	/// 前提事件（与顶层PremiseEventInfo相同）
-	/// </summary>
-	[System.Serializable]
-	public class PremiseEventInfo : global::PremiseEventInfo
-	{
-	}
+    /// <summary>
+    /// 前提事件（与顶层PremiseEventInfo相同）
+    /// </summary>
+    [System.Serializable]
+    public class PremiseEventInfo : global::PremiseEventInfo
+    {
+    }
 }

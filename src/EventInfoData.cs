@@ -7,8 +7,8 @@ using UnityEngine;
 [System.Serializable]
 public class EventInfoData
 {
-	[Tooltip("事件ID")]
-	public string EventID;
-	[Tooltip("事件是否处于激活状态")]
-	public bool Active;
+    [Tooltip("事件ID")]
+    public string EventID;
+    [Tooltip("事件是否处于激活状态")]
+    public bool Active;
 }

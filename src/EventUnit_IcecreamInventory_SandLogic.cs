@@ -10,50 +10,50 @@ using UnityEngine;
 /// </summary>
 public class EventUnit_IcecreamInventory_SandLogic : MonoBehaviour
 {
-	public static EventUnit_IcecreamInventory_SandLogic Instance;
+    public static EventUnit_IcecreamInventory_SandLogic Instance;
 
-	/// <summary>
-	/// 当前冰淇淋的内容
-	/// </summary>
-	public event Action<OrderInfo> NowIceInfoEvent;
+    /// <summary>
+    /// 当前冰淇淋的内容
+    /// </summary>
+    public event Action<OrderInfo> NowIceInfoEvent;
 
-	private void Awake()
-	{
-		// 单例模式管理
-		if (Instance != null)
-		{
-			Destroy(this);
-			return;
-		}
-		Instance = this;
-	}
+    private void Awake()
+    {
+        // 单例模式管理
+        if (Instance != null)
+        {
+            Destroy(this);
+            return;
+        }
+        Instance = this;
+    }
 
-	/// <summary>
-	/// 包装类型对应的菜品类型
-	/// </summary>
-	public static string Cmd_ReturnOrderType(int PackageType)
-	{
-		switch (PackageType)
-		{
-			case 1:
-				return "甜筒";
-			case 2:
-				return "冰淇淋盒";
-		}
-		return "";
-	}
+    /// <summary>
+    /// 包装类型对应的菜品类型
+    /// </summary>
+    public static string Cmd_ReturnOrderType(int PackageType)
+    {
+        switch (PackageType)
+        {
+            case 1:
+                return "甜筒";
+            case 2:
+                return "冰淇淋盒";
+        }
+        return "";
+    }
 
-	/// <summary>
-	/// 把冰淇淋写进它的仓库，并广播它的内容
-	/// </summary>
-	public void Cmd_ChangeIcecreamInventoryToBaseInventory(EventUnit_Inventory Inventory, EventUnit_IcecreamInventory Icecream)
-	{
-		Inventory.OrderType = Cmd_ReturnOrderType(Icecream.PackageStatus);
-		OrderInfo NowIce = new OrderInfo { OrderType = Inventory.OrderType };
-		foreach (Data_Trans Item in Inventory.ItemList)
-		{
-			NowIce.OrderList.Add(Data_Trans.Cmd_Copy(Item));
-		}
-		NowIceInfoEvent?.Invoke(NowIce);
-	}
+    /// <summary>
+    /// 把冰淇淋写进它的仓库，并广播它的内容
+    /// </summary>
+    public void Cmd_ChangeIcecreamInventoryToBaseInventory(EventUnit_Inventory Inventory, EventUnit_IcecreamInventory Icecream)
+    {
+        Inventory.OrderType = Cmd_ReturnOrderType(Icecream.PackageStatus);
+        OrderInfo NowIce = new OrderInfo { OrderType = Inventory.OrderType };
+        foreach (Data_Trans Item in Inventory.ItemList)
+        {
+            NowIce.OrderList.Add(Data_Trans.Cmd_Copy(Item));
+        }
+        NowIceInfoEvent?.Invoke(NowIce);
+    }
 }

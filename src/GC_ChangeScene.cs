@@ -6,18 +6,18 @@ using UnityEngine.SceneManagement; //切换场景时需要添加此命名空间
 /// </summary>
 public class GC_ChangeScene : MonoBehaviour
 {
-	[Tooltip("要切换到的场景名")]
-	public string SceneID;
+    [Tooltip("要切换到的场景名")]
+    public string SceneID;
 
-	public void Cmd_ChangeScene()
-	{
-		if (string.IsNullOrEmpty(SceneID))
-		{
-			Debug.LogError("没有设置要切换的场景！");
-			return;
-		}
-		// 离开暂停的结算画面时恢复时间流速
-		Time.timeScale = 1;
-		SceneManager.LoadScene(SceneID);
-	}
+    public void Cmd_ChangeScene()
+    {
+        if (string.IsNullOrEmpty(SceneID))
+        {
+            Debug.LogError("没有设置要切换的场景！");
+            return;
+        }
+        // 离开暂停的结算画面时恢复时间流速
+        Time.timeScale = 1;
+        SceneManager.LoadScene(SceneID);
+    }
 }

@@ -8,36 +8,36 @@ using UnityEngine;
 /// </summary>
 public class GlobalInventory : MonoBehaviour
 {
-	public static GlobalInventory Instance;
+    public static GlobalInventory Instance;
 
-	[Tooltip("音效播放器")]
-	public AudioSource SoundEffectPlayer;
-	[Tooltip("语音播放器")]
-	public AudioSource SpeakEffectPlayer;
-	[Tooltip("场景中所有的仓库")]
-	public List<EventUnit_Inventory> InventoryList = new List<EventUnit_Inventory>();
+    [Tooltip("音效播放器")]
+    public AudioSource SoundEffectPlayer;
+    [Tooltip("语音播放器")]
+    public AudioSource SpeakEffectPlayer;
+    [Tooltip("场景中所有的仓库")]
+    public List<EventUnit_Inventory> InventoryList = new List<EventUnit_Inventory>();
 
-	private void Awake()
-	{
-		// 单例模式管理
-		if (Instance != null)
-		{
-			Destroy(this);
-			return;
-		}
-		Instance = this;
-	}
+    private void Awake()
+    {
+        // 单例模式管理
+        if (Instance != null)
+        {
+            Destroy(this);
+            return;
+        }
+        Instance = this;
+    }
 
-	public void Cmd_AddInventory(EventUnit_Inventory Inventory)
-	{
-		if (Inventory != null && !InventoryList.Contains(Inventory))
-		{
-			InventoryList.Add(Inventory);
-		}
-	}
+    public void Cmd_AddInventory(EventUnit_Inventory Inventory)
+    {
+        if (Inventory != null && !InventoryList.Contains(Inventory))
+        {
+            InventoryList.Add(Inventory);
+        }
+    }
 
-	public void Cmd_RemoveInventory(EventUnit_Inventory Inventory)
-	{
-		InventoryList.Remove(Inventory);
-	}
+    public void Cmd_RemoveInventory(EventUnit_Inventory Inventory)
+    {
+        InventoryList.Remove(Inventory);
+    }
 }

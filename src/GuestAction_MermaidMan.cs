@@ -8,14 +8,14 @@ using UnityEngine;
 /// </summary>
 public class GuestAction_MermaidMan : MonoBehaviour
 {
-	[Tooltip("引用对应的角色行动")]
-	public GuestAction CurrectGuestAction;
+    [Tooltip("引用对应的角色行动")]
+    public GuestAction CurrectGuestAction;
 
-	private void Awake()
-	{
-		if (CurrectGuestAction == null)
-		{
-			CurrectGuestAction = GetComponent<GuestAction>();
-		}
-	}
+    private void Awake()
+    {
+        if (CurrectGuestAction == null)
+        {
+            CurrectGuestAction = GetComponent<GuestAction>();
+        }
+    }
 }

@@ -8,6 +8,6 @@ using UnityEngine;
 /// </summary>
 public class GuestAction_Sandy : MonoBehaviour
 {
-	[Tooltip("皮肤技能01的等级：送道具时额外多给的数量")]
-	public int SkinSkill01_Lv;
+    [Tooltip("皮肤技能01的等级：送道具时额外多给的数量")]
+    public int SkinSkill01_Lv;
 }

@@ -9,77 +9,77 @@ using UnityEngine.UI;
 /// </summary>
 public class GuestAction_UI_Order : MonoBehaviour
 {
-	[Tooltip("顾客信息")]
-	public GuestAction guestAction;
-	[Tooltip("气泡元件，负责显隐")]
-	public GameObject OrderUnit;
-	[Tooltip("菜品图标预制体")]
-	public GameObject Icon_Prefab;
-	[Tooltip("菜品图标存储网格")]
-	public GameObject Icon_Grid;
-	[Tooltip("订单文字（全部菜品）")]
-	public Text Order_Show;
+    [Tooltip("顾客信息")]
+    public GuestAction guestAction;
+    [Tooltip("气泡元件，负责显隐")]
+    public GameObject OrderUnit;
+    [Tooltip("菜品图标预制体")]
+    public GameObject Icon_Prefab;
+    [Tooltip("菜品图标存储网格")]
+    public GameObject Icon_Grid;
+    [Tooltip("订单文字（全部菜品）")]
+    public Text Order_Show;
 
-	private void Start()
-	{
-		if (guestAction == null)
-		{
-			guestAction = GetComponentInParent<GuestAction>();
-		}
-		Cmd_ShowOrderInfo();
-	}
+    private void Start()
+    {
+        if (guestAction == null)
+        {
+            guestAction = GetComponentInParent<GuestAction>();
+        }
+        Cmd_ShowOrderInfo();
+    }
 
-	private void Update()
-	{
-		bool Show = guestAction.GuestPhase == 1 && guestAction.TopLineActive && !guestAction.HideOrder && !guestAction.OrderComplete;
-		if (OrderUnit != null && OrderUnit.activeSelf != Show)
-		{
-			OrderUnit.SetActive(Show);
-		}
-	}
+    private void Update()
+    {
+        bool Show = guestAction.GuestPhase == 1 && guestAction.TopLineActive && !guestAction.HideOrder && !guestAction.OrderComplete;
+        if (OrderUnit != null && OrderUnit.activeSelf != Show)
+        {
+            OrderUnit.SetActive(Show);
+        }
+    }
 
-	/// <summary>
-	/// 按订单重建菜品图标
-	/// </summary>
-	public void Cmd_ShowOrderInfo()
-	{
-		if (guestAction == null)
-		{
-			guestAction = GetComponentInParent<GuestAction>();
-		}
-		if (guestAction == null || guestAction.GuestOrder == null)
-		{
-			return;
-		}
+    /// <summary>
+    /// 按订单重建菜品图标
+    /// </summary>
+    public void Cmd_ShowOrderInfo()
+    {
+        if (guestAction == null)
+        {
+            guestAction = GetComponentInParent<GuestAction>();
+        }
+        if (guestAction == null || guestAction.GuestOrder == null)
+        {
+            return;
+        }
 
-		string Word = "";
-		foreach (OrderInfo Info in guestAction.GuestOrder.Info)
-		{
-			Word += (Word.Length > 0 ? " " : "") + Info.Cmd_ReturnOrderWord();
-		}
-		if (Order_Show != null)
-		{
-			Order_Show.text = Word;
-		}
+        string Word = "";
+        foreach (OrderInfo Info in guestAction.GuestOrder.Info)
+        {
+            Word += (Word.Length > 0 ? " " : "") + Info.Cmd_ReturnOrderWord();
+        }
+        if (Order_Show != null)
+        {
+            Order_Show.text = Word;
+        }
 
-		if (Icon_Grid == null || Icon_Prefab == null)
-		{
-			return;
-		}
-		//销毁存在的图标
-		for (int i = Icon_Grid.transform.childCount - 1; i >= 0; i--)
-		{
-			Destroy(Icon_Grid.transform.GetChild(i).gameObject);
-		}
-		//创建每份菜的图标
-		foreach (OrderInfo Info in guestAction.GuestOrder.Info)
-		{
-			GameObject Icon = Instantiate(Icon_Prefab, Icon_Grid.transform);
-			Text IconText = Icon.GetComponentInChildren<Text>(true);
-			if (IconText != null)
-			{
-				IconText.text = Info.Cmd_ReturnOrderWord();
-			}
-		}
-	}
+        if (Icon_Grid == null || Icon_Prefab == null)
+        {
+            return;
+        }
+        //销毁存在的图标
+        for (int i = Icon_Grid.transform.childCount - 1; i >= 0; i--)
+        {
+            Destroy(Icon_Grid.transform.GetChild(i).gameObject);
+        }
+        //创建每份菜的图标
+        foreach (OrderInfo Info in guestAction.GuestOrder.Info)
+        {
+            GameObject Icon = Instantiate(Icon_Prefab, Icon_Grid.transform);
+            Text IconText = Icon.GetComponentInChildren<Text>(true);
+            if (IconText != null)
+            {
+                IconText.text = Info.Cmd_ReturnOrderWord();
+            }
+        }
+    }
 }

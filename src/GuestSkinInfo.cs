@@ -7,8 +7,8 @@ using UnityEngine;
 [Serializable]
 public class GuestSkinInfo
 {
-	[Tooltip("顾客类型")]
-	public int GuestType;
-	[Tooltip("使用的皮肤ID，留空则用默认皮肤")]
-	public string GuestSkinID;
+    [Tooltip("顾客类型")]
+    public int GuestType;
+    [Tooltip("使用的皮肤ID，留空则用默认皮肤")]
+    public string GuestSkinID;
 }

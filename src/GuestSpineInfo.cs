@@ -7,8 +7,8 @@ using UnityEngine;
 [System.Serializable]
 public class GuestSpineInfo
 {
-	[Tooltip("顾客类型编号")]
-	public int GuestType;
-	[Tooltip("可选的Spine造型名")]
-	public List<string> GuestSpineID = new List<string>();
+    [Tooltip("顾客类型编号")]
+    public int GuestType;
+    [Tooltip("可选的Spine造型名")]
+    public List<string> GuestSpineID = new List<string>();
 }

@@ -7,8 +7,8 @@ using UnityEngine;
 [Serializable]
 public class GuestTypeInfo
 {
-	[Tooltip("顾客类型ID")]
-	public int GuestID;
-	[Tooltip("解锁关卡编号")]
-	public int UnlockQuest;
+    [Tooltip("顾客类型ID")]
+    public int GuestID;
+    [Tooltip("解锁关卡编号")]
+    public int UnlockQuest;
 }

@@ -9,12 +9,12 @@ using UnityEngine;
 [System.Serializable]
 public class IceGuestLine
 {
-	[Tooltip("队伍编号")]
-	public int LineCount;
-	[Tooltip("队伍里的客人，第一个是队头")]
-	public List<IceGuestAction> GuestList = new List<IceGuestAction>();
-	[Tooltip("队头位置")]
-	public RectTransform LinePoint;
-	[Tooltip("后面每个客人相对前一个的位移")]
-	public Vector2 LineSpace = new Vector2(0, 120);
+    [Tooltip("队伍编号")]
+    public int LineCount;
+    [Tooltip("队伍里的客人，第一个是队头")]
+    public List<IceGuestAction> GuestList = new List<IceGuestAction>();
+    [Tooltip("队头位置")]
+    public RectTransform LinePoint;
+    [Tooltip("后面每个客人相对前一个的位移")]
+    public Vector2 LineSpace = new Vector2(0, 120);
 }

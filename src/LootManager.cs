@@ -7,30 +7,30 @@ using UnityEngine;
 /// </summary>
 public class LootManager : MonoBehaviour
 {
-	public static LootManager Instance;
+    public static LootManager Instance;
 
-	[Header("货币————————————————————")]
-	[Tooltip("糖果数量")]
-	public int CandyCount;
-	[Tooltip("中国币数量")]
-	public int ChinaCoinCount;
+    [Header("货币————————————————————")]
+    [Tooltip("糖果数量")]
+    public int CandyCount;
+    [Tooltip("中国币数量")]
+    public int ChinaCoinCount;
 
-	[Header("皮肤————————————————————")]
-	[Tooltip("各顾客类型当前使用的皮肤")]
-	public List<GuestSkinInfo> GuestSkinList = new List<GuestSkinInfo>();
-	[Tooltip("拥有的皮肤及其技能")]
-	public List<SkinInfo> SkinList = new List<SkinInfo>();
+    [Header("皮肤————————————————————")]
+    [Tooltip("各顾客类型当前使用的皮肤")]
+    public List<GuestSkinInfo> GuestSkinList = new List<GuestSkinInfo>();
+    [Tooltip("拥有的皮肤及其技能")]
+    public List<SkinInfo> SkinList = new List<SkinInfo>();
 
-	private void Awake()
-	{
-		// 单例模式管理
-		if (Instance != null)
-		{
-			Destroy(this);
-			return;
-		}
-		Instance = this;
-		// 跨场景保留
-		DontDestroyOnLoad(gameObject);
-	}
+    private void Awake()
+    {
+        // 单例模式管理
+        if (Instance != null)
+        {
+            Destroy(this);
+            return;
+        }
+        Instance = this;
+        // 跨场景保留
+        DontDestroyOnLoad(gameObject);
+    }
 }

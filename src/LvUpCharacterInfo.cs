@@ -7,8 +7,8 @@ using UnityEngine;
 [Serializable]
 public class LvUpCharacterInfo
 {
-	[Tooltip("角色类型（与升级项的类型对应）")]
-	public string Type;
-	[Tooltip("当前经验")]
-	public int NowExp;
+    [Tooltip("角色类型（与升级项的类型对应）")]
+    public string Type;
+    [Tooltip("当前经验")]
+    public int NowExp;
 }

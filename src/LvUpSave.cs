@@ -7,8 +7,8 @@ using UnityEngine;
 [Serializable]
 public class LvUpSave
 {
-	[Tooltip("升级项数字ID")]
-	public int IDNum;
-	[Tooltip("当前等级")]
-	public int NowLv;
+    [Tooltip("升级项数字ID")]
+    public int IDNum;
+    [Tooltip("当前等级")]
+    public int NowLv;
 }

@@ -9,6 +9,6 @@ using UnityEngine;
 [System.Serializable]
 public class Order
 {
-	[Tooltip("订单里的菜")]
-	public List<OrderInfo> Info = new List<OrderInfo>();
+    [Tooltip("订单里的菜")]
+    public List<OrderInfo> Info = new List<OrderInfo>();
 }

@@ -8,21 +8,21 @@ using UnityEngine;
 [System.Serializable]
 public class PremiseEventInfo
 {
-	[Tooltip("前提事件ID")]
-	public string PremiseEventID;
-	[Tooltip("前提事件需要的状态")]
-	public bool PremiseEventStatus;
-	[Tooltip("前提事件（运行时获取）")]
-	public EventInfoData PremiseEvent;
+    [Tooltip("前提事件ID")]
+    public string PremiseEventID;
+    [Tooltip("前提事件需要的状态")]
+    public bool PremiseEventStatus;
+    [Tooltip("前提事件（运行时获取）")]
+    public EventInfoData PremiseEvent;
 
-	/// <summary>
-	/// 从事件中心获取前提事件
-	/// </summary>
-	public void Cmd_LoadEvent()
-	{
-		if (EventCenter.Instance != null)
-		{
-			PremiseEvent = EventCenter.Instance.Cmd_ReturnCurrectEvent(PremiseEventID);
-		}
-	}
+    /// <summary>
+    /// 从事件中心获取前提事件
+    /// </summary>
+    public void Cmd_LoadEvent()
+    {
+        if (EventCenter.Instance != null)
+        {
+            PremiseEvent = EventCenter.Instance.Cmd_ReturnCurrectEvent(PremiseEventID);
+        }
+    }
 }

@@ -7,37 +7,37 @@ using UnityEngine.SceneManagement; //切换场景时需要添加此命名空间
 /// </summary>
 public class RogueMode_DataTransmitter : MonoBehaviour
 {
-	public static RogueMode_DataTransmitter Instance;
+    public static RogueMode_DataTransmitter Instance;
 
-	[Tooltip("无尽模式使用的关卡数据")]
-	public QuestData RogueQuestData;
-	[Tooltip("无尽模式的场景名")]
-	public string RogueSceneID;
+    [Tooltip("无尽模式使用的关卡数据")]
+    public QuestData RogueQuestData;
+    [Tooltip("无尽模式的场景名")]
+    public string RogueSceneID;
 
-	private void Awake()
-	{
-		// 单例模式管理
-		if (Instance != null)
-		{
-			Destroy(this);
-			return;
-		}
-		Instance = this;
-	}
+    private void Awake()
+    {
+        // 单例模式管理
+        if (Instance != null)
+        {
+            Destroy(this);
+            return;
+        }
+        Instance = this;
+    }
 
-	public void Cmd_EnterRogueMode()
-	{
-		if (string.IsNullOrEmpty(RogueSceneID))
-		{
-			Debug.LogError("没有设置无尽模式的场景！");
-			return;
-		}
+    public void Cmd_EnterRogueMode()
+    {
+        if (string.IsNullOrEmpty(RogueSceneID))
+        {
+            Debug.LogError("没有设置无尽模式的场景！");
+            return;
+        }
 
-		// The run's result is never saved, so it gets its own score record instead of a level's.
-		QuestData_Calculator.Instance.SelectQuestData = RogueQuestData;
-		QuestData_Calculator.Instance.SelectScoreInfo = new ScoreInfo { QuestNum = RogueQuestData.TrueQuestNum };
-		QuestData_Calculator.Instance.NowPlayQuest = -1;
+        // The run's result is never saved, so it gets its own score record instead of a level's.
+        QuestData_Calculator.Instance.SelectQuestData = RogueQuestData;
+        QuestData_Calculator.Instance.SelectScoreInfo = new ScoreInfo { QuestNum = RogueQuestData.TrueQuestNum };
+        QuestData_Calculator.Instance.NowPlayQuest = -1;
 
-		SceneManager.LoadScene(RogueSceneID);
-	}
+        SceneManager.LoadScene(RogueSceneID);
+    }
 }

@@ -7,27 +7,27 @@ using UnityEngine;
 /// </summary>
 public class RogueMode_Manager : MonoBehaviour
 {
-	public static RogueMode_Manager Instance;
+    public static RogueMode_Manager Instance;
 
-	[Tooltip("累计得分")]
-	public int TotalScore;
+    [Tooltip("累计得分")]
+    public int TotalScore;
 
-	private void Awake()
-	{
-		// 单例模式管理
-		if (Instance != null)
-		{
-			Destroy(this);
-			return;
-		}
-		Instance = this;
-	}
+    private void Awake()
+    {
+        // 单例模式管理
+        if (Instance != null)
+        {
+            Destroy(this);
+            return;
+        }
+        Instance = this;
+    }
 
-	private void Update()
-	{
-		if (QuestEventManager.Instance != null)
-		{
-			TotalScore = QuestEventManager.Instance.QuestIncome_Now;
-		}
-	}
+    private void Update()
+    {
+        if (QuestEventManager.Instance != null)
+        {
+            TotalScore = QuestEventManager.Instance.QuestIncome_Now;
+        }
+    }
 }

@@ -9,12 +9,12 @@ using UnityEngine;
 [Serializable]
 public class SPEventInfo
 {
-	[Tooltip("小偷或害虫的类型编号与预制体（小偷的编号记入SPTypeList，害虫的编号记入BeforeSPEvent）")]
-	public GuestInfo Info;
-	[Tooltip("从第几关（关卡真实编号）起出现")]
-	public int UnlockQuest;
-	[Tooltip("不在场多少秒后到来")]
-	public float ActiveTime;
-	[Tooltip("到来计时器")]
-	public float Timer;
+    [Tooltip("小偷或害虫的类型编号与预制体（小偷的编号记入SPTypeList，害虫的编号记入BeforeSPEvent）")]
+    public GuestInfo Info;
+    [Tooltip("从第几关（关卡真实编号）起出现")]
+    public int UnlockQuest;
+    [Tooltip("不在场多少秒后到来")]
+    public float ActiveTime;
+    [Tooltip("到来计时器")]
+    public float Timer;
 }

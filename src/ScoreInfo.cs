@@ -8,12 +8,12 @@ using UnityEngine;
 [Serializable]
 public class ScoreInfo
 {
-	[Tooltip("关卡编号（对应关卡数据的真实编号）")]
-	public int QuestNum;
-	[Tooltip("最高得分：0、2、4、6，2及以上为通关")]
-	public int Score;
-	[Tooltip("是否达成零废品")]
-	public bool NoWaste;
-	[Tooltip("是否达成全部订单完成")]
-	public bool CompleteOrder;
+    [Tooltip("关卡编号（对应关卡数据的真实编号）")]
+    public int QuestNum;
+    [Tooltip("最高得分：0、2、4、6，2及以上为通关")]
+    public int Score;
+    [Tooltip("是否达成零废品")]
+    public bool NoWaste;
+    [Tooltip("是否达成全部订单完成")]
+    public bool CompleteOrder;
 }

@@ -6,8 +6,8 @@ using UnityEngine;
 [System.Serializable]
 public class ShelveData
 {
-	[Tooltip("存放成品的网格")]
-	public GameObject Icon_Grid;
-	[Tooltip("这一格最多放几个成品")]
-	public int MaxCount = 1;
+    [Tooltip("存放成品的网格")]
+    public GameObject Icon_Grid;
+    [Tooltip("这一格最多放几个成品")]
+    public int MaxCount = 1;
 }

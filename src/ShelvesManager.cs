@@ -8,21 +8,21 @@ using UnityEngine;
 /// </summary>
 public class ShelvesManager : MonoBehaviour
 {
-	[Tooltip("货架格子列表")]
-	public List<ShelveData> ShelveList = new List<ShelveData>();
+    [Tooltip("货架格子列表")]
+    public List<ShelveData> ShelveList = new List<ShelveData>();
 
-	/// <summary>
-	/// 返回第一个还有空位的格子，没有则返回空
-	/// </summary>
-	public ShelveData Cmd_ReturnEmptyShelve()
-	{
-		foreach (ShelveData Shelve in ShelveList)
-		{
-			if (Shelve.Icon_Grid != null && Shelve.Icon_Grid.transform.childCount < Shelve.MaxCount)
-			{
-				return Shelve;
-			}
-		}
-		return null;
-	}
+    /// <summary>
+    /// 返回第一个还有空位的格子，没有则返回空
+    /// </summary>
+    public ShelveData Cmd_ReturnEmptyShelve()
+    {
+        foreach (ShelveData Shelve in ShelveList)
+        {
+            if (Shelve.Icon_Grid != null && Shelve.Icon_Grid.transform.childCount < Shelve.MaxCount)
+            {
+                return Shelve;
+            }
+        }
+        return null;
+    }
 }

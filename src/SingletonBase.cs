@@ -4,14 +4,14 @@
 /// </summary>
 public class SingletonBase<T> where T : new()
 {
-	private static T instance;
+    private static T instance;
 
-	public static T GetInstance()
-	{
-		if (instance == null)
-		{
-			instance = new T();
-		}
-		return instance;
-	}
+    public static T GetInstance()
+    {
+        if (instance == null)
+        {
+            instance = new T();
+        }
+        return instance;
+    }
 }

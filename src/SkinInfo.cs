@@ -7,12 +7,12 @@ using UnityEngine;
 [Serializable]
 public class SkinInfo
 {
-	[Tooltip("所属角色（顾客类型）")]
-	public int CurrectCharacter;
-	[Tooltip("皮肤ID")]
-	public string SkinID;
-	[Tooltip("皮肤技能ID")]
-	public int SkinSkillID;
-	[Tooltip("皮肤等级")]
-	public int Lv;
+    [Tooltip("所属角色（顾客类型）")]
+    public int CurrectCharacter;
+    [Tooltip("皮肤ID")]
+    public string SkinID;
+    [Tooltip("皮肤技能ID")]
+    public int SkinSkillID;
+    [Tooltip("皮肤等级")]
+    public int Lv;
 }

@@ -9,33 +9,33 @@ using UnityEngine.UI;
 /// </summary>
 public class UI_Icecream_Spoon : MonoBehaviour
 {
-	public static UI_Icecream_Spoon Instance;
+    public static UI_Icecream_Spoon Instance;
 
-	[Tooltip("勺子里的冰淇淋球图片")]
-	public Image Spoon_Inside_Art;
-	[Tooltip("挖球的按钮")]
-	public List<EventUnit_Transport_Out> ScoopButtons = new List<EventUnit_Transport_Out>();
+    [Tooltip("勺子里的冰淇淋球图片")]
+    public Image Spoon_Inside_Art;
+    [Tooltip("挖球的按钮")]
+    public List<EventUnit_Transport_Out> ScoopButtons = new List<EventUnit_Transport_Out>();
 
-	private void Awake()
-	{
-		// 单例模式管理
-		if (Instance != null)
-		{
-			Destroy(this);
-			return;
-		}
-		Instance = this;
-	}
+    private void Awake()
+    {
+        // 单例模式管理
+        if (Instance != null)
+        {
+            Destroy(this);
+            return;
+        }
+        Instance = this;
+    }
 
-	private void Update()
-	{
-		foreach (EventUnit_Transport_Out Button in ScoopButtons)
-		{
-			// 按钮类型4为禁用（桶里没有冰淇淋）
-			if (Button != null && Button.Active && Button.ButtonType != 4)
-			{
-				Spoon_Inside_Art.enabled = true;
-			}
-		}
-	}
+    private void Update()
+    {
+        foreach (EventUnit_Transport_Out Button in ScoopButtons)
+        {
+            // 按钮类型4为禁用（桶里没有冰淇淋）
+            if (Button != null && Button.Active && Button.ButtonType != 4)
+            {
+                Spoon_Inside_Art.enabled = true;
+            }
+        }
+    }
 }

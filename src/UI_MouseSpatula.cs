@@ -8,38 +8,38 @@ using UnityEngine.UI;
 /// </summary>
 public class UI_MouseSpatula : MonoBehaviour
 {
-	public static UI_MouseSpatula Instance;
+    public static UI_MouseSpatula Instance;
 
-	[Tooltip("按压状态剩余时间")]
-	public float TouchHold;
-	[Tooltip("锅铲图片")]
-	public Image SpatulaArt;
-	[Tooltip("普通造型")]
-	public Sprite NormalSprite;
-	[Tooltip("按压造型")]
-	public Sprite HoldSprite;
+    [Tooltip("按压状态剩余时间")]
+    public float TouchHold;
+    [Tooltip("锅铲图片")]
+    public Image SpatulaArt;
+    [Tooltip("普通造型")]
+    public Sprite NormalSprite;
+    [Tooltip("按压造型")]
+    public Sprite HoldSprite;
 
-	private void Awake()
-	{
-		// 单例模式管理
-		if (Instance != null)
-		{
-			Destroy(this);
-			return;
-		}
-		Instance = this;
-	}
+    private void Awake()
+    {
+        // 单例模式管理
+        if (Instance != null)
+        {
+            Destroy(this);
+            return;
+        }
+        Instance = this;
+    }
 
-	private void Update()
-	{
-		transform.position = Input.mousePosition;
-		if (TouchHold > 0)
-		{
-			TouchHold -= Time.deltaTime;
-		}
-		if (SpatulaArt != null)
-		{
-			SpatulaArt.sprite = TouchHold > 0 ? HoldSprite : NormalSprite;
-		}
-	}
+    private void Update()
+    {
+        transform.position = Input.mousePosition;
+        if (TouchHold > 0)
+        {
+            TouchHold -= Time.deltaTime;
+        }
+        if (SpatulaArt != null)
+        {
+            SpatulaArt.sprite = TouchHold > 0 ? HoldSprite : NormalSprite;
+        }
+    }
 }

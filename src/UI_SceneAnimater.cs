@@ -5,30 +5,30 @@ using UnityEngine;
 /// </summary>
 public class UI_SceneAnimater : MonoBehaviour
 {
-	public static UI_SceneAnimater Instance;
+    public static UI_SceneAnimater Instance;
 
-	[Tooltip("场景的动画机")]
-	public Animator SceneAnimator;
+    [Tooltip("场景的动画机")]
+    public Animator SceneAnimator;
 
-	private void Awake()
-	{
-		// 单例模式管理
-		if (Instance != null)
-		{
-			Destroy(this);
-			return;
-		}
-		Instance = this;
-	}
+    private void Awake()
+    {
+        // 单例模式管理
+        if (Instance != null)
+        {
+            Destroy(this);
+            return;
+        }
+        Instance = this;
+    }
 
-	/// <summary>
-	/// 播放场景动画
-	/// </summary>
-	public void Cmd_PlayAni(string AniName)
-	{
-		if (SceneAnimator != null)
-		{
-			SceneAnimator.Play(AniName);
-		}
-	}
+    /// <summary>
+    /// 播放场景动画
+    /// </summary>
+    public void Cmd_PlayAni(string AniName)
+    {
+        if (SceneAnimator != null)
+        {
+            SceneAnimator.Play(AniName);
+        }
+    }
 }

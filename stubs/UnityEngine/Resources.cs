@@ -4,13 +4,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public static class Resources
-	{
-		static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+    public static class Resources
+    {
+        static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
-		/// <summary>Host side: the asset found at that path of the Resources folder.</summary>
-		public static void Add(string path, Object asset) => assets[path] = asset;
+        /// <summary>Host side: the asset found at that path of the Resources folder.</summary>
+        public static void Add(string path, Object asset) => assets[path] = asset;
 
-		public static T Load<T>(string path) where T : Object => assets.TryGetValue(path, out var asset) ? asset as T : null;
-	}
+        public static T Load<T>(string path) where T : Object => assets.TryGetValue(path, out var asset) ? asset as T : null;
+    }
 }
