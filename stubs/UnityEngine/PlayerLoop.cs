@@ -164,14 +164,20 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// A pointer event, raised as the event system does after the frame's updates: what it destroys
-        /// or loads goes at that frame's end, before the next frame's Start.
+        /// A pointer event, raised as the event system does after the frame's updates: what a handler
+        /// throws is kept and logged, what it destroys or loads goes at that frame's end, before the
+        /// next frame's Start.
         /// </summary>
         public static void RaiseEvent(Action raise)
         {
             inFrame = true;
             try { raise(); }
-            finally { inFrame = false; }
+            catch (Exception e)
+            {
+                Exceptions.Add(e);
+                Debug.LogError($"pointer event: {e}");
+            }
+            inFrame = false;
             EndOfFrame();
         }
 
