@@ -49,7 +49,6 @@ namespace UnityEngine
         internal bool isPrefab;
         internal bool kept;
 
-
         public GameObject(string name)
         {
             this.name = name;

@@ -22,7 +22,7 @@ namespace UnityEngine
         /// <summary>Builds the named scene's objects; set by the host.</summary>
         public static Action<string> SceneBuilder;
         public static string ActiveScene { get; private set; } = "";
-        /// <summary>What the game's code threw in a message since the last Reset; the engine logs it and goes on.</summary>
+        /// <summary>What the game's code threw in a message or a pointer event since the last Reset; the engine logs it and goes on.</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
 
         public static IEnumerable<GameObject> Roots => roots.ToList();
