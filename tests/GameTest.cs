@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Play;
+using Spine.Unity;
 using UnityEngine;
 using Xunit;
 
@@ -26,6 +27,8 @@ namespace Tests
         protected string Do(string command) => Host.Do(command);
         protected static GameObject Find(string name) => Host.Find(name);
         protected static T Get<T>(string name) => Host.Find(name).GetComponent<T>();
+        /// <summary>The animation playing on the skeleton under this object.</summary>
+        protected static string Spine(Component owner) => owner.GetComponentInChildren<SkeletonGraphic>().AnimationState.GetCurrent(0).Animation.Name;
 
         /// <summary>A new start of the program: the game's static flags and counters back to their defaults.</summary>
         static void ResetStatics()

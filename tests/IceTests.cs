@@ -16,7 +16,6 @@ namespace Tests
         static IceQuestEventManager Quest => IceQuestEventManager.Instance;
         static int Count(string station) => Get<EventUnit_Inventory>(station).ItemList[0].Count;
         static string Content => Get<Text>("组装台冰淇淋/内容").text;
-        static string Spine(Component guest) => guest.GetComponentInChildren<SkeletonGraphic>().AnimationState.GetCurrent(0).Animation.Name;
 
         /// <summary>The first guest (of that kind) waiting at the head of a line, after waiting for one.</summary>
         IceGuestAction Head(string kind = "")

@@ -59,18 +59,18 @@ namespace Tests
         {
             while (Find("顾客网格").transform.childCount == 0) Do("wait 0.1");
             Do("wait 0.1");
-            var look = Find("顾客网格").GetComponentInChildren<SkeletonGraphic>();
-            Assert.Equal("通用_走动", look.AnimationState.GetCurrent(0).Animation.Name);
-            Assert.Equal("客人/普通", look.Skeleton.Skin.Name);
+            var grid = Find("顾客网格").transform;
+            Assert.Equal("通用_走动", Spine(grid));
+            Assert.Equal("客人/普通", grid.GetComponentInChildren<SkeletonGraphic>().Skeleton.Skin.Name);
 
             var guest = Head();
             Do("wait 0.1");
-            Assert.Equal("通用_待机", guest.GetComponentInChildren<SkeletonGraphic>().AnimationState.GetCurrent(0).Animation.Name);
+            Assert.Equal("通用_待机", Spine(guest));
             Assert.Equal("顾客_点单", GlobalInventory.Instance.SpeakEffectPlayer.LastPlayed.name);
 
             Serve(guest);
             Do("wait 0.1");
-            Assert.Equal("通用_走动", guest.GetComponentInChildren<SkeletonGraphic>().AnimationState.GetCurrent(0).Animation.Name);
+            Assert.Equal("通用_走动", Spine(guest));
             Assert.Equal("顾客_满意", GlobalInventory.Instance.SpeakEffectPlayer.LastPlayed.name);
         }
 

@@ -20,7 +20,6 @@ namespace Tests
 
         void OpenIntroduction(int type) => OpenLevel(GameData.LevelsPerMap + Array.IndexOf(GameData.Introductions, type));
 
-        static string Spine(GuestAction guest) => guest.GetComponentInChildren<SkeletonGraphic>().AnimationState.GetCurrent(0).Animation.Name;
 
         /// <summary>Brings guests in now, as the level's timer does, until every line holds one, so a skill that reaches other lines finds their heads.</summary>
         void FillLines()
