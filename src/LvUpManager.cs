@@ -371,6 +371,7 @@ public class LvUpManager : MonoBehaviour
                 Destroy(UpgradeIcon_Grid.transform.GetChild(i).gameObject);
             }
             AllSelection = new List<LvUp_Icon>();
+            this.NowSelectIcon = null;
             //---------------------排序所有升级项-------------------
             foreach(LvUpInfo info in LvUpData.Instance.LvUpInfoList){
                     // Cost is linear in the next level: with Cost_Base 10 and NowLv 2, NowCost =
@@ -416,8 +417,11 @@ public class LvUpManager : MonoBehaviour
                 }
             }
             
-            // If the station has no upgrades, NowSelectIcon is null here.
-            UpdateLvUpInfo();
+            // A station with no upgrades leaves NowSelectIcon null: it has no details to show.
+            if (NowSelectIcon == null)
+                UpgradeInfo_Panel.SetActive(false);
+            else
+                UpdateLvUpInfo();
         }
 
     }

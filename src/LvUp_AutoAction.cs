@@ -60,7 +60,7 @@ public class LvUp_AutoAction : MonoBehaviour
         }
 
         //检测模式
-        if (GoldMode_AutoActive && QuestData_Calculator.Instance.PlayerMode == 1)
+        if (GoldMode_AutoActive && QuestData_Calculator.Instance != null && QuestData_Calculator.Instance.PlayerMode == 1)
         {
             // Gold mode (PlayerMode 1) turns the helper on whatever the upgrade level is.
             Active = true;
@@ -77,12 +77,11 @@ public class LvUp_AutoAction : MonoBehaviour
         {
             //先决条件，先点击前置按钮，才能启动后续按钮
             bool able = true;
-            // For each PremiseAction entry, any button in CurrectButtonList still counting down
-            // blocks all clicks this frame. An empty PremiseAction list skips the check, so
-            // clicking is always allowed.
+            // Any button of a PremiseAction entry still counting down blocks all clicks this frame.
+            // An empty PremiseAction list skips the check, so clicking is always allowed.
             foreach (LvUp_AutoAction premiseItem in PremiseAction)
             {
-                foreach (EventUnit_Transport_Out button in CurrectButtonList)
+                foreach (EventUnit_Transport_Out button in premiseItem.CurrectButtonList)
                 {
                     if (button.LeftCount > 0)
                     {

@@ -35,8 +35,8 @@ public class LvUp_AutoAction_WS : LvUpUnit
     public bool GoldMode_AutoActive;
 
     /// <summary>
-    /// With this list empty, every idle and usable button is pressed on each frame the helper is
-    /// active.
+    /// While any button of these helpers counts down, none is pressed. With this list empty, every
+    /// idle and usable button is pressed on each frame the helper is active.
     /// </summary>
     public List<LvUp_AutoAction_WS> PremiseAction;
     #endregion
@@ -66,7 +66,7 @@ public class LvUp_AutoAction_WS : LvUpUnit
         }
 
         // Cooker type 1 turns the helper on whatever the upgrade level is.
-        if (GoldMode_AutoActive && WorkShop_Manager.Instance.NowSelectCookerType == 1)
+        if (GoldMode_AutoActive && WorkShop_Manager.Instance != null && WorkShop_Manager.Instance.NowSelectCookerType == 1)
         {
             Active = true;
         }
@@ -79,7 +79,7 @@ public class LvUp_AutoAction_WS : LvUpUnit
             bool PremiseAble = true;
             foreach (var autoAction in PremiseAction)
             {
-                foreach (var button in CurrectButtonList)
+                foreach (var button in autoAction.CurrectButtonList)
                 {
                     if (button.LeftCount > 0)
                     {
@@ -131,7 +131,7 @@ public class LvUp_AutoAction_WS : LvUpUnit
                 Active = true;
         }
 
-        if (GoldMode_AutoActive && WorkShop_Manager.Instance.NowSelectCookerType == 1)
+        if (GoldMode_AutoActive && WorkShop_Manager.Instance != null && WorkShop_Manager.Instance.NowSelectCookerType == 1)
         {
             Active = true;
         }

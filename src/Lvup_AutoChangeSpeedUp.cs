@@ -146,6 +146,7 @@ public class Lvup_AutoChangeSpeedUp : MonoBehaviour, IPointerEnterHandler, IPoin
                 }
                 else
                 {
+                    PressEvent.PremiseEvent.Active = false;
                     Timer = 0;
                 }
             }
@@ -156,7 +157,7 @@ public class Lvup_AutoChangeSpeedUp : MonoBehaviour, IPointerEnterHandler, IPoin
             }
         }
         //金币模式的加速，与活动无关
-        if (QuestData_Calculator.Instance.PlayerMode == 1)
+        if (QuestData_Calculator.Instance != null && QuestData_Calculator.Instance.PlayerMode == 1)
         {
             // Applied every frame in gold mode, even when Active is false.
             tempSpeed += 0.1F;
@@ -167,15 +168,15 @@ public class Lvup_AutoChangeSpeedUp : MonoBehaviour, IPointerEnterHandler, IPoin
                 tempSpeed += 1.3F;
                 tempPunishSpeed -= 0.5F;
             }
-        // Non-positive results fall back to 1, not 0. A base punish speed of 0.4 with the cover
-        // event gives -0.1, which becomes 1.
+        // A non-positive speed falls back to 1; a punish speed stops at 0. A base punish speed of
+        // 0.4 with the cover event gives -0.1, which becomes 0.
         if (tempSpeed <=0)
         {
             tempSpeed = 1;
         }
         if(tempPunishSpeed <=0)
         {
-            tempPunishSpeed = 1;
+            tempPunishSpeed = 0;
         }
         CurrectAutoChange.ChangeSpeed = tempSpeed;
         CurrectAutoChange.PunishSpeed = tempPunishSpeed;

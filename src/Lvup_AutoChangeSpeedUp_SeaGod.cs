@@ -114,7 +114,7 @@ public class Lvup_AutoChangeSpeedUp_SeaGod : MonoBehaviour, IPointerEnterHandler
                     // Base 0.5 with 0.2 per level at level 3 adds 1.1.
                     tempSpeed += SkillRate_Base + SkillLv * SkillRatePerLv;
 
-                    if (QuestData_Calculator.Instance.PlayerMode == 1)
+                    if (QuestData_Calculator.Instance != null && QuestData_Calculator.Instance.PlayerMode == 1)
                     {
                         tempSpeed++;
                     }
@@ -133,20 +133,20 @@ public class Lvup_AutoChangeSpeedUp_SeaGod : MonoBehaviour, IPointerEnterHandler
             }
             else
             {
+                PressEvent.PremiseEvent.Active = false;
                 Timer = 0;
             }
         }
         else
         {
-            // The press event is cleared only on release or leaving the zone. With no active item
-            // it keeps its last state.
+            // The press event is cleared on release, on leaving the zone and with no active item.
             PressEvent.PremiseEvent.Active = false;
             Timer = 0;
         }
 
 
         //金币模式的加速，与活动无关
-        if (QuestData_Calculator.Instance.PlayerMode == 1)
+        if (QuestData_Calculator.Instance != null && QuestData_Calculator.Instance.PlayerMode == 1)
         {
             tempSpeed += 0.1F;
         }

@@ -133,7 +133,7 @@ public class Lvup_AutoChangeSpeedUp_SeaGod_WS : MonoBehaviour, IPointerEnterHand
                     BaseSpeed_Final += SkillRate_Base + SkillLv * SkillRatePerLv;
 
                     //bbq升级
-                    if (WorkShop_Manager.Instance.NowSelectCookerType == 1)
+                    if (WorkShop_Manager.Instance != null && WorkShop_Manager.Instance.NowSelectCookerType == 1)
                     {
                         BaseSpeed_Final += 1f;
                     }
@@ -153,8 +153,9 @@ public class Lvup_AutoChangeSpeedUp_SeaGod_WS : MonoBehaviour, IPointerEnterHand
             }
             else
             {
-                // Losing the cooking condition resets the timer but leaves PressEvent active. Only
-                // releasing the button clears it.
+                // Losing the cooking condition resets the timer and clears PressEvent, as releasing
+                // the button does.
+                PressEvent.PremiseEvent.Active = false;
                 Timer = 0;
             }
         }
@@ -166,7 +167,7 @@ public class Lvup_AutoChangeSpeedUp_SeaGod_WS : MonoBehaviour, IPointerEnterHand
 
 
         //--金哥速度系数.
-        if (WorkShop_Manager.Instance.NowSelectCookerType == 1)
+        if (WorkShop_Manager.Instance != null && WorkShop_Manager.Instance.NowSelectCookerType == 1)
         {
             BaseSpeed_Final += 0.1f;
         }

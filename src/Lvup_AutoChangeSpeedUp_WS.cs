@@ -121,8 +121,9 @@ public class Lvup_AutoChangeSpeedUp_WS : Lvup_AutoChangeSpeedUp, IPointerEnterHa
                 }
                 else
                 {
-                    // Having nothing cooking resets the timer but leaves PressEvent active;
-                    // releasing the button clears it.
+                    // Having nothing cooking resets the timer and clears PressEvent, as releasing
+                    // the button does.
+                    PressEvent.PremiseEvent.Active = false;
                     Timer = 0;
                 }
             }
@@ -135,7 +136,7 @@ public class Lvup_AutoChangeSpeedUp_WS : Lvup_AutoChangeSpeedUp, IPointerEnterHa
      
 
         //--金哥速度系数.
-        if (WorkShop_Manager.Instance.NowSelectCookerType == 1)
+        if (WorkShop_Manager.Instance != null && WorkShop_Manager.Instance.NowSelectCookerType == 1)
         {
             BaseSpeed_Final += 0.1f;
         }
@@ -146,12 +147,12 @@ public class Lvup_AutoChangeSpeedUp_WS : Lvup_AutoChangeSpeedUp, IPointerEnterHa
             BasePunishSpeed_Final -= 0.5f;
         }
 
-        // Totals at or below zero become 1.0, not a small minimum. Punish 0.3 minus the 0.5 cover
-        // gives -0.2, which becomes 1.0.
+        // A speed at or below zero becomes 1.0; a punish speed stops at 0. Punish 0.3 minus the
+        // 0.5 cover gives -0.2, which becomes 0.
         if (BaseSpeed_Final <= 0)
             BaseSpeed_Final = 1.0f;
         if (BasePunishSpeed_Final <= 0)
-            BasePunishSpeed_Final = 1.0f;
+            BasePunishSpeed_Final = 0f;
 
         CurrectAutoChange.ChangeSpeed = BaseSpeed_Final;
         CurrectAutoChange.PunishSpeed = BasePunishSpeed_Final;
