@@ -66,7 +66,9 @@ public class BurgerThiefAction : MonoBehaviour
         //没有指定的汉堡则销毁自己
         if (CurrectBurger == null)
         {
-            // Returns after Destroy so the rest of Start never touches a null burger.
+            // Returns after Destroy so the rest of Start never touches a null burger, and the end
+            // phase 9 keeps this frame's Update (Destroy waits for the frame's end) off it too.
+            GuestPhase = 9;
             GameObject.Destroy(this.gameObject);
             return;
         }

@@ -117,7 +117,7 @@ public class EventUnit_IcecreamMeshine : MonoBehaviour
                     if (!Temp_Inventory.UnableUse)
                     {
                         //取出当前仓库当前ID的物品
-                        var Temp_Item = Temp_Inventory.Cmd_SearchCurrectItem(CompareItemID_In);
+                        var Temp_Item = Temp_Inventory.Cmd_SearchCurrectItem(CompareItemID_In, 0);
 
 
                         //计数器——库存物品数量
@@ -132,7 +132,7 @@ public class EventUnit_IcecreamMeshine : MonoBehaviour
                 foreach (var Temp_Inventory in CompareInventory_Out)
                 {
                     //取出当前仓库当前ID的物品
-                    var Temp_Item = Temp_Inventory.Cmd_SearchCurrectItem(CompareItemID_Out);
+                    var Temp_Item = Temp_Inventory.Cmd_SearchCurrectItem(CompareItemID_Out, 0);
 
                     //计数器——物品使用数量
                     Counter_Out += Temp_Item.Count;

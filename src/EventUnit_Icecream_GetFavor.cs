@@ -151,7 +151,8 @@ public class EventUnit_Icecream_GetFavor : MonoBehaviour, IBeginDragHandler, IDr
         if (WebGrid != null) WebGrid.Cmd_HideSelection();
 
 
-        if (IcecreamFaverInfo != null)
+        // A drag that never began (no stock) flavours nothing, even a target kept from a refusal.
+        if (IcecreamFaverInfo != null && Using)
         {
             // Only an unflavoured ice cream (NowFavor 0) that has not changed colour and is
             // visible takes a flavour, so a second topping is refused.

@@ -198,7 +198,8 @@ public class EventUnit_Icecream_GetSource : MonoBehaviour, IBeginDragHandler, ID
     {
         //关闭网格的显示选择
         if (WebGrid != null) WebGrid.Cmd_HideSelection();
-        if (IcecreamInventory != null)
+        // A drag that never began (no stock) drops nothing, even on a target kept from a shake.
+        if (IcecreamInventory != null && Using)
         {
             //当这个冰淇淋箱子已被摆正时
             if (IcecreamInventory.PackageStatus != 0)

@@ -201,7 +201,8 @@ public class GuestAction_Avenger_WS : MonoBehaviour
         {
             // Once the victim's bounce is 90% done, its order is hidden, its speed is multiplied
             // by six and it enters phase 2. HitGuest is then cleared so this runs once per punch.
-            if(HitGuest.SpecialAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime >= 0.9f)
+            // The state is checked too: in the frame of the punch the animator is still in the old one.
+            if(HitGuest.SpecialAnimator.GetCurrentAnimatorStateInfo(0).IsName("通用动画_弹跳") && HitGuest.SpecialAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime >= 0.9f)
             {
                 HitGuest.HideOrder = true;
                 HitGuest.MoveSpeedRate *= 6;

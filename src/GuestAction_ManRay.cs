@@ -199,14 +199,14 @@ public class GuestAction_ManRay : MonoBehaviour
 
             //定位位置
             string PositionHandler = "洗衣篮存储位点_" + ObjectPot.InventoryID;
-            PositionHandler.Replace("5", "1");
-            PositionHandler.Replace("6", "2");
-            PositionHandler.Replace("7", "3");
-            PositionHandler.Replace("8", "4");
-            // The scene must hold an object named with the storage-point prefix plus the chosen
-            // InventoryID. If not, Find returns null and the next Instantiate fails on its
+            PositionHandler = PositionHandler.Replace("5", "1");
+            PositionHandler = PositionHandler.Replace("6", "2");
+            PositionHandler = PositionHandler.Replace("7", "3");
+            PositionHandler = PositionHandler.Replace("8", "4");
+            // Stations 5-8 share the storage points of stations 1-4. The scene must hold an object
+            // of that name. If not, Find returns null and the next Instantiate fails on its
             // transform.
-            Basket_Grid = GameObject.Find("洗衣篮存储位点_" + ObjectPot.InventoryID);
+            Basket_Grid = GameObject.Find(PositionHandler);
             ManRaySpine.Cmd_SpecialActionAnimation("洗衣篮投掷");
             var Basket = Instantiate(Basket_Prefab, Basket_Grid.transform);
             // Integer Random.Range excludes its upper bound, so the +1 allows offsets from -5 to 5

@@ -16,7 +16,7 @@ public class GuestAction_MarkUnit : MonoBehaviour
         Cmd_MarkIconShow();
     }
 
-    [Tooltip("初始化图标列表")]
+    // 初始化图标列表
     public void Cmd_ResetMarkIcon()
     {
         foreach (MarkIcon MarkInfo in MarkIconList)

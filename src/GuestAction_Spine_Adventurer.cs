@@ -137,9 +137,9 @@ public class GuestAction_Spine_Adventurer : MonoBehaviour
                 ArtRect.localEulerAngles = new Vector3(0f, 0f, 0f);
                 break;
             case 2:
-                // Any completion in phase 2 sets "移动". A "失望移动" walk is therefore replaced by it
-                // after its first loop.
-                CurrectSpine.AnimationState.SetAnimation(0, "移动", true);
+                // Any completion in phase 2 sets the walk again, "失望移动" if the order was not
+                // complete, as Update chose it.
+                CurrectSpine.AnimationState.SetAnimation(0, Action.OrderComplete ? "移动" : "失望移动", true);
                 ArtRect.localEulerAngles = new Vector3(0f, 180f, 0f);
                 break;
             case 3002:

@@ -108,7 +108,7 @@ public class GuestAction_Spine_PatrickStar : MonoBehaviour
                 case -3012:
                     Animation = Cmd_GetCurrectAnimationName("吃冰");
 
-                    CurrectSpine.AnimationState.SetAnimation(0, "待机", false);
+                    CurrectSpine.AnimationState.SetAnimation(0, Animation, false);
                     Action.SpecialAnimator.Play("通用动画_弹跳");
                     ArtRect.localEulerAngles = new Vector3(0, 0, 0);
                     break;

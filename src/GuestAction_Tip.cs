@@ -28,8 +28,9 @@ public class GuestAction_Tip : MonoBehaviour
     void Update()
     {
         // While TipMode is on, Icon follows Owner.GiveTip every frame; the activeSelf checks mean
-        // SetActive is only called when the state actually changes.
-        if (QuestEventManager.Instance.TipMode == true)
+        // SetActive is only called when the state actually changes. Without a QuestEventManager
+        // nothing happens, as in Start.
+        if (QuestEventManager.Instance != null && QuestEventManager.Instance.TipMode == true)
         {
             //判定是否让小费显示
             if (GuestTimer.Owner.GiveTip == false && Icon.activeSelf == true)

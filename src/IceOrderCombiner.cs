@@ -102,9 +102,14 @@ public class IceOrderCombiner : MonoBehaviour
         _currectOrder.IngredientsInfo = new List<Data_Trans>();
         //循环判定
         int _step = 0;
-        // A pick counts only when it adds a new topping or raises one below its cap. If every
-        // topping reaches MaxCount times the scoop count, this loop never ends.
-        while (_step < _intInfo)
+        // A pick counts only when it adds a new topping or raises one below its cap, so no more
+        // picks count than the caps hold together (the first of each always counts).
+        int _capacity = 0;
+        foreach (Data_Trans data in OriginalIngredientsData)
+        {
+            _capacity += Mathf.Max(1, data.MaxCount * _flavorInfo);
+        }
+        while (_step < _intInfo && _step < _capacity)
         {
             Data_Trans _originalData = OriginalIngredientsData[Random.Range(0, OriginalIngredientsData.Count)];
             //循环判定标记

@@ -4,7 +4,7 @@ using UnityEngine;
 
 // 调香师关卡的得分信息
 [Serializable]
-[Tooltip("爬塔模式的得分信息")]
+// 爬塔模式的得分信息
 public class InfinityScore
 {
     /// <summary>

@@ -18,8 +18,7 @@ public class MapSelect_Button : MonoBehaviour
     [Tooltip("此区域是否解锁")]
     public bool MapUnlock;
     /// <summary>
-    /// Only type 0 is evaluated below; every button goes through the same check regardless of this
-    /// value.
+    /// Type 0 is evaluated below; type 99 keeps the area locked whatever the clears and upgrades.
     /// </summary>
     [Tooltip("此区域解锁的类型。0：关卡达到对应层数并解锁对应等级的升级项 99：永不解锁")]
     public int UnlockType;
@@ -125,8 +124,8 @@ public class MapSelect_Button : MonoBehaviour
 
         // 解锁地图
         MapUnlock = false;
-        // Both the clear requirement and the upgrade total must hold.
-        if(CurrectUnlock == true && CurrectUnlock_Base == true)
+        // Both the clear requirement and the upgrade total must hold, and type 99 never unlocks.
+        if(CurrectUnlock == true && CurrectUnlock_Base == true && UnlockType != 99)
         {
             MapUnlock = true;
         }

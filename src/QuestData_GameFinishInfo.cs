@@ -159,7 +159,7 @@ public class QuestData_GameFinishInfo : MonoBehaviour
             }
             // Rounds the cost up. Takings of 250 at 0.2 cost 50 and leave 200, so two stars pay
             // out 400 coins. Zero stars pay nothing.
-            int ConsValue = Mathf.CeilToInt(QuestEventManager.Instance.QuestIncome_Now * BonusMul);
+            int ConsValue = Mathf.CeilToInt((float)(QuestEventManager.Instance.QuestIncome_Now * (decimal)BonusMul));
             int BaseIncome = QuestEventManager.Instance.QuestIncome_Now - ConsValue;
             if(BaseIncome < 0)
             {

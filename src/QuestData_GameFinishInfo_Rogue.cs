@@ -170,7 +170,7 @@ public class QuestData_GameFinishInfo_Rogue : MonoBehaviour
                 CostValue = 0.1f;
             // Cost is rounded up, so the remaining base is rounded down. Example: income 105 gives
             // 31.5, so cost is 32 and base is 73.
-            int GetCost = Mathf.CeilToInt(QuestEventManager.Instance.QuestIncome_Now * CostValue);
+            int GetCost = Mathf.CeilToInt((float)(QuestEventManager.Instance.QuestIncome_Now * (decimal)CostValue));
 
             int BaseValue = QuestEventManager.Instance.QuestIncome_Now - GetCost; //金额是正整数，不能有小数，直接削掉小数不要了
             if (BaseValue < 0)

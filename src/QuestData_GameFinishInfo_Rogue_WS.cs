@@ -131,15 +131,16 @@ public class QuestData_GameFinishInfo_Rogue_WS : QuestData_GameFinishInfo_Rogue
             if (CostValue < 0.1f) //如果成本设置成10%以下的数，则强制拉回到10%
                 CostValue = 0.1f;
             // Cost rounds up. Income 105 gives cost 32 and base 73.
-            int GetCost = Mathf.CeilToInt(QuestEventManager.Instance.QuestIncome_Now * CostValue);
+            int GetCost = Mathf.CeilToInt((float)(QuestEventManager.Instance.QuestIncome_Now * (decimal)CostValue));
 
             int BaseValue = QuestEventManager.Instance.QuestIncome_Now - GetCost; //金额是正整数，不能有小数，直接削掉小数不要了
             // BaseValue is then multiplied in place by the star count: 73 at three stars becomes
-            // 219, and at zero stars it becomes 0.
+            // 219, and at zero stars it becomes 0. BonasValue keeps the base for the panel.
             if (BaseValue < 0)
                 BaseValue = 0;
 
             //根据成绩增加额外的金额
+            int BonasValue = BaseValue;
             BaseValue *= NumBonas;
 
             //赋予完成度分数
@@ -160,6 +161,12 @@ public class QuestData_GameFinishInfo_Rogue_WS : QuestData_GameFinishInfo_Rogue
             GameObject Panel = Instantiate(GameFinish_Prefab, GameFinish_Grid.transform);
             Panel.transform.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
             Panel.transform.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+
+            QuestData_GameFinishPanel_Rogue Cmd_GameFinish = Panel.GetComponent<QuestData_GameFinishPanel_Rogue>();
+            Cmd_GameFinish.QuestScore = GetStar;
+            Cmd_GameFinish.QuestCost = GetCost;
+            Cmd_GameFinish.BaseValue = BonasValue;
+            Cmd_GameFinish.FinalBonas = BaseValue;
 
             //强制关卡结束，创建结束界面
             QuestEventManager.Instance.QuestFinish = true;

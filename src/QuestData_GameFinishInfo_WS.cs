@@ -143,7 +143,7 @@ public class QuestData_GameFinishInfo_WS : QuestData_GameFinishInfo
             }
             // The cost is always 30% of takings, rounded up. Takings of 101 cost 31 and leave 70
             // as the base.
-            int ConsValue = Mathf.CeilToInt(QuestEventManager.Instance.QuestIncome_Now * BonusMul);
+            int ConsValue = Mathf.CeilToInt((float)(QuestEventManager.Instance.QuestIncome_Now * (decimal)BonusMul));
             int BaseIncome = QuestEventManager.Instance.QuestIncome_Now - ConsValue;
             if (BaseIncome < 0)
             {

@@ -20,7 +20,9 @@ public class UI_BackButton : MonoBehaviour
         // UI root appears after this object starts.
         if (Manager == null)
         {
-            Manager = GameObject.Find("界面UI").GetComponent<ButtonManager>();
+            var TempUI = GameObject.Find("界面UI");
+            if (TempUI != null)
+                Manager = TempUI.GetComponent<ButtonManager>();
         }
     }
 

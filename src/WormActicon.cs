@@ -58,6 +58,9 @@ public class WormActicon : MonoBehaviour
     {
         if (!Delete)
         {
+            // 被打死后停在原地，等死亡动画播完
+            if (Hit)
+                return;
             if (NowMoveDis < MoveDis)
             {
                 NowMoveDis += MoveSpeed * Time.deltaTime;

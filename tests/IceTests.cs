@@ -155,6 +155,23 @@ namespace Tests
         }
 
         [Fact]
+        public void ADragFromAnEmptiedTubAddsNothingToTheDessertThatRefusedItBefore()
+        {
+            Do("click 甜筒架");
+            for (int i = 0; i < 3; i++) Do("drag 冰淇淋台_1 组装台冰淇淋");
+            Carry("垃圾桶");
+            Do("wait 0.04");
+            Do("drag 冰淇淋台_1 组装台冰淇淋");
+            Do("click 甜筒架");
+            Do("click 冰淇淋台_1/挖球");
+            Do("wait 0.1");
+            Assert.Equal(0, Count("冰淇淋台_1"));
+            Do("drag 冰淇淋台_1 组装台冰淇淋");
+            Assert.Equal(0, Count("冰淇淋台_1"));
+            Assert.Equal("冰淇淋球[0]1", Content);
+        }
+
+        [Fact]
         public void I4_TheRightDessertIsServedAWrongOneShakesAndTheBinEmptiesIt()
         {
             var guest = Head();

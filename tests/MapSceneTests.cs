@@ -55,6 +55,12 @@ namespace Tests
             Host.Open("MapScene");
             Assert.False(Get<Image>("地图按钮_1/锁").enabled);
             Assert.False(Find("地图按钮_1/升级进度").activeSelf);
+
+            // 99: never unlocks
+            var area = Get<MapSelect_Button>("地图按钮_1");
+            area.UnlockType = 99;
+            area.Manager.Cmd_RefreshMapStatus();
+            Assert.True(Get<Image>("地图按钮_1/锁").enabled);
         }
 
         [Fact]

@@ -167,6 +167,9 @@ namespace Tests
             var guest = Head();
             Do("click 使用神奇海螺");
             Assert.Equal(-3011, guest.GuestPhase);
+            WaitUntil(() => guest.GuestPhase == -3012, 5);
+            Do("wait 0.02");
+            Assert.Equal("通用_吃冰", Spine(guest));
             WaitUntil(() => guest.OrderComplete, 5);
             Assert.Equal(0, SandyItemManager.Instance.Cmd_ReturnCount("神奇海螺"));
             Assert.True(guest.PayValue > 0);
