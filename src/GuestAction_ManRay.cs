@@ -173,7 +173,7 @@ public class GuestAction_ManRay : MonoBehaviour
         var Lazer = Instantiate(Lazer_Prefab, AnimationRangeInfo.Animation_Grid.transform);
         Lazer.transform.position = Lazer_ShootPoint.transform.position;
         // The laser receives the target burger; what happens on arrival is up to
-        // GuestAction_ManRay_Lasser's Burger handling.
+        // GuestAction_ManRay_Lazer's Burger handling.
         Lazer.GetComponent<GuestAction_ManRay_Lazer>().Burger = Burger;
     }
 
