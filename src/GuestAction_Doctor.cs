@@ -83,7 +83,7 @@ public class GuestAction_Doctor : MonoBehaviour
                 if (item.GuestOrder.Info[i].OrderType == "汉堡")
                 {
                     int OrderAmount = 0;
-                    foreach (Data_Trans item2 in item.GuestOrder.Info[i].OrderList)
+                    foreach (Data_Trans Ingredient in item.GuestOrder.Info[i].OrderList)
                     {
                         OrderAmount++;
                     }
@@ -138,7 +138,7 @@ public class GuestAction_Doctor : MonoBehaviour
                 if (Action.GuestOrder.Info[i].OrderType == "汉堡")
                 {
                     int OrderAmount = 0;
-                    foreach (Data_Trans item2 in Action.GuestOrder.Info[i].OrderList)
+                    foreach (Data_Trans Ingredient in Action.GuestOrder.Info[i].OrderList)
                     {
                         OrderAmount++;
                     }
