@@ -85,8 +85,8 @@ public class GuestAction_SeaGod : MonoBehaviour
         {
             if (SkillPrepare == false)
             {
-                // Counts this guest's own line as 1. Each other line holding more than one guest
-                // adds 1.
+                // Counts this guest's own line as 1. Each other line numbered above 1 (LineCount is
+                // the line's number) adds 1.
                 int LineCount = 1;
 
                 foreach(var c in Action.Manager.GuestLineList)
@@ -97,7 +97,7 @@ public class GuestAction_SeaGod : MonoBehaviour
                     }
                 }
 
-                // This is the same as LineCount == 1. With no other busy line the skill is 0
+                // This is the same as LineCount == 1. With no such other line the skill is 0
                 // (extra orders), otherwise 1 (refill).
                 if (LineCount > 0 && LineCount < 2)
                 {
