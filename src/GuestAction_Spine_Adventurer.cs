@@ -23,7 +23,7 @@ public class GuestAction_Spine_Adventurer : MonoBehaviour
     {
         // Starting at -1 makes any other phase count as a change on the first Update.
         ActionPhace_LocalSave = -1;
-        CurrectSpine.AnimationState.Complete += delegate (Spine.TrackEntry a)
+        CurrectSpine.AnimationState.Complete += delegate (Spine.TrackEntry trackEntry)
         {
             Cmd_ChangeHoldingAnimation();
         };

@@ -24,7 +24,7 @@ public class GuestAction_Spine_BarnacleBoy : MonoBehaviour
         ActionPhace_LocalSave = -1;
         // Complete also fires at the end of each loop of a looping track.
         // Cmd_ChangeHoldingAnimation therefore only acts on the phases listed in its switch.
-        CurrectSpine.AnimationState.Complete += delegate (Spine.TrackEntry a)
+        CurrectSpine.AnimationState.Complete += delegate (Spine.TrackEntry trackEntry)
         {
             Cmd_ChangeHoldingAnimation();
         };
