@@ -86,9 +86,9 @@ public class IceGuestAction_Spine_Fish : MonoBehaviour
         AnimationNameList = new List<string>();
         // This list is built from the chosen skeleton, so name lookups reflect the variant that
         // was picked.
-        foreach (Spine.Animation var in CurrectSpine.SkeletonData.Animations)
+        foreach (Spine.Animation animation in CurrectSpine.SkeletonData.Animations)
         {
-            AnimationNameList.Add(var.Name);
+            AnimationNameList.Add(animation.Name);
         }
 
         ActionPhace_LocalSave = -1;

@@ -60,13 +60,13 @@ public class IceGuestAction_Spine_MisPuff : MonoBehaviour
     void Start()
     {
         //随机皮肤
-        foreach (GuestSpineInfo var in this.GuestSpineInfoList)
+        foreach (GuestSpineInfo spineInfo in this.GuestSpineInfoList)
         {
             // When several entries match the guest type, the last one wins; with no match,
             // SelectSpineName is left as it was.
-            if(var.GuestType == this.Action.CurrectGuestInfo.GuestType)
+            if(spineInfo.GuestType == this.Action.CurrectGuestInfo.GuestType)
             {
-                this.SelectSpineName = var.GuestSpineID[UnityEngine.Random.Range(0, var.GuestSpineID.Count)];
+                this.SelectSpineName = spineInfo.GuestSpineID[UnityEngine.Random.Range(0, spineInfo.GuestSpineID.Count)];
             }
         }
         // The skin is set before reading the animations so the starting pose is correct.
@@ -74,9 +74,9 @@ public class IceGuestAction_Spine_MisPuff : MonoBehaviour
 
         //受模式影响的动画名称库
         this.AnimationNameList = new List<string>();
-        foreach(Spine.Animation var in this.CurrectSpine.SkeletonData.Animations)
+        foreach(Spine.Animation animation in this.CurrectSpine.SkeletonData.Animations)
         {
-            this.AnimationNameList.Add(var.Name);
+            this.AnimationNameList.Add(animation.Name);
         }
 
         // -1 forces the first Update to apply the current phase.

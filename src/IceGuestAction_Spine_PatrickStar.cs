@@ -49,9 +49,9 @@ public class IceGuestAction_Spine_PatrickStar : MonoBehaviour
     {
         //受模式影响的动画名称库
         this.AnimationNameList = new List<string>();
-        foreach (Spine.Animation var in this.CurrectSpine.SkeletonData.Animations)
+        foreach (Spine.Animation animation in this.CurrectSpine.SkeletonData.Animations)
         {
-            AnimationNameList.Add(var.Name);
+            AnimationNameList.Add(animation.Name);
         }
 
         // -1 makes the first Update apply the starting phase.
