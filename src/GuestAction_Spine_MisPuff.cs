@@ -58,11 +58,11 @@ public class GuestAction_Spine_MisPuff : MonoBehaviour
         // If several entries share the guest type, the last match wins. With no match,
         // SelectSpineName keeps its serialized value. A matching entry needs at least one ID for
         // Random.Range to pick from.
-        foreach(var c in GuestSpineInfoList)
+        foreach(var spineInfo in GuestSpineInfoList)
         {
-            if(c.GuestType == Action.CurrectGuestInfo.GuestType)
+            if(spineInfo.GuestType == Action.CurrectGuestInfo.GuestType)
             {
-                SelectSpineName = c.GuestSpineID[Random.Range(0, c.GuestSpineID.Count)];
+                SelectSpineName = spineInfo.GuestSpineID[Random.Range(0, spineInfo.GuestSpineID.Count)];
             }
         }
 
@@ -70,9 +70,9 @@ public class GuestAction_Spine_MisPuff : MonoBehaviour
 
         AnimationNameList = new List<string>();
 
-        foreach (var c in CurrectSpine.SkeletonData.Animations)
+        foreach (var animation in CurrectSpine.SkeletonData.Animations)
         {
-            AnimationNameList.Add(c.Name);
+            AnimationNameList.Add(animation.Name);
         }
 
         // Seeded with -1 so the first Update sees a change for any handled phase and applies its

@@ -53,9 +53,9 @@ public class GuestAction_Spine_PatrickStar : MonoBehaviour
         // this list.
         AnimationNameList = new List<string>();
 
-        foreach (var c in CurrectSpine.SkeletonData.Animations)
+        foreach (var animation in CurrectSpine.SkeletonData.Animations)
         {
-            AnimationNameList.Add(c.Name);
+            AnimationNameList.Add(animation.Name);
         }
 
         // Seeded with -1 so the first Update sees a change for any handled phase.
@@ -226,13 +226,13 @@ public class GuestAction_Spine_PatrickStar : MonoBehaviour
         // match wins.
         string Skin = "客人/普通";
 
-        foreach (var c in LootManager.Instance.GuestSkinList)
+        foreach (var guestSkin in LootManager.Instance.GuestSkinList)
         {
-            if (c.GuestType == Action.CurrectGuestInfo.GuestType)
+            if (guestSkin.GuestType == Action.CurrectGuestInfo.GuestType)
             {
-                if (c.GuestSkinID != "")
+                if (guestSkin.GuestSkinID != "")
                 {
-                    Skin = c.GuestSkinID;
+                    Skin = guestSkin.GuestSkinID;
                     break;
                 }
             }
@@ -247,13 +247,13 @@ public class GuestAction_Spine_PatrickStar : MonoBehaviour
 
         // Matches both the character and the chosen skin ID. The default skin grants a skill only
         // if SkinList has an entry for it.
-        foreach (var c in LootManager.Instance.SkinList)
+        foreach (var skinInfo in LootManager.Instance.SkinList)
         {
-            if (c.CurrectCharacter == Action.CurrectGuestInfo.GuestType)
+            if (skinInfo.CurrectCharacter == Action.CurrectGuestInfo.GuestType)
             {
-                if(c.SkinID == Skin)
+                if(skinInfo.SkinID == Skin)
                 {
-                    Cmd_SkinSkill(c.SkinSkillID, c.Lv);
+                    Cmd_SkinSkill(skinInfo.SkinSkillID, skinInfo.Lv);
                     break;
                 }
             }
