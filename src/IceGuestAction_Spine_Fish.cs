@@ -139,8 +139,7 @@ public class IceGuestAction_Spine_Fish : MonoBehaviour
     /// </summary>
     public void Cmd_ChangeHoldingAnimation()
     {
-        int _phaceInfo = this.ActionPhace_LocalSave;
-        switch (_phaceInfo)
+        switch (this.ActionPhace_LocalSave)
         {
             // When a non-looping animation ends, phase -3012 moves on to -3013 and 3002 moves on
             // to 3003.

@@ -227,8 +227,7 @@ public class IceGuestAction_Spine_MisPuff : MonoBehaviour
     public void Cmd_ChangeHoldingAnimation()
     {
         // The recorded phase, not the live phase, decides which phase comes next.
-        int _phaceInfo = this.ActionPhace_LocalSave;
-        switch (_phaceInfo)
+        switch (this.ActionPhace_LocalSave)
         {
             case -3012:
                 this.Action.GuestPhase = -3013;

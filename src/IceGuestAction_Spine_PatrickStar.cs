@@ -112,8 +112,7 @@ public class IceGuestAction_Spine_PatrickStar : MonoBehaviour
     /// </summary>
     public void Cmd_ChangeHoldingAnimation()
     {
-        int _phaceInfo = this.ActionPhace_LocalSave;
-        switch (_phaceInfo)
+        switch (this.ActionPhace_LocalSave)
         {
             case -3012:
                 this.Action.GuestPhase = -3013;
