@@ -291,9 +291,7 @@ public class GuestAction_Spine_PatrickStar : MonoBehaviour
             case 7:
                 {
                     // Requires a GuestAction_Sandy on this object or one of its parents.
-                    var artCountxt = GetComponentInParent<GuestAction_Sandy>();
-
-                    artCountxt.SkinSkill01_Lv = SkinLv;
+                    GetComponentInParent<GuestAction_Sandy>().SkinSkill01_Lv = SkinLv;
                 }
                 break;
         }
