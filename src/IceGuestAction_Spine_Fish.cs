@@ -77,8 +77,8 @@ public class IceGuestAction_Spine_Fish : MonoBehaviour
         string skinName = "客人/西部";
         var skel = CurrectSpine.Skeleton;
         // The skin is looked up by name, so the name must exist in both skeleton variants.
-        var foxskin = skel.Data.FindSkin(skinName);
-        skel.SetSkin(foxskin);
+        var skin = skel.Data.FindSkin(skinName);
+        skel.SetSkin(skin);
         // SetSlotsToSetupPose applies the new skin's attachments at once.
         skel.SetSlotsToSetupPose();
 
