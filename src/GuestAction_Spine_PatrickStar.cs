@@ -202,10 +202,10 @@ public class GuestAction_Spine_PatrickStar : MonoBehaviour
     /// Example: SelectSpineName "A" and action "待机" gives "A_待机" if the skeleton has it, otherwise
     /// "通用_待机".
     /// </summary>
-    public string Cmd_GetCurrectAnimationName(string Action)
+    public string Cmd_GetCurrectAnimationName(string ActionName)
     {
-        string AnimationName = SelectSpineName + "_" + Action;
-        string SpareName = "通用_" + Action;
+        string AnimationName = SelectSpineName + "_" + ActionName;
+        string SpareName = "通用_" + ActionName;
 
         if (AnimationNameList.Contains(AnimationName))
         {

@@ -127,14 +127,14 @@ public class IceGuestAction_Spine_PatrickStar : MonoBehaviour
     /// 指令_获得当前动画名
     /// 当前动作已经根据边栏模式完成了过滤
     /// </summary>
-    /// <param name="Action"></param>
+    /// <param name="ActionName"></param>
     /// <returns></returns>
-    public string Cmd_GetCurrectAnimationName(string Action)
+    public string Cmd_GetCurrectAnimationName(string ActionName)
     {
         // SelectSpineName is never set in this class, so unless it is set elsewhere the shared
         // "通用_" name is used.
-        string _mianInfo = this.SelectSpineName + "_" + Action;
-        string _tempInfo = "通用_" + Action;
+        string _mianInfo = this.SelectSpineName + "_" + ActionName;
+        string _tempInfo = "通用_" + ActionName;
         if (this.AnimationNameList.Contains(_mianInfo))
         {
             _tempInfo = _mianInfo;
