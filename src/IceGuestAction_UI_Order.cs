@@ -123,14 +123,14 @@ public class IceGuestAction_UI_Order : MonoBehaviour
         }
 
         //创建容器的物体
-        var ThisIcon2 = Instantiate(Icon_Prefab_Big, Icon_Grid_Big.transform).GetComponent<IceGuestAction_UI_OrderIcon>();
-        ThisIcon2.CurrectOrderData = MyOrder;
-        ThisIcon2.CurrectOrder = SorderInfo;
-        ThisIcon2.IconType = 1;
-        ThisIcon2.PackType = guestAction.GuestIceOrder.PackageType;
-        ThisIcon2.Count = 1;
+        var PackIcon = Instantiate(Icon_Prefab_Big, Icon_Grid_Big.transform).GetComponent<IceGuestAction_UI_OrderIcon>();
+        PackIcon.CurrectOrderData = MyOrder;
+        PackIcon.CurrectOrder = SorderInfo;
+        PackIcon.IconType = 1;
+        PackIcon.PackType = guestAction.GuestIceOrder.PackageType;
+        PackIcon.Count = 1;
         Count++;
-        ThisIcon2.Cmd_RefreshIconStatus();
+        PackIcon.Cmd_RefreshIconStatus();
 
         //创建即食物品的物体
         foreach (OrderInfo Instantitem in guestAction.GuestOrder.Info)
@@ -141,13 +141,13 @@ public class IceGuestAction_UI_Order : MonoBehaviour
                 // one icon per unit; it assumes OrderList is not empty.
                 int SCount = Instantitem.OrderList[0].Count;
 
-                var ThisIcon3 = Instantiate(Icon_Prefab_Big, Icon_Grid_Big.transform).GetComponent<IceGuestAction_UI_OrderIcon>();
-                ThisIcon3.CurrectOrderData = MyOrder;
-                ThisIcon3.CurrectOrder = Instantitem;
-                ThisIcon3.IconType = 3;
-                ThisIcon3.Count = SCount;
+                var PancakeIcon = Instantiate(Icon_Prefab_Big, Icon_Grid_Big.transform).GetComponent<IceGuestAction_UI_OrderIcon>();
+                PancakeIcon.CurrectOrderData = MyOrder;
+                PancakeIcon.CurrectOrder = Instantitem;
+                PancakeIcon.IconType = 3;
+                PancakeIcon.Count = SCount;
                 Count++;
-                ThisIcon3.Cmd_RefreshIconStatus();
+                PancakeIcon.Cmd_RefreshIconStatus();
             }
         }
 
