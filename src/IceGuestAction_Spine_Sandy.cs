@@ -82,7 +82,7 @@ public class IceGuestAction_Spine_Sandy : MonoBehaviour
         }
     }
 
-    // 方法：改变按键状态
+    // 方法：动画播放完毕后推进阶段
     public void Cmd_ChangeHoldingAnimation()
     {
         // 送食物动画完毕
