@@ -155,8 +155,8 @@ public class WormActicon : MonoBehaviour
                     var RandomPos = Manager.CoinPoint[1].transform.GetComponent<RectTransform>().anchoredPosition;
                     // The coin lands within ±CoinRandomValue of CoinPoint[1]. For example, anchor
                     // (200,50) with value (30,10) gives x in 170..230 and y in 40..60.
-                    RandomPos.x = Random.Range(RandomPos.x - (float)PlayerDataManager.Instance.CoinRandomValue.x, RandomPos.x + (float)PlayerDataManager.Instance.CoinRandomValue.x);
-                    RandomPos.y = Random.Range(RandomPos.y - (float)PlayerDataManager.Instance.CoinRandomValue.y, RandomPos.y + (float)PlayerDataManager.Instance.CoinRandomValue.y);
+                    RandomPos.x = Random.Range(RandomPos.x - PlayerDataManager.Instance.CoinRandomValue.x, RandomPos.x + PlayerDataManager.Instance.CoinRandomValue.x);
+                    RandomPos.y = Random.Range(RandomPos.y - PlayerDataManager.Instance.CoinRandomValue.y, RandomPos.y + PlayerDataManager.Instance.CoinRandomValue.y);
                     Coin.transform.GetComponent<RectTransform>().anchoredPosition = RandomPos;
                     Coin.GetComponent<GuestAction_UI_Coin>().CoinValue = 1;
                     Coin.GetComponent<GuestAction_UI_Coin>().Refresh = true;
