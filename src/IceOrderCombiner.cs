@@ -87,9 +87,9 @@ public class IceOrderCombiner : MonoBehaviour
         //随机包装类型
         _currectOrder.PackageType = Random.Range(1, 3);
         //小料填量
-        int _intInfo = IcePlayerSpeedManager.Instance.currentIngredientCount;
+        int _ingredientCount = IcePlayerSpeedManager.Instance.currentIngredientCount;
         //口味填量
-        int _flavorInfo = Random.Range(1, _intInfo + 1);
+        int _flavorInfo = Random.Range(1, _ingredientCount + 1);
         //重新生成口味
         _currectOrder.FavorCount = new List<int>();
         for (int i = 0; i < _flavorInfo; i++)
@@ -98,7 +98,7 @@ public class IceOrderCombiner : MonoBehaviour
             _currectOrder.FavorCount.Add(Random.Range(1, 5));
         }
         //对剩下的数量随机选取小料
-        _intInfo = _intInfo - _flavorInfo;
+        _ingredientCount = _ingredientCount - _flavorInfo;
         _currectOrder.IngredientsInfo = new List<Data_Trans>();
         //循环判定
         int _step = 0;
@@ -109,7 +109,7 @@ public class IceOrderCombiner : MonoBehaviour
         {
             _capacity += Mathf.Max(1, data.MaxCount * _flavorInfo);
         }
-        while (_step < _intInfo && _step < _capacity)
+        while (_step < _ingredientCount && _step < _capacity)
         {
             Data_Trans _originalData = OriginalIngredientsData[Random.Range(0, OriginalIngredientsData.Count)];
             //循环判定标记
