@@ -71,16 +71,16 @@ public class EventUnit_Icecream_GetSource : MonoBehaviour, IBeginDragHandler, ID
         {
             // Looked up by name every frame until found, so the objects may appear after this one
             // starts.
-            var TempIcecreamLightObj = GameObject.Find(ConeAnimator_ObjID);
-            if (TempIcecreamLightObj != null)
-                ConeAnimator = TempIcecreamLightObj.GetComponent<Animator>();
+            var TempAnimatorObj = GameObject.Find(ConeAnimator_ObjID);
+            if (TempAnimatorObj != null)
+                ConeAnimator = TempAnimatorObj.GetComponent<Animator>();
         }
         //当盒子没获取时
         if (BoxAnimator == null)
         {
-            var TempIcecreamLightObj = GameObject.Find(BoxAnimator_ObjID);
-            if (TempIcecreamLightObj != null)
-                BoxAnimator = TempIcecreamLightObj.GetComponent<Animator>();
+            var TempAnimatorObj = GameObject.Find(BoxAnimator_ObjID);
+            if (TempAnimatorObj != null)
+                BoxAnimator = TempAnimatorObj.GetComponent<Animator>();
         }
         
 

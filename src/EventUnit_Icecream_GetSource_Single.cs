@@ -99,16 +99,16 @@ public class EventUnit_Icecream_GetSource_Single : MonoBehaviour
         //当筒子没获取时
         if (ConeAnimator == null)
         {
-            var TempIcecreamLightObj = GameObject.Find(ConeAnimator_ObjID);
-            if (TempIcecreamLightObj != null)
-                ConeAnimator = TempIcecreamLightObj.GetComponent<Animator>();
+            var TempAnimatorObj = GameObject.Find(ConeAnimator_ObjID);
+            if (TempAnimatorObj != null)
+                ConeAnimator = TempAnimatorObj.GetComponent<Animator>();
         }
         //当盒子没获取时
         if (BoxAnimator == null)
         {
-            var TempIcecreamLightObj = GameObject.Find(BoxAnimator_ObjID);
-            if (TempIcecreamLightObj != null)
-                BoxAnimator = TempIcecreamLightObj.GetComponent<Animator>();
+            var TempAnimatorObj = GameObject.Find(BoxAnimator_ObjID);
+            if (TempAnimatorObj != null)
+                BoxAnimator = TempAnimatorObj.GetComponent<Animator>();
         }
         
         //当库存表中没有了这个数据时
