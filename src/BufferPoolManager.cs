@@ -22,12 +22,12 @@ public class BufferPoolManager : SingletonBase<BufferPoolManager>
     public void GetObj(string Path, UnityAction<GameObject> CallBack)
     {
         GameObject Obj = null;
-        if (PoolDic.TryGetValue(Path, out List<GameObject> List))
+        if (PoolDic.TryGetValue(Path, out List<GameObject> IdleList))
         {
-            while (List.Count > 0 && Obj == null)
+            while (IdleList.Count > 0 && Obj == null)
             {
-                Obj = List[List.Count - 1];
-                List.RemoveAt(List.Count - 1);
+                Obj = IdleList[IdleList.Count - 1];
+                IdleList.RemoveAt(IdleList.Count - 1);
             }
         }
 
@@ -69,16 +69,16 @@ public class BufferPoolManager : SingletonBase<BufferPoolManager>
             // 场景换了，旧池子里的物体已随旧场景销毁
             PoolDic.Clear();
         }
-        if (!PoolDic.TryGetValue(Path, out List<GameObject> List))
+        if (!PoolDic.TryGetValue(Path, out List<GameObject> IdleList))
         {
-            List = new List<GameObject>();
-            PoolDic[Path] = List;
+            IdleList = new List<GameObject>();
+            PoolDic[Path] = IdleList;
         }
         Obj.SetActive(false);
         Obj.transform.SetParent(PoolRoot.transform);
-        if (!List.Contains(Obj))
+        if (!IdleList.Contains(Obj))
         {
-            List.Add(Obj);
+            IdleList.Add(Obj);
         }
     }
 }
