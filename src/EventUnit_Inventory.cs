@@ -295,9 +295,9 @@ public class EventUnit_Inventory : MonoBehaviour, IBeginDragHandler, IDragHandle
 
     private bool Cmd_IsTrashCan(Transform Target)
     {
-        for (Transform T = Target; T != null; T = T.parent)
+        for (Transform Node = Target; Node != null; Node = Node.parent)
         {
-            if (T.name == "垃圾桶")
+            if (Node.name == "垃圾桶")
             {
                 return true;
             }
