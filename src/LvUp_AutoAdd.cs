@@ -101,7 +101,7 @@ public class LvUp_AutoAdd : MonoBehaviour
                 Able = false;
                 //计算出库与入库方的余量
                 //入库方余量满，那么就不用自动
-                int A = 0,B = 0;//B是最大值，A是当前值
+                int haveCount = 0, maxCount = 0;
                 foreach (EventUnit_Inventory item in CompareInventory_In)
                 {
                     //如果仓库是不可用的，那么就不用计算了，因为玩家也不可能拿东西放进去
@@ -109,24 +109,24 @@ public class LvUp_AutoAdd : MonoBehaviour
                     {
                         continue;
                     }
-                    Data_Trans data01 = item.Cmd_SearchCurrectItem(CompareItemID_In, 0);
-                    A += data01.Count;
-                    B += data01.MaxCount;
+                    Data_Trans itemData = item.Cmd_SearchCurrectItem(CompareItemID_In, 0);
+                    haveCount += itemData.Count;
+                    maxCount += itemData.MaxCount;
                 }
 
                 //出库方余量满，不用自动
-                int C = 0;//当前值
+                int outCount = 0;//当前值
                 // The output side is summed even from unusable inventories, unlike the input side.
                 foreach (EventUnit_Inventory item in CompareInventory_Out)
                 {
-                    Data_Trans data01 = item.Cmd_SearchCurrectItem(CompareItemID_Out, 0);
-                    C += data01.Count;
+                    Data_Trans itemData = item.Cmd_SearchCurrectItem(CompareItemID_Out, 0);
+                    outCount += itemData.Count;
                 }
 
-                // Space left is capacity minus stock on both sides. With B 10, A 6 and C 3, 1
-                // remains and a restock fires. With C 4 or more, nothing is clicked. Empty lists
-                // give 0 and never click.
-                if (B - A - C > 0)
+                // Space left is capacity minus stock on both sides. With maxCount 10, haveCount 6
+                // and outCount 3, 1 remains and a restock fires. With outCount 4 or more, nothing
+                // is clicked. Empty lists give 0 and never click.
+                if (maxCount - haveCount - outCount > 0)
                 {
                     Able = true;
                 }

@@ -116,27 +116,27 @@ public class LvUp_AutoAdd_SeaGod : MonoBehaviour
             Able = false;
             //计算出库与入库方的余量
             //入库方余量满，那么就不用自动
-            int A = 0, B = 0;//B是最大值，A是当前值
+            int haveCount = 0, maxCount = 0;
             // Unusable inventories are counted here too, unlike in LvUp_AutoAdd.
             foreach (EventUnit_Inventory item in CompareInventory_In)
             {
-                Data_Trans data01 = item.Cmd_SearchCurrectItem(CompareItemID_In, 0);
-                A += data01.Count;
-                B += data01.MaxCount;
+                Data_Trans itemData = item.Cmd_SearchCurrectItem(CompareItemID_In, 0);
+                haveCount += itemData.Count;
+                maxCount += itemData.MaxCount;
             }
 
 
             //出库方余量满，不用自动
-            int C = 0;//当前值
+            int outCount = 0;//当前值
             foreach (EventUnit_Inventory item in CompareInventory_Out)
             {
-                Data_Trans data01 = item.Cmd_SearchCurrectItem(CompareItemID_Out, 0);
-                C += data01.Count;
+                Data_Trans itemData = item.Cmd_SearchCurrectItem(CompareItemID_Out, 0);
+                outCount += itemData.Count;
             }
 
-            // Fires only while capacity exceeds stored plus outgoing stock. B 12, A 8, C 4 gives
-            // 0, so no click.
-            if (B - A - C > 0)
+            // Fires only while capacity exceeds stored plus outgoing stock. maxCount 12, haveCount
+            // 8, outCount 4 gives 0, so no click.
+            if (maxCount - haveCount - outCount > 0)
             {
                 Able = true;
             }
