@@ -123,10 +123,10 @@ public class LvUp_AutoAdd_SeaGod_WS : MonoBehaviour
             int MaxItemCount = 0;
             foreach (var item in CompareInventory_In)
             {
-                var Item = item.Cmd_SearchCurrectItem(CompareItemID_In);
+                var itemData = item.Cmd_SearchCurrectItem(CompareItemID_In);
                 {
-                    HaveItemCount += Item.Count;
-                    MaxItemCount += Item.MaxCount;
+                    HaveItemCount += itemData.Count;
+                    MaxItemCount += itemData.MaxCount;
                 }
             }
             #endregion
@@ -135,9 +135,9 @@ public class LvUp_AutoAdd_SeaGod_WS : MonoBehaviour
             int SpaceItemCount = 0;
             foreach (var item in CompareInventory_Out)
             {
-                var Item = item.Cmd_SearchCurrectItem(CompareItemID_Out);
+                var itemData = item.Cmd_SearchCurrectItem(CompareItemID_Out);
                 {
-                    SpaceItemCount += Item.Count;
+                    SpaceItemCount += itemData.Count;
                 }
             }
             #endregion

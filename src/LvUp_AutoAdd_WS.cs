@@ -120,10 +120,10 @@ public class LvUp_AutoAdd_WS : LvUpUnit
                     // side below counts every inventory.
                     if (!item.UnableUse)
                     {
-                        var Item = item.Cmd_SearchCurrectItem(CompareItemID_In);
+                        var itemData = item.Cmd_SearchCurrectItem(CompareItemID_In);
                         {
-                            HaveItemCount += Item.Count;
-                            MaxItemCount += Item.MaxCount;
+                            HaveItemCount += itemData.Count;
+                            MaxItemCount += itemData.MaxCount;
                         }
                     }
 
@@ -134,9 +134,9 @@ public class LvUp_AutoAdd_WS : LvUpUnit
                 int SpaceItemCount = 0;
                 foreach (var item in CompareInventory_Out)
                 {
-                    var Item = item.Cmd_SearchCurrectItem(CompareItemID_Out);
+                    var itemData = item.Cmd_SearchCurrectItem(CompareItemID_Out);
                     {
-                        SpaceItemCount += Item.Count;
+                        SpaceItemCount += itemData.Count;
                     }
                 }
                 #endregion
