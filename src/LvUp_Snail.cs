@@ -118,7 +118,7 @@ public class LvUp_Snail : LvUpUnit
             #region 动画
             // This picks the next move animation whenever a track 0 animation completes, including
             // after the non-looping meow animation.
-            CurrectSpine.AnimationState.Complete += delegate (TrackEntry a) {
+            CurrectSpine.AnimationState.Complete += delegate (TrackEntry entry) {
                 Cmd_FinishConfirm();
             };
             #endregion
@@ -166,21 +166,21 @@ public class LvUp_Snail : LvUpUnit
         // The new segment runs from the point nearest the current position to the point farthest
         // from it, so the pet keeps shuttling between the far ends of the point set.
         Vector2 Pos = Snail_Rect.anchoredPosition;
-        float Distance = 0;
-        float Distance1 = float.PositiveInfinity;
+        float MaxDistance = 0;
+        float MinDistance = float.PositiveInfinity;
         foreach (RectTransform Unit in MovePoints)
         {
             //最大值
-            if (Vector2.Distance(Pos, Unit.anchoredPosition) > Distance)
+            if (Vector2.Distance(Pos, Unit.anchoredPosition) > MaxDistance)
             {
-                Distance = Vector2.Distance(Pos, Unit.anchoredPosition);
+                MaxDistance = Vector2.Distance(Pos, Unit.anchoredPosition);
                 EndPos = Unit.anchoredPosition;
             }
             
             //最小值
-            if (Vector2.Distance(Pos, Unit.anchoredPosition) < Distance1)
+            if (Vector2.Distance(Pos, Unit.anchoredPosition) < MinDistance)
             {
-                Distance1 = Vector2.Distance(Pos, Unit.anchoredPosition);
+                MinDistance = Vector2.Distance(Pos, Unit.anchoredPosition);
                 StartPos = Unit.anchoredPosition;
             }
         }
@@ -303,7 +303,7 @@ public class LvUp_Snail : LvUpUnit
             }
 
             #region 动画
-            CurrectSpine.AnimationState.Complete += delegate (TrackEntry a) {
+            CurrectSpine.AnimationState.Complete += delegate (TrackEntry entry) {
                 Cmd_FinishConfirm();
             };
             #endregion
