@@ -146,34 +146,34 @@ public class LvUp_TopTimeChip : LvUpUnit
     {
         // Splits Value greedily into notes of 10, 5, 2 and 1, with one drop per note. 13 gives
         // 10+2+1 and 4 gives 2+2. Zero or a negative value drops nothing.
-        int A = Value;
+        int LeftValue = Value;
 
         //确认钞票数量
-        while (A > 0)
+        while (LeftValue > 0)
         {
             //10
-            if (A >= 10)
+            if (LeftValue >= 10)
             {
-                A -= 10;
+                LeftValue -= 10;
                 Cmd_LootDrop(10);
                 continue;
             }
             //5
-            if (A >= 5)
+            if (LeftValue >= 5)
             {
-                A -= 5;
+                LeftValue -= 5;
                 Cmd_LootDrop(5);
                 continue;
             }
             //2
-            if (A >= 2)
+            if (LeftValue >= 2)
             {
-                A -= 2;
+                LeftValue -= 2;
                 Cmd_LootDrop(2);
                 continue;
             }
             //1
-            A--;
+            LeftValue--;
             Cmd_LootDrop(1);
         }
     }
