@@ -335,23 +335,23 @@ public class LvUpManager : MonoBehaviour
         this.CloseDoubleChackPanel();
 
         // "null" is a sentinel string for "no station", used for -1 and any unknown index.
-        string activeSelectNum = "null"; //激活的零件类型
+        string activeType = "null"; //激活的零件类型
 
         switch (GearType)
         {
             case 0:
-                activeSelectNum = "冰淇淋台";break;
+                activeType = "冰淇淋台";break;
             case 1:
-                activeSelectNum = "组装台";break;
+                activeType = "组装台";break;
             case 2:
-                activeSelectNum = "小料台";break;
+                activeType = "小料台";break;
             case 3:
-                activeSelectNum = "松饼台";break;
+                activeType = "松饼台";break;
 
         }
         
         // 面板隐藏
-        if (activeSelectNum == "null")
+        if (activeType == "null")
         {
             // Clearing NowSelectIcon means the detail texts must not be refreshed until an icon is
             // selected again.
@@ -378,15 +378,15 @@ public class LvUpManager : MonoBehaviour
                     // 30.
                     info.NowCost = info.Cost_Base*(info.NowLv+1);
             }
-            List<LvUpInfo> Ary = LvUpData.Instance.LvUpInfoList;
+            List<LvUpInfo> infoList = LvUpData.Instance.LvUpInfoList;
             // This sorts LvUpData's own list in place, not a copy, so its order changes for
             // everyone.
-            Ary.Sort((LvUpInfo x, LvUpInfo y) => x.NowCost.CompareTo(y.NowCost));
+            infoList.Sort((LvUpInfo x, LvUpInfo y) => x.NowCost.CompareTo(y.NowCost));
 
             //-------------------添加未满级升级项------------------
-            foreach(LvUpInfo info in Ary){
+            foreach(LvUpInfo info in infoList){
 
-                if (info.Type == activeSelectNum && info.NowLv<info.MaxLv){
+                if (info.Type == activeType && info.NowLv<info.MaxLv){
                     GameObject iceUnit = Instantiate(UpgradeIcon_Prefab,UpgradeIcon_Grid.transform);
                     LvUp_Icon unitIcon = iceUnit.GetComponent<LvUp_Icon>();
 
@@ -401,9 +401,9 @@ public class LvUpManager : MonoBehaviour
             }
 
             //---------------------添加满级的升级项--------------
-            foreach(LvUpInfo info in Ary){
+            foreach(LvUpInfo info in infoList){
 
-                if (info.Type == activeSelectNum && info.NowLv >=info.MaxLv){
+                if (info.Type == activeType && info.NowLv >=info.MaxLv){
                     GameObject iceUnit = Instantiate(UpgradeIcon_Prefab,UpgradeIcon_Grid.transform);
                     LvUp_Icon unitIcon = iceUnit.GetComponent<LvUp_Icon>();
 
