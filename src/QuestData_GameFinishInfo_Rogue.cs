@@ -159,7 +159,7 @@ public class QuestData_GameFinishInfo_Rogue : MonoBehaviour
                 QuestData_Calculator.Instance.SelectScoreInfo.Score = GetStar;
 
             //根据分数计算收入倍率
-            int NumBonas = (int)GetStar / 2;
+            int NumBonas = GetStar / 2;
             // The multiplier is the star count, 0 to 3, so a 0-star run earns no final amount.
             if (NumBonas < 0)
                 NumBonas = 0;

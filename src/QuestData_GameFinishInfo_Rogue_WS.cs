@@ -122,7 +122,7 @@ public class QuestData_GameFinishInfo_Rogue_WS : QuestData_GameFinishInfo_Rogue
                 QuestData_Calculator.Instance.SelectScoreInfo.Score = GetStar;
 
             //根据分数计算收入倍率
-            int NumBonas = (int)GetStar / 2;
+            int NumBonas = GetStar / 2;
             if (NumBonas < 0)
                 NumBonas = 0;
 

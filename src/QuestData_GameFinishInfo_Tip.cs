@@ -233,7 +233,7 @@ public class QuestData_GameFinishInfo_Tip : MonoBehaviour
             // The multiplier is the quest number rounded up to a multiple of 10: quests 7 and 10
             // give 10, quest 12 gives 20, and quest 0 gives 0. Example: 35 tips on quest 12 add
             // 700 coins.
-            NumBonas = (int)(Mathf.CeilToInt((float)NumBonas / 10) * 10);
+            NumBonas = Mathf.CeilToInt((float)NumBonas / 10) * 10;
             FinalValue = TipCount * NumBonas;
             QuestData_Calculator.Instance.Coin += FinalValue;
         }

@@ -42,8 +42,8 @@ public class UI_CountDownShow_Icecream : MonoBehaviour
     {
         // Truncates to whole seconds, e.g. 125.7 remaining shows 02:05.
         int Seconds = (int)(QuestManager.QuestTime - QuestManager.QuestTimer);          // 以秒形式显示的时间差值(由于是倒计时这里是做的一个减法)
-        int TimeMin = (int)Seconds / 60;          // 将总时间差值转换为分钟数
-        int TimeSec = (int)Seconds % 60;          // 将总时间差值转换为秒数
+        int TimeMin = Seconds / 60;               // 将总时间差值转换为分钟数
+        int TimeSec = Seconds % 60;               // 将总时间差值转换为秒数
 
         // 防止时间出现负数现象
         if (TimeMin < 0)
