@@ -19,9 +19,7 @@ public class UI_IncomeShow_Icecream : MonoBehaviour
     void Update()
     {
         // Reads the manager every frame and keeps no state of its own.
-        int NowCoin = QuestManager.QuestIncome_Now;
-
-        Value_Show.text = NowCoin.ToString();
+        Value_Show.text = QuestManager.QuestIncome_Now.ToString();
         Medal_Show.text = QuestManager.QuestIncome_Medal.ToString();
     }
 }
