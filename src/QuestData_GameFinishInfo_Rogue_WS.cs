@@ -162,11 +162,11 @@ public class QuestData_GameFinishInfo_Rogue_WS : QuestData_GameFinishInfo_Rogue
             Panel.transform.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
             Panel.transform.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
 
-            QuestData_GameFinishPanel_Rogue Cmd_GameFinish = Panel.GetComponent<QuestData_GameFinishPanel_Rogue>();
-            Cmd_GameFinish.QuestScore = GetStar;
-            Cmd_GameFinish.QuestCost = GetCost;
-            Cmd_GameFinish.BaseValue = BonasValue;
-            Cmd_GameFinish.FinalBonas = BaseValue;
+            QuestData_GameFinishPanel_Rogue FinishPanel = Panel.GetComponent<QuestData_GameFinishPanel_Rogue>();
+            FinishPanel.QuestScore = GetStar;
+            FinishPanel.QuestCost = GetCost;
+            FinishPanel.BaseValue = BonasValue;
+            FinishPanel.FinalBonas = BaseValue;
 
             //强制关卡结束，创建结束界面
             QuestEventManager.Instance.QuestFinish = true;

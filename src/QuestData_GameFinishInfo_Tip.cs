@@ -246,16 +246,16 @@ public class QuestData_GameFinishInfo_Tip : MonoBehaviour
         Panel.transform.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
         Panel.transform.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
 
-        QuestData_GameFinishPanel_Tip Cmd_GameFinish = Panel.GetComponent<QuestData_GameFinishPanel_Tip>();
-        Cmd_GameFinish.QuestScore = GetStar;
-        Cmd_GameFinish.TipTarget = TipTarget;
-        Cmd_GameFinish.FinishType = FinishType;
-        Cmd_GameFinish.BaseValue = BaseValue;
-        Cmd_GameFinish.FinalBonas = FinalValue;
+        QuestData_GameFinishPanel_Tip FinishPanel = Panel.GetComponent<QuestData_GameFinishPanel_Tip>();
+        FinishPanel.QuestScore = GetStar;
+        FinishPanel.TipTarget = TipTarget;
+        FinishPanel.FinishType = FinishType;
+        FinishPanel.BaseValue = BaseValue;
+        FinishPanel.FinalBonas = FinalValue;
 
-        Cmd_GameFinish.Star_1.SetActive(false);
-        Cmd_GameFinish.Star_2.SetActive(false);
-        Cmd_GameFinish.Star_3.SetActive(false);
+        FinishPanel.Star_1.SetActive(false);
+        FinishPanel.Star_2.SetActive(false);
+        FinishPanel.Star_3.SetActive(false);
 
         ScoreConfirm = false;
         //使用这个小技巧，解决“游戏已暂停，但时间继续”的问题。返回时间比为0，就是彻底停了
@@ -290,10 +290,10 @@ public class QuestData_GameFinishInfo_Tip : MonoBehaviour
             PosNow.x = Random.Range(PosNow.x - PlayerDataManager.Instance.CoinRandomValue.x, PosNow.x + PlayerDataManager.Instance.CoinRandomValue.x);
             PosNow.y = Random.Range(PosNow.y - PlayerDataManager.Instance.CoinRandomValue.y, PosNow.y + PlayerDataManager.Instance.CoinRandomValue.y);
             Coin.transform.GetComponent<RectTransform>().anchoredPosition = PosNow;
-            GuestAction_UI_Coin Cmd_Coin = Coin.GetComponent<GuestAction_UI_Coin>();
-            Cmd_Coin.Refresh = true;
-            Cmd_Coin.Type = 3;      //主角金币
-            Cmd_Coin.CoinValue = CoinValue;
+            GuestAction_UI_Coin CoinUnit = Coin.GetComponent<GuestAction_UI_Coin>();
+            CoinUnit.Refresh = true;
+            CoinUnit.Type = 3;      //主角金币
+            CoinUnit.CoinValue = CoinValue;
         });
     }
 
