@@ -102,9 +102,9 @@ public class QuestData_GameFinishInfo_Rogue : MonoBehaviour
         //根据当前玩家血量重新初始化包含玩家血量的道具条
         for (int i = 0; i < PlayerHP; i++)
         {
-            GameObject HPPrefab = Instantiate(HP_Prefab, HP_Grid.transform);
-            HPPrefab.GetComponent<GameFinishInfo_HP>().Manager_R = this;
-            HPPrefab.GetComponent<GameFinishInfo_HP>().HP = i + 1;
+            GameObject HPIcon = Instantiate(HP_Prefab, HP_Grid.transform);
+            HPIcon.GetComponent<GameFinishInfo_HP>().Manager_R = this;
+            HPIcon.GetComponent<GameFinishInfo_HP>().HP = i + 1;
         }
     }
     /// <summary>

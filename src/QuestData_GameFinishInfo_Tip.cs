@@ -195,9 +195,9 @@ public class QuestData_GameFinishInfo_Tip : MonoBehaviour
         //根据当前玩家血量重新初始化包含玩家血量的道具条
         for (int i = 0; i < PlayerHP; i++)
         {
-            GameObject HPPrefab = Instantiate(HP_Prefab, HP_Grid.transform);
-            HPPrefab.GetComponent<GameFinishInfo_HP>().Manager_T = this;
-            HPPrefab.GetComponent<GameFinishInfo_HP>().HP = i + 1;
+            GameObject HPIcon = Instantiate(HP_Prefab, HP_Grid.transform);
+            HPIcon.GetComponent<GameFinishInfo_HP>().Manager_T = this;
+            HPIcon.GetComponent<GameFinishInfo_HP>().HP = i + 1;
         }
     }
     /// <summary>
