@@ -82,19 +82,19 @@ public class QuestData_GameFinishInfo_Ice : MonoBehaviour
     public virtual void Cmd_RefreshHPIcon()
     {
         // 清空重置
-        for (int m_i = HP_Grid.transform.childCount - 1; m_i >= 0; m_i--)
+        for (int i = HP_Grid.transform.childCount - 1; i >= 0; i--)
         {
             // Counts down from the end so removing children does not skip any index.
-            Destroy(HP_Grid.transform.GetChild(m_i).gameObject);
+            Destroy(HP_Grid.transform.GetChild(i).gameObject);
         }
 
         // 重新生成
-        for (int m_i = 0; m_i < PlayerHP; m_i++)
+        for (int i = 0; i < PlayerHP; i++)
         {
             GameObject BlankIcon = Instantiate(HP_Prefab, HP_Grid.transform);
             BlankIcon.GetComponent<GameFinishInfo_HP>().Manager_I = this;
             // HP numbers run from 1 to PlayerHP, one icon each.
-            BlankIcon.GetComponent<GameFinishInfo_HP>().HP = m_i + 1;
+            BlankIcon.GetComponent<GameFinishInfo_HP>().HP = i + 1;
         }
     }
 

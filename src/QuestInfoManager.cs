@@ -39,9 +39,9 @@ public class QuestInfoManager : MonoBehaviour
 
         // Fills every number from 0 to the highest, including gaps, so CurrectQuestInfo index
         // matches quest number.
-        for (int m_i = 0; m_i <= LastQuestNum; m_i++)
+        for (int i = 0; i <= LastQuestNum; i++)
         {
-            int SearchNum = m_i;
+            int SearchNum = i;
             // With duplicate numbers Find returns the first one after the sort.
             QuestInfo EditInfo = EditQuestInfo.Find(EachInfo => EachInfo.QuestNum == SearchNum);
 
@@ -54,11 +54,11 @@ public class QuestInfoManager : MonoBehaviour
             else
             {
                 // 没有编辑过的数据，根据前后关卡求出
-                QuestInfo PreviousInfo = FindPreviousQuest(m_i);
-                QuestInfo NextInfo = FindNextQuest(m_i);
+                QuestInfo PreviousInfo = FindPreviousQuest(i);
+                QuestInfo NextInfo = FindNextQuest(i);
                 if (PreviousInfo != null && NextInfo != null)
                 {
-                    NowScore = InterpolateQuestScore(PreviousInfo, NextInfo, m_i);
+                    NowScore = InterpolateQuestScore(PreviousInfo, NextInfo, i);
                 }
                 else if (PreviousInfo != null)
                 {
@@ -76,7 +76,7 @@ public class QuestInfoManager : MonoBehaviour
                 }
             }
 
-            CurrectQuestInfo.Add(new QuestInfo { QuestNum = m_i, QuestScore = NowScore });
+            CurrectQuestInfo.Add(new QuestInfo { QuestNum = i, QuestScore = NowScore });
         }
 
         Debug.Log(string.Format("已计算从第 0 关到第 {0} 关的关卡信息，共 {1} 关", LastQuestNum, CurrectQuestInfo.Count));

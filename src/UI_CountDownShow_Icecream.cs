@@ -57,22 +57,22 @@ public class UI_CountDownShow_Icecream : MonoBehaviour
             TimeSec = 0;
         }
 
-        string m_min = TimeMin.ToString();
+        string MinText = TimeMin.ToString();
         if (TimeMin < 10)
         {
-            m_min = "0" + m_min;
+            MinText = "0" + MinText;
         }
 
-        string m_sec = TimeSec.ToString();
+        string SecText = TimeSec.ToString();
         if (TimeSec < 10)
         {
-            m_sec = "0" + m_sec;
+            SecText = "0" + SecText;
         }
 
         // From zero seconds down the text shows the closed message instead of 00:00.
         if (Seconds > 0)
         {
-            TimeText.text = m_min + ":" + m_sec; 
+            TimeText.text = MinText + ":" + SecText; 
         }
         else
         {
