@@ -84,10 +84,10 @@ public class MapSelect_Button : MonoBehaviour
             // Every level in a lower-numbered map, up to the current play mode, must be cleared.
             if ( MapInfo.MapMode < MapTypeID && MapInfo.PlayMode <= QuestData_Calculator.Instance.NowPlayMode)
             {
-                ScoreInfo Path = Cmd_FindCurrectScore(MapInfo.TrueQuestNum);
+                ScoreInfo Score = Cmd_FindCurrectScore(MapInfo.TrueQuestNum);
                 // A missing score record also counts as not cleared, and the scan stops at the
                 // first failure.
-                if (Path == null)
+                if (Score == null)
                 {
                     Debug.LogError("没有对应关卡的得分数据！请排查！关卡ID：" + MapInfo.TrueQuestNum);
                     CurrectUnlock = false;
@@ -96,7 +96,7 @@ public class MapSelect_Button : MonoBehaviour
                 else
                 {
                     // 炸了一次就算没通过
-                    if(Path.Score < 2)
+                    if(Score.Score < 2)
                     {
                         CurrectUnlock = false;
                         break;
@@ -163,11 +163,11 @@ public class MapSelect_Button : MonoBehaviour
     {
         ScoreInfo ReturnValue = null;
         
-        foreach(ScoreInfo ss in QuestData_Calculator.Instance.AllScoreInfo)
+        foreach(ScoreInfo Info in QuestData_Calculator.Instance.AllScoreInfo)
         {
-            if(ss.QuestNum == QuestID)
+            if(Info.QuestNum == QuestID)
             {
-                ReturnValue = ss;
+                ReturnValue = Info;
             }
         }
 

@@ -200,11 +200,11 @@ public class QuestData_Calculator : MonoBehaviour
     /// </summary>
     public ScoreInfo Cmd_FindCurrectScore(int TrueQuestNum)
     {
-        foreach (ScoreInfo ss in AllScoreInfo)
+        foreach (ScoreInfo Info in AllScoreInfo)
         {
-            if (ss.QuestNum == TrueQuestNum)
+            if (Info.QuestNum == TrueQuestNum)
             {
-                return ss;
+                return Info;
             }
         }
         return null;
