@@ -46,9 +46,9 @@ public class MapSelect_Manager : MonoBehaviour
 
     public void Cmd_RefreshMapStatus()
 	{
-		foreach(MapSelect_Button mm in MapButtons)
+		foreach(MapSelect_Button Button in MapButtons)
 		{
-			mm.Cmd_MapUnlockConfirm();
+			Button.Cmd_MapUnlockConfirm();
 		}
 	}
 
