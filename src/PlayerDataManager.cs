@@ -465,9 +465,9 @@ public class PlayerDataManager : MonoBehaviour
             {
                 continue;
             }
-            for (Transform T = Target.transform; T != null; T = T.parent)
+            for (Transform Node = Target.transform; Node != null; Node = Node.parent)
             {
-                if (T == Line.LinePoint.transform)
+                if (Node == Line.LinePoint.transform)
                 {
                     return Line.GuestList[0];
                 }
