@@ -20,9 +20,9 @@ public class UI_BackButton : MonoBehaviour
         // UI root appears after this object starts.
         if (Manager == null)
         {
-            var TempUI = GameObject.Find("界面UI");
-            if (TempUI != null)
-                Manager = TempUI.GetComponent<ButtonManager>();
+            var UIRoot = GameObject.Find("界面UI");
+            if (UIRoot != null)
+                Manager = UIRoot.GetComponent<ButtonManager>();
         }
     }
 
