@@ -39,15 +39,15 @@ public class QuestData_ChangePlayMode : MonoBehaviour
     public void Cmd_UnlockConfirm() 
     {
         PlayModeUnlock = true;
-        foreach (QuestData Temp in QuestData_Calculator.Instance.AllQuestData) 
+        foreach (QuestData Quest in QuestData_Calculator.Instance.AllQuestData) 
         {
-            if(Temp.PlayMode < PlayMode)
+            if(Quest.PlayMode < PlayMode)
             {
-                ScoreInfo Score = QuestData_Calculator.Instance.Cmd_FindCurrectScore(Temp.TrueQuestNum);
+                ScoreInfo Score = QuestData_Calculator.Instance.Cmd_FindCurrectScore(Quest.TrueQuestNum);
 
                 if (Score == null) 
                 {
-                    Debug.LogError("没有对应关卡的得分数据！请排查！关卡ID：" + Temp.TrueQuestNum.ToString());
+                    Debug.LogError("没有对应关卡的得分数据！请排查！关卡ID：" + Quest.TrueQuestNum.ToString());
                     PlayModeUnlock = false;
                     return;
                 }

@@ -343,18 +343,18 @@ public class QuestData_GameFinishPanel : MonoBehaviour
         List<QuestData> QuestList = QuestData_Calculator.Instance.AllQuestData;
         List<ScoreInfo> ScoreInfoList = QuestData_Calculator.Instance.AllScoreInfo;
 
-        foreach (QuestData QuestData in QuestList)
+        foreach (QuestData Quest in QuestList)
         {
-            if(QuestData.TrueQuestNum == CurrentQuestNum)
+            if(Quest.TrueQuestNum == CurrentQuestNum)
             {
                 // Stops at the first number match. If that level is locked or in another map mode,
                 // the player goes back to the map.
-                if(QuestData.Locked == true || QuestData.MapMode != QuestData_Calculator.Instance.SelectQuestData.MapMode)
+                if(Quest.Locked == true || Quest.MapMode != QuestData_Calculator.Instance.SelectQuestData.MapMode)
                 {
                     break;
                 }
                 NextQuestOpen = true;
-                QuestData_Calculator.Instance.SelectQuestData = QuestData;
+                QuestData_Calculator.Instance.SelectQuestData = Quest;
                 break;
             }
         }

@@ -169,35 +169,35 @@ public class QuestData_GameFinishPanel_Like : MonoBehaviour
         int Num = QuestData_Calculator.Instance.SelectQuestData.TrueQuestNum;
         Num += 1;
         
-        bool Judge = false;
+        bool NextQuestOpen = false;
         List<QuestData> AllDatas = QuestData_Calculator.Instance.AllQuestData;
         List<ScoreInfo> AllScores = QuestData_Calculator.Instance.AllScoreInfo;
 
-        foreach (QuestData Temp in AllDatas)
+        foreach (QuestData Quest in AllDatas)
         {
-            if (Temp.TrueQuestNum == Num)
+            if (Quest.TrueQuestNum == Num)
             {
-                // Breaking out here leaves Judge false, which sends the player to the map scene.
-                if (Temp.Locked == true) { break; }
-                if (Temp.MapMode != QuestData_Calculator.Instance.SelectQuestData.MapMode) { break; }
+                // Breaking out here leaves NextQuestOpen false, which sends the player to the map scene.
+                if (Quest.Locked == true) { break; }
+                if (Quest.MapMode != QuestData_Calculator.Instance.SelectQuestData.MapMode) { break; }
 
-                Judge = true;
-                QuestData_Calculator.Instance.SelectQuestData = Temp;
+                NextQuestOpen = true;
+                QuestData_Calculator.Instance.SelectQuestData = Quest;
 
                 break;
             }
         }
 
         string NextSceneID = "";
-        if (Judge == true)
+        if (NextQuestOpen == true)
         {
             // Scores are matched on QuestNum, while levels are matched on TrueQuestNum. If no
             // score matches, SelectScoreInfo keeps its previous value.
-            foreach (ScoreInfo Temp in AllScores)
+            foreach (ScoreInfo Score in AllScores)
             {
-                if (Temp.QuestNum == Num)
+                if (Score.QuestNum == Num)
                 {
-                    QuestData_Calculator.Instance.SelectScoreInfo = Temp;
+                    QuestData_Calculator.Instance.SelectScoreInfo = Score;
                     break;
                 }
             }

@@ -97,13 +97,13 @@ public class QuestData_GameFinishPanel_Tip : MonoBehaviour
     {
         int Num = QuestData_Calculator.Instance.SelectQuestData.TrueQuestNum + 1;
         string NextSceneID = "MapScene";
-        foreach (QuestData Temp in QuestData_Calculator.Instance.AllQuestData)
+        foreach (QuestData Quest in QuestData_Calculator.Instance.AllQuestData)
         {
-            if (Temp.TrueQuestNum == Num)
+            if (Quest.TrueQuestNum == Num)
             {
-                if (!Temp.Locked && Temp.MapMode == QuestData_Calculator.Instance.SelectQuestData.MapMode)
+                if (!Quest.Locked && Quest.MapMode == QuestData_Calculator.Instance.SelectQuestData.MapMode)
                 {
-                    QuestData_Calculator.Instance.SelectQuestData = Temp;
+                    QuestData_Calculator.Instance.SelectQuestData = Quest;
                     foreach (ScoreInfo Score in QuestData_Calculator.Instance.AllScoreInfo)
                     {
                         if (Score.QuestNum == Num)

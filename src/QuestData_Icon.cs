@@ -66,15 +66,15 @@ public class QuestData_Icon : MonoBehaviour
         }
 
         AbleSelect = false;
-        bool Judge = false;
+        bool PreviousFound = false;
         // Selectable when the level with QuestNum one lower scored at least 2. If no such score
         // entry exists, as for a first level, it is selectable.
-        foreach (ScoreInfo Temp in Manager.AllScoreInfo)
+        foreach (ScoreInfo PreviousScore in Manager.AllScoreInfo)
         {
-            if(Temp.QuestNum == CurrectScore.QuestNum - 1)
+            if(PreviousScore.QuestNum == CurrectScore.QuestNum - 1)
             {
-                Judge = true;
-                if(Temp.Score < 2) 
+                PreviousFound = true;
+                if(PreviousScore.Score < 2) 
                 {
                     break;
                 }
@@ -85,7 +85,7 @@ public class QuestData_Icon : MonoBehaviour
                 }              
             }
         }
-        if (Judge == false)
+        if (PreviousFound == false)
         {
             AbleSelect = true;
         }
