@@ -37,11 +37,11 @@ public class MapSelect_Test : MonoBehaviour
             if(Info.UnlcokMap == QuestData_Calculator.Instance.NowPlayMap && Info.NowLv < Info.MaxLv)
             {
                 LvUpCharacterInfo CurrectMochaInfo = null;
-                foreach(LvUpCharacterInfo Info_0 in QuestData_Calculator.Instance.CharacterInfoList)
+                foreach(LvUpCharacterInfo Character in QuestData_Calculator.Instance.CharacterInfoList)
                 {
-                    if (Info_0.Type == Info.Type)
+                    if (Character.Type == Info.Type)
                     {
-                        CurrectMochaInfo = Info_0;
+                        CurrectMochaInfo = Character;
                         break;
                     }
                 }
@@ -57,11 +57,11 @@ public class MapSelect_Test : MonoBehaviour
                     }
 
                     // 搜索对应等级的特殊值，若存在，则替换原内容
-                    foreach (var s in Info.NameLvInfoList)
+                    foreach (var NameInfo in Info.NameLvInfoList)
                     {
-                        if (s.Lv == Info.NowLv && s.SpecialValue != 0)
+                        if (NameInfo.Lv == Info.NowLv && NameInfo.SpecialValue != 0)
                         {
-                            MochaExp = s.SpecialValue;
+                            MochaExp = NameInfo.SpecialValue;
                             break;
                         }
                     }
