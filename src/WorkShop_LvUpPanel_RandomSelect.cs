@@ -44,16 +44,16 @@ public class WorkShop_LvUpPanel_RandomSelect : MonoBehaviour
         }
 
         //创建具体间距
-        foreach (int SelectionUnit in Selection)
+        foreach (int IDNum in Selection)
         {
             // One option is created per list entry, showing its upgrade and the level it leads
             // to; clicking it picks that upgrade. An empty list leaves the grid empty but still
             // pauses, and timeScale 0 halts everything driven by Time.deltaTime.
             GameObject inst = Instantiate(Selection_Prefab, Selection_Grid.transform);
-            LvUpInfo Info = Manager.Cmd_ReturnLvUpInfo(SelectionUnit);
+            LvUpInfo Info = Manager.Cmd_ReturnLvUpInfo(IDNum);
             inst.name = Selection_Prefab.name + "_" + Info.ID;
             inst.GetComponentInChildren<Text>().text = Info.ID + " Lv" + (Info.NowLv + 1);
-            inst.GetComponent<Button>().onClick.AddListener(() => Cmd_ButtonDown_Select(SelectionUnit));
+            inst.GetComponent<Button>().onClick.AddListener(() => Cmd_ButtonDown_Select(IDNum));
         }
 
         //最后暂停游戏
