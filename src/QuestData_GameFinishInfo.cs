@@ -74,17 +74,17 @@ public class QuestData_GameFinishInfo : MonoBehaviour
     public virtual void Cmd_RefreshHPIcon()
     {
         // 先清除旧图标
-        for (int a = HP_Grid.transform.childCount - 1; a >= 0; a--) 
+        for (int i = HP_Grid.transform.childCount - 1; i >= 0; i--) 
         {
-            Destroy(HP_Grid.transform.GetChild(a).gameObject);
+            Destroy(HP_Grid.transform.GetChild(i).gameObject);
         }
 
         // 再添加新图标
-        for (int a = 0; a < PlayerHP; a++)
+        for (int i = 0; i < PlayerHP; i++)
         {
             GameObject NewItem = Instantiate(HP_Prefab, HP_Grid.transform);
             NewItem.GetComponent<GameFinishInfo_HP>().Manager_N = this;
-            NewItem.GetComponent<GameFinishInfo_HP>().HP = a + 1;
+            NewItem.GetComponent<GameFinishInfo_HP>().HP = i + 1;
         }
     }
     #endregion
