@@ -93,7 +93,7 @@ namespace Tests
         }
 
         [Fact]
-        public void I1_TheMachineRefillsAnEmptiedTub()
+        public void TheMachineRefillsAnEmptiedTub()
         {
             Do("click 甜筒架");
             for (int i = 0; i < 4; i++) Do("drag 冰淇淋台_1 组装台冰淇淋");
@@ -109,7 +109,7 @@ namespace Tests
         }
 
         [Fact]
-        public void I2_ATubIsFlavouredByDragOrByButtonOnceUntilEmptied()
+        public void ATubIsFlavouredByDragOrByButtonOnceUntilEmptied()
         {
             Do("drag 口味台_2 冰淇淋台_1");
             Do("click 口味台_3/加口味");
@@ -132,7 +132,7 @@ namespace Tests
         }
 
         [Fact]
-        public void I3_AScoopOrToppingNeedsAPackageFirstThenGoesIn()
+        public void AScoopOrToppingNeedsAPackageFirstThenGoesIn()
         {
             Do("drag 小料_樱桃 组装台冰淇淋");
             Assert.Equal("", Content);
@@ -172,7 +172,7 @@ namespace Tests
         }
 
         [Fact]
-        public void I4_TheRightDessertIsServedAWrongOneShakesAndTheBinEmptiesIt()
+        public void TheRightDessertIsServedAWrongOneShakesAndTheBinEmptiesIt()
         {
             var guest = Head();
             Do(guest.GuestIceOrder.PackageType == 1 ? "click 盒子架" : "click 甜筒架");
@@ -198,7 +198,7 @@ namespace Tests
         }
 
         [Fact]
-        public void I5_AGuestWalksInShowsItsOrderWaitsAndLeavesUnserved()
+        public void AGuestWalksInShowsItsOrderWaitsAndLeavesUnserved()
         {
             Do("click 水母");
             Do("wait 1.1");
@@ -226,7 +226,7 @@ namespace Tests
         }
 
         [Fact]
-        public void I6_CoinsAndMedalsAreCollectedByHover()
+        public void CoinsAndMedalsAreCollectedByHover()
         {
             Players.MedalRate_Package = 100;
             var guest = ServeHead("普通顾客");
@@ -242,7 +242,7 @@ namespace Tests
         }
 
         [Fact]
-        public void I7_MrsPuffSwellsAndSendsTheNeighbouringLinesAway()
+        public void MrsPuffSwellsAndSendsTheNeighbouringLinesAway()
         {
             Do("click 水母");
             var puff = Meet("泡芙老师");
@@ -260,7 +260,7 @@ namespace Tests
         }
 
         [Fact]
-        public void I7_PatrickSearchesForWhatHePaysWith()
+        public void PatrickSearchesForWhatHePaysWith()
         {
             Do("click 水母");
             var patrick = Meet("派大星");
@@ -272,7 +272,7 @@ namespace Tests
         }
 
         [Fact]
-        public void I7_SandyHandsHerPaymentOverBeforeLeaving()
+        public void SandyHandsHerPaymentOverBeforeLeaving()
         {
             Do("click 水母");
             var sandy = Meet("珊迪");
@@ -288,7 +288,7 @@ namespace Tests
         }
 
         [Fact]
-        public void I8_TheJellyfishStingsAHeadGuestAwayUntilTapped()
+        public void TheJellyfishStingsAHeadGuestAwayUntilTapped()
         {
             var jelly = Get<JellyFishActicon_Ice>("水母");
             jelly.HurtPersent = 100;
@@ -306,7 +306,7 @@ namespace Tests
         }
 
         [Fact]
-        public void I9_TheClockCountsDownTheDayAndTheIncomeShows()
+        public void TheClockCountsDownTheDayAndTheIncomeShows()
         {
             Assert.Equal("第1天", Get<Text>("日期").text);
             Do("wait 10.5");
@@ -318,7 +318,7 @@ namespace Tests
         }
 
         [Fact]
-        public void I10_TheDayEndsOnItsResultWithTheCoinsSaved()
+        public void TheDayEndsOnItsResultWithTheCoinsSaved()
         {
             Do("click 水母");
             ServeHead();

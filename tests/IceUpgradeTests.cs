@@ -28,7 +28,7 @@ namespace Tests
         }
 
         [Fact]
-        public void I11_AStationIsZoomedToAndItsUpgradeBoughtThroughTheDialogAndSaved()
+        public void AStationIsZoomedToAndItsUpgradeBoughtThroughTheDialogAndSaved()
         {
             Start(100);
             Do("click 升级界面按钮");
@@ -66,7 +66,7 @@ namespace Tests
         [InlineData("冰淇淋台", "已满级。")]
         [InlineData("松饼台", "货币不足，无法升级。")]
         [InlineData("小料台", "把升级项精美包装升级到1级后解锁。")]
-        public void I11_AnUpgradeThatCannotBeBoughtShowsWhyForAWhile(string station, string tip)
+        public void AnUpgradeThatCannotBeBoughtShowsWhyForAWhile(string station, string tip)
         {
             Start(50, (0, 2));
             Do("click 升级界面按钮");
@@ -81,7 +81,7 @@ namespace Tests
         }
 
         [Fact]
-        public void I11_ThePanelOpensByItselfWhenTheDayEndsAndWorksWhileThePlayWaits()
+        public void ThePanelOpensByItselfWhenTheDayEndsAndWorksWhileThePlayWaits()
         {
             Start(100);
             IceQuestEventManager.Instance.QuestTime = 1;
@@ -104,7 +104,7 @@ namespace Tests
         }
 
         [Fact]
-        public void I12_BoughtLevelsWorkWhenTheDayStarts()
+        public void BoughtLevelsWorkWhenTheDayStarts()
         {
             Start(0, (0, 2), (1, 1));
             Assert.Equal(30f, IcePlayerDataManager.Instance.MedalRate_Package);

@@ -20,7 +20,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M1_AfterLoadingTheEntryPlaysAndTheCarDrivesIn()
+        public void AfterLoadingTheEntryPlaysAndTheCarDrivesIn()
         {
             Do("wait 0.5");
             Assert.False(Find("小车").activeSelf);
@@ -31,7 +31,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M1_ASecondVisitPlaysTheOtherEntry()
+        public void ASecondVisitPlaysTheOtherEntry()
         {
             Do("wait 3");
             Host.Open("MapScene");
@@ -40,7 +40,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M2_ALockedAreaShowsItsUpgradeProgress()
+        public void ALockedAreaShowsItsUpgradeProgress()
         {
             Assert.True(Get<Image>("地图按钮_1/锁").enabled);
             Assert.Equal("0/3", Get<Text>("地图按钮_1/升级进度/进度").text);
@@ -64,7 +64,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M3_TappingASelectedAreaEntersItsLevels()
+        public void TappingASelectedAreaEntersItsLevels()
         {
             Do("wait 4");
             Do("click 地图按钮_0");
@@ -77,7 +77,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M3_ALockedAreaShowsTheUnlockTipForAWhile()
+        public void ALockedAreaShowsTheUnlockTipForAWhile()
         {
             Do("wait 1");
             Do("click 地图按钮_1");
@@ -89,7 +89,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M4_TheSecondModeOpensOnceTheFirstIsCleared()
+        public void TheSecondModeOpensOnceTheFirstIsCleared()
         {
             Assert.True(Get<Image>("模式_1/锁").enabled);
             Do("click 模式_1");
@@ -104,7 +104,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M5_InfinityOpensAfterTheHundredthLevel()
+        public void InfinityOpensAfterTheHundredthLevel()
         {
             Do("click 无尽模式");
             Assert.Equal("MapScene", Do("scene"));
@@ -118,7 +118,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M6_FeaturesNotReadyShowComingSoon()
+        public void FeaturesNotReadyShowComingSoon()
         {
             Do("click 抽奖");
             Assert.Equal("敬请期待", Get<Text>("解锁提示").text);
@@ -131,7 +131,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M7_CurrencyLabelsFollowTheTotals()
+        public void CurrencyLabelsFollowTheTotals()
         {
             Data.Coin = 321;
             LootManager.Instance.CandyCount = 4;
@@ -143,7 +143,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M8_M10_TheWorkshopButtonOpensItsPanelAndBackClosesIt()
+        public void TheWorkshopButtonOpensItsPanelAndBackClosesIt()
         {
             Do("click 工坊按钮");
             Assert.True(Find("工坊面板").activeSelf);
@@ -152,7 +152,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M9_ResetClearsTheAreaSelection()
+        public void ResetClearsTheAreaSelection()
         {
             Do("click 地图按钮_0");
             Do("click 重置选择");
@@ -161,7 +161,7 @@ namespace Tests
         }
 
         [Fact]
-        public void M11_UnlockingTheMapMaxesItsScoresAndUpgrades()
+        public void UnlockingTheMapMaxesItsScoresAndUpgrades()
         {
             Do("click 地图按钮_0");
             Do("click 解锁本图");

@@ -42,7 +42,7 @@ namespace Tests
         static string Text(string name) => Get<Text>(name).text;
 
         [Fact]
-        public void R1_TipsFromServedGuestsReachTheTargetAndPassTheLevel()
+        public void TipsFromServedGuestsReachTheTargetAndPassTheLevel()
         {
             OpenLevel(7);
             Assert.Equal("5", Text("小费目标"));
@@ -59,7 +59,7 @@ namespace Tests
         }
 
         [Fact]
-        public void R1_ATipLevelFailsWhenTimeRunsOutShortOfTheTarget()
+        public void ATipLevelFailsWhenTimeRunsOutShortOfTheTarget()
         {
             OpenLevel(7);
             Do("wait 61.2");
@@ -73,7 +73,7 @@ namespace Tests
         }
 
         [Fact]
-        public void R2_AnInfinityRunFromTheMapEndsOnItsTotalScoreThenGoesBack()
+        public void AnInfinityRunFromTheMapEndsOnItsTotalScoreThenGoesBack()
         {
             EnterInfinity();
             Assert.Equal("MainScene_Infinity", Do("scene"));
@@ -89,7 +89,7 @@ namespace Tests
         }
 
         [Fact]
-        public void R2_LosingEveryLifeEndsTheRunBeforeItsTime()
+        public void LosingEveryLifeEndsTheRunBeforeItsTime()
         {
             EnterInfinity();
             Do("wait 2");
@@ -102,7 +102,7 @@ namespace Tests
         }
 
         [Fact]
-        public void R3_ALikeLevelEndsOnItsLikePanelAndPaysTheLikes()
+        public void ALikeLevelEndsOnItsLikePanelAndPaysTheLikes()
         {
             OpenLevel(4);
             ServeAndCollect();
@@ -120,7 +120,7 @@ namespace Tests
         }
 
         [Fact]
-        public void R3_ALikeLevelLostOnLivesShowsOnlyTheGameOverPanel()
+        public void ALikeLevelLostOnLivesShowsOnlyTheGameOverPanel()
         {
             Open("MapScene");
             OpenLevel(Data.AllQuestData.FindIndex(q => q.LikeMode && q.HPLimit));

@@ -11,7 +11,7 @@ namespace Tests
         public NormalLevelTests() => Open("MainScene_Normal");
 
         [Fact]
-        public void N1_AGuestWalksInOrdersWaitsAndLeavesWhenPatienceRunsOut()
+        public void AGuestWalksInOrdersWaitsAndLeavesWhenPatienceRunsOut()
         {
             var guest = Head();
             Assert.True(guest.TopLineActive);
@@ -25,7 +25,7 @@ namespace Tests
         }
 
         [Fact]
-        public void N2_ADishMadeAtTheStationsIsServedAndAThrownDishIsWaste()
+        public void ADishMadeAtTheStationsIsServedAndAThrownDishIsWaste()
         {
             var guest = Head();
             int dishes = guest.GuestOrder.Info.Count;
@@ -43,7 +43,7 @@ namespace Tests
         }
 
         [Fact]
-        public void N3_ACompleteOrderPaysCoinsThatAreCollectedByHover()
+        public void ACompleteOrderPaysCoinsThatAreCollectedByHover()
         {
             var guest = ServeHead();
             int pay = guest.PayValue;
@@ -55,7 +55,7 @@ namespace Tests
         }
 
         [Fact]
-        public void N4_APlainGuestWalksWaitsAndLeavesOnItsAnimationsAndSpeaks()
+        public void APlainGuestWalksWaitsAndLeavesOnItsAnimationsAndSpeaks()
         {
             while (Find("顾客网格").transform.childCount == 0) Do("wait 0.1");
             Do("wait 0.1");
@@ -75,7 +75,7 @@ namespace Tests
         }
 
         [Fact]
-        public void N5_TheLevelEndsAndTheResultLeadsToTheNextLevel()
+        public void TheLevelEndsAndTheResultLeadsToTheNextLevel()
         {
             while (Quest.QuestIncome_Now < 30)
             {
@@ -104,7 +104,7 @@ namespace Tests
         }
 
         [Fact]
-        public void N6_ACompleteOrderCountsACombo()
+        public void ACompleteOrderCountsACombo()
         {
             ServeHead();
             Assert.Equal(1, ComboManager.Instance.NowCombeCount);
@@ -115,7 +115,7 @@ namespace Tests
         }
 
         [Fact]
-        public void N7_ATipTextShowsForAWhile()
+        public void ATipTextShowsForAWhile()
         {
             TipManager.Instance.Cmd_TipActive("已满级。");
             Do("wait 0.1");
@@ -126,13 +126,13 @@ namespace Tests
         }
 
         [Fact]
-        public void N8_TheDayIsShown()
+        public void TheDayIsShown()
         {
             Assert.Equal("第1天", Get<Text>("日历").text);
         }
 
         [Fact]
-        public void N9_InTipModeAGuestShowsTheTipIconWhilePatient()
+        public void InTipModeAGuestShowsTheTipIconWhilePatient()
         {
             Quest.TipMode = true;
             var guest = Head();

@@ -28,7 +28,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P1_TheBurgerThiefLiftsAShelfBurgerAndIsSquashedWhileRunning()
+        public void TheBurgerThiefLiftsAShelfBurgerAndIsSquashedWhileRunning()
         {
             MakeBurger();
             var thief = WaitFor("痞老板(Clone)").GetComponent<BurgerThiefAction>();
@@ -47,7 +47,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P2_TheClimbingThiefIsStoppedDuringHisCountdown()
+        public void TheClimbingThiefIsStoppedDuringHisCountdown()
         {
             MakeBurger();
             WaitFor("痞老板(Clone)");
@@ -64,7 +64,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P3_TheCoinThiefTakesUncollectedCoinsInHisPath()
+        public void TheCoinThiefTakesUncollectedCoinsInHisPath()
         {
             WaitFor("蠕虫_身体");
             Do("click 蠕虫_身体");
@@ -76,7 +76,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P4_TheJellyfishStingsAHeadGuestAwayAndAClickKillsIt()
+        public void TheJellyfishStingsAHeadGuestAwayAndAClickKillsIt()
         {
             var jellyfish = WaitFor("水母(Clone)").GetComponent<JellyFishActicon>();
             for (int i = 0; i < 300 && !jellyfish.Hit; i++) Do("wait 0.1");
@@ -90,7 +90,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P5_TheWormClickedDropsACoin()
+        public void TheWormClickedDropsACoin()
         {
             WaitFor("蠕虫_身体");
             Do("click 蠕虫_身体");

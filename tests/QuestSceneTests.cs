@@ -30,7 +30,7 @@ namespace Tests
         static bool Shown(string name) => Find(name).activeInHierarchy;
 
         [Fact]
-        public void Q1_IconsShowNumberStarsPerfectFrameAndLikeBadge()
+        public void IconsShowNumberStarsPerfectFrameAndLikeBadge()
         {
             Score(0).Score = 6; Score(0).NoWaste = true; Score(0).CompleteOrder = true;
             Score(1).Score = 4;
@@ -46,7 +46,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Q2_ChoosingALevelShowsItsInfoAndStartGoesThroughDataResetScene()
+        public void ChoosingALevelShowsItsInfoAndStartGoesThroughDataResetScene()
         {
             EnterArea0();
             Assert.False(Shown("关卡信息"));
@@ -60,7 +60,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Q3_TargetScoresBetweenEditedLevelsAreInterpolated()
+        public void TargetScoresBetweenEditedLevelsAreInterpolated()
         {
             EnterArea0();
             var table = Get<QuestInfoManager>("关卡目标").CurrectQuestInfo.Select(q => q.QuestScore).ToList();
@@ -71,7 +71,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Q4_TheUpgradeDetailPanelOpensAndCloses_BackThenLeaves()
+        public void TheUpgradeDetailPanelOpensAndCloses_BackThenLeaves()
         {
             EnterArea0();
             Do("click 升级详情");

@@ -34,7 +34,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G1_TheAvengerJumpsToANeighbourLineAndPunchesItsHeadOut()
+        public void TheAvengerJumpsToANeighbourLineAndPunchesItsHeadOut()
         {
             var avenger = Level(SpecialGuests.Avenger);
             // Four burgers and one more every 5 levels past his unlock: level 25, unlocked at 11.
@@ -52,7 +52,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G2_TheDoctorTurnsTheNeighboursOrdersIntoSalads()
+        public void TheDoctorTurnsTheNeighboursOrdersIntoSalads()
         {
             var doctor = Level(SpecialGuests.Doctor);
             FillLines();
@@ -68,7 +68,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G2_TheSeaGodDoctorWantsSaladsAndMakesItsNeighboursWantThemToo()
+        public void TheSeaGodDoctorWantsSaladsAndMakesItsNeighboursWantThemToo()
         {
             var doctor = Level(SpecialGuests.Doctor_SeaGod);
             FillLines();
@@ -85,7 +85,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G3_ManRaysBasketBlocksTheBurgerTableUntilThrownAway()
+        public void ManRaysBasketBlocksTheBurgerTableUntilThrownAway()
         {
             var manRay = Level(SpecialGuests.ManRay);
             var table = Get<EventUnit_Inventory>("汉堡_操作台1");
@@ -104,7 +104,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G3_ManRaysLaserTurnsAShelfBurgerToDustThatIsSweptAway()
+        public void ManRaysLaserTurnsAShelfBurgerToDustThatIsSweptAway()
         {
             OpenIntroduction(SpecialGuests.ManRay);
             string burger = MakeDish(new OrderInfo { OrderType = "汉堡", OrderList = { new Data_Trans { ID = "面包", Count = 1 }, new Data_Trans { ID = "肉饼", Count = 1 } } });
@@ -121,7 +121,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G4_TheSeaGodAddsOrdersOrRefillsTheStations()
+        public void TheSeaGodAddsOrdersOrRefillsTheStations()
         {
             var god = Level(SpecialGuests.SeaGod);
             FillLines();
@@ -137,7 +137,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G5_BarnacleBoyComesAndLeavesWithMermaidMan()
+        public void BarnacleBoyComesAndLeavesWithMermaidMan()
         {
             var boy = Level(SpecialGuests.BarnacleBoy);
             var mermaid = Find("顾客预制体_美人鱼战士(Clone)").GetComponent<GuestAction>();
@@ -152,7 +152,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G6_TheAdventurerHandsOverTheConchWhichServesAHeadGuest()
+        public void TheAdventurerHandsOverTheConchWhichServesAHeadGuest()
         {
             var adventurer = Level(SpecialGuests.Adventurer);
             WaitUntil(() => adventurer.SkillMode);
@@ -176,7 +176,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G7_TheCookerHandsOutIceCreamsThatRefillPatience()
+        public void TheCookerHandsOutIceCreamsThatRefillPatience()
         {
             var cooker = Level(SpecialGuests.Cooker);
             int dishes = cooker.GuestOrder.Info.Count;
@@ -197,7 +197,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G8_ChocoPaysWithItsSpecialCoin()
+        public void ChocoPaysWithItsSpecialCoin()
         {
             var choco = Level(SpecialGuests.Choco);
             Serve(choco);
@@ -211,7 +211,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G9_PatrickStarWearsHisSkinAndShowsHowHeWillPay()
+        public void PatrickStarWearsHisSkinAndShowsHowHeWillPay()
         {
             var patrick = Level(SpecialGuests.PatrickStar);
             var spine = patrick.GetComponentInChildren<SkeletonGraphic>();
@@ -228,7 +228,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G10_MisPuffInflatesWhenHerPatienceRunsOutAndIsBlownAway()
+        public void MisPuffInflatesWhenHerPatienceRunsOutAndIsBlownAway()
         {
             var puff = Level(SpecialGuests.MisPuff);
             WaitUntil(() => puff.SkillMode);
@@ -243,7 +243,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G11_PumpkinAsksForCandyAndTheInspectorIsSatisfied()
+        public void PumpkinAsksForCandyAndTheInspectorIsSatisfied()
         {
             var pumpkin = Serve(Level(SpecialGuests.Pumpkin));
             Do("wait 0.1");
@@ -254,7 +254,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G11_InTheDiningCarAGuestServedInTimeBringsACandy()
+        public void InTheDiningCarAGuestServedInTimeBringsACandy()
         {
             Open("DiningCarScene");
             int before = LootManager.Instance.CandyCount;
@@ -268,7 +268,7 @@ namespace Tests
         }
 
         [Fact]
-        public void G12_ASpecialGuestInItsSkillShowsTheSkillMark()
+        public void ASpecialGuestInItsSkillShowsTheSkillMark()
         {
             var adventurer = Level(SpecialGuests.Adventurer);
             Assert.False(adventurer.transform.Find("技能标志").gameObject.activeSelf);

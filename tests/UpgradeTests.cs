@@ -20,7 +20,7 @@ namespace Tests
         static int CoinsOnTheFloor() => Find("货币网格").GetComponentsInChildren<GuestAction_UI_Coin>().Sum(c => c.CoinValue);
 
         [Fact]
-        public void U1_AutoRestockRefillsTheDrinkMachine()
+        public void AutoRestockRefillsTheDrinkMachine()
         {
             Play(("自动补货", 1));
             Do("wait 1.5");
@@ -28,7 +28,7 @@ namespace Tests
         }
 
         [Fact]
-        public void U2_AutoPressCupsTheDrink()
+        public void AutoPressCupsTheDrink()
         {
             Play(("自动按压", 1));
             Do("click 饮料按钮");
@@ -38,7 +38,7 @@ namespace Tests
         }
 
         [Fact]
-        public void U3_TheReplenishersFeedTheGrills()
+        public void TheReplenishersFeedTheGrills()
         {
             Play(("自动补充", 1), ("海神补充", 1));
             Do("wait 2.3");
@@ -47,7 +47,7 @@ namespace Tests
         }
 
         [Fact]
-        public void U4_HoldingTheGrillCooksFaster()
+        public void HoldingTheGrillCooksFaster()
         {
             Play(("烤肉加速", 1));
             Do("click 肉饼冰箱");
@@ -60,7 +60,7 @@ namespace Tests
         }
 
         [Fact]
-        public void U5_TheSnailCalmsAWaitingGuest()
+        public void TheSnailCalmsAWaitingGuest()
         {
             Play(("小蜗", 1));
             Assert.True(Find("小蜗").activeSelf);
@@ -84,7 +84,7 @@ namespace Tests
         }
 
         [Fact]
-        public void U6_TheVacuumCollectsTheCoins()
+        public void TheVacuumCollectsTheCoins()
         {
             Play(("吸尘器", 1));
             int pay = ServeHead().PayValue;
@@ -93,7 +93,7 @@ namespace Tests
         }
 
         [Fact]
-        public void U7_PeakTimesComeAndAPeakGuestDropsTheTip()
+        public void PeakTimesComeAndAPeakGuestDropsTheTip()
         {
             Play(("高峰时段", 3), ("高峰小费", 7));
             Assert.Equal(3, Players.TopTimeCount);

@@ -33,7 +33,7 @@ namespace Tests
         }
 
         [Fact]
-        public void R4_AWorkshopRunFromTheMapOffersUpgradePicksAndEndsOnItsResult()
+        public void AWorkshopRunFromTheMapOffersUpgradePicksAndEndsOnItsResult()
         {
             Open("MapScene");
             Max("自动补充", "炸锅加速");
