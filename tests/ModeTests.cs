@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The tip-target level, the Infinity run and the like-mode level (R1-R3).</summary>
+    /// <summary>The tip-target level, the Infinity run and the like-mode level.</summary>
     public class ModeTests : LevelTest
     {
         void EnterInfinity()

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The workshop run (R4): entered from the map, random upgrade picks, the workshop guests, the result.</summary>
+    /// <summary>The workshop run: entered from the map, random upgrade picks, the workshop guests, the result.</summary>
     public class WorkShopTests : LevelTest
     {
         static int Level(string id) => Data.Cmd_ReturnCurrectLvUpInfo(id).NowLv;
