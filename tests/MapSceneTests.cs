@@ -1,4 +1,5 @@
 using System.Linq;
+using Play;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -167,14 +168,12 @@ namespace Tests
             Do("click 解锁本图");
             Assert.Equal("QuestScene", Do("scene"));
             Assert.All(Data.AllQuestData.Where(q => q.MapMode == 0 && q.PlayMode == 0), q => Assert.Equal(6, Data.Cmd_FindCurrectScore(q.TrueQuestNum).Score));
-            Assert.Equal(0, Data.Cmd_FindCurrectScore(GameDataLevels).Score);
+            Assert.Equal(0, Data.Cmd_FindCurrectScore(GameData.LevelsPerMap).Score);
             var chef = Data.LvUpInfoList.Where(u => u.UnlcokMap == 0).ToList();
             Assert.All(chef, u => Assert.Equal(u.MaxLv, u.NowLv));
             // Each level costs Cost_Base * 2^level: 100 * (1 + 2 + 4) + 120 * 7 + 80 * 31.
             Assert.Equal(700 + 840 + 2480, Data.CharacterInfoList.Single(c => c.Type == "厨师").NowExp);
         }
-
-        const int GameDataLevels = 25;
 
         [Fact]
         public void ProgressIsSavedAndReadOnTheNextStart()
