@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Play;
-using Spine.Unity;
 using UnityEngine;
 using Xunit;
 
@@ -111,7 +110,7 @@ namespace Tests
             int dishes = cooker.GuestOrder.Info.Count;
             Serve(cooker);
             Do("wait 0.1");
-            Assert.Equal("技能1", cooker.GetComponentInChildren<SkeletonGraphic>().AnimationState.GetCurrent(0).Animation.Name);
+            Assert.Equal("技能1", Spine(cooker));
             Assert.Equal(dishes + 1, SandyItemManager.Instance.Cmd_ReturnCount("冰淇淋"));
         }
     }
