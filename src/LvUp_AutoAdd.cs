@@ -101,7 +101,7 @@ public class LvUp_AutoAdd : MonoBehaviour
                 Able = false;
                 //计算出库与入库方的余量
                 //入库方余量满，那么就不用自动
-                int haveCount = 0, maxCount = 0;
+                int HaveItemCount = 0, MaxItemCount = 0;
                 foreach (EventUnit_Inventory item in CompareInventory_In)
                 {
                     //如果仓库是不可用的，那么就不用计算了，因为玩家也不可能拿东西放进去
@@ -110,23 +110,23 @@ public class LvUp_AutoAdd : MonoBehaviour
                         continue;
                     }
                     Data_Trans itemData = item.Cmd_SearchCurrectItem(CompareItemID_In, 0);
-                    haveCount += itemData.Count;
-                    maxCount += itemData.MaxCount;
+                    HaveItemCount += itemData.Count;
+                    MaxItemCount += itemData.MaxCount;
                 }
 
                 //出库方余量满，不用自动
-                int outCount = 0;//当前值
+                int SpaceItemCount = 0;//当前值
                 // The output side is summed even from unusable inventories, unlike the input side.
                 foreach (EventUnit_Inventory item in CompareInventory_Out)
                 {
                     Data_Trans itemData = item.Cmd_SearchCurrectItem(CompareItemID_Out, 0);
-                    outCount += itemData.Count;
+                    SpaceItemCount += itemData.Count;
                 }
 
-                // Space left is capacity minus stock on both sides. With maxCount 10, haveCount 6
-                // and outCount 3, 1 remains and a restock fires. With outCount 4 or more, nothing
-                // is clicked. Empty lists give 0 and never click.
-                if (maxCount - haveCount - outCount > 0)
+                // Space left is capacity minus stock on both sides. With MaxItemCount 10,
+                // HaveItemCount 6 and SpaceItemCount 3, 1 remains and a restock fires. With
+                // SpaceItemCount 4 or more, nothing is clicked. Empty lists give 0 and never click.
+                if (MaxItemCount - HaveItemCount - SpaceItemCount > 0)
                 {
                     Able = true;
                 }

@@ -116,27 +116,27 @@ public class LvUp_AutoAdd_SeaGod : MonoBehaviour
             Able = false;
             //计算出库与入库方的余量
             //入库方余量满，那么就不用自动
-            int haveCount = 0, maxCount = 0;
+            int HaveItemCount = 0, MaxItemCount = 0;
             // Unusable inventories are counted here too, unlike in LvUp_AutoAdd.
             foreach (EventUnit_Inventory item in CompareInventory_In)
             {
                 Data_Trans itemData = item.Cmd_SearchCurrectItem(CompareItemID_In, 0);
-                haveCount += itemData.Count;
-                maxCount += itemData.MaxCount;
+                HaveItemCount += itemData.Count;
+                MaxItemCount += itemData.MaxCount;
             }
 
 
             //出库方余量满，不用自动
-            int outCount = 0;//当前值
+            int SpaceItemCount = 0;//当前值
             foreach (EventUnit_Inventory item in CompareInventory_Out)
             {
                 Data_Trans itemData = item.Cmd_SearchCurrectItem(CompareItemID_Out, 0);
-                outCount += itemData.Count;
+                SpaceItemCount += itemData.Count;
             }
 
-            // Fires only while capacity exceeds stored plus outgoing stock. maxCount 12, haveCount
-            // 8, outCount 4 gives 0, so no click.
-            if (maxCount - haveCount - outCount > 0)
+            // Fires only while capacity exceeds stored plus outgoing stock. MaxItemCount 12,
+            // HaveItemCount 8, SpaceItemCount 4 gives 0, so no click.
+            if (MaxItemCount - HaveItemCount - SpaceItemCount > 0)
             {
                 Able = true;
             }
