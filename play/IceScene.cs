@@ -78,15 +78,15 @@ namespace Play
             Make.Add<IcePlayerDataManager>(managers, p =>
             {
                 p.Guest_Grid = guestGrid;
-                p.EnterPoint = Place("入口", area, -1100, 0);
-                p.ExitPoint = Place("出口", area, 1100, 0);
+                p.EnterPoint = Make.Place("入口", area, -1100, 0);
+                p.ExitPoint = Make.Place("出口", area, 1100, 0);
                 p.MaxLineGuestCount = 2;
                 p.GuestCreatTime = new Vector2(6, 10);
                 p.MedalRate_Package = 20;
                 for (int i = 0; i < 3; i++)
                 {
-                    p.GuestLineList.Add(new IceGuestLine { LinePoint = Place("队伍" + i, area, -400 + 400 * i, 0) });
-                    p.CoinPoint.Add(Place("掉落点" + i, area, -400 + 400 * i, -120).gameObject);
+                    p.GuestLineList.Add(new IceGuestLine { LinePoint = Make.Place("队伍" + i, area, -400 + 400 * i, 0) });
+                    p.CoinPoint.Add(Make.Place("掉落点" + i, area, -400 + 400 * i, -120).gameObject);
                 }
                 p.GuestInfoList = new List<GuestInfo>
                 {
@@ -228,7 +228,7 @@ namespace Play
             }
 
             // 货币飞行图标和结算
-            Resources.Add("Prefab/移动动画元件", FlyPrefab());
+            Resources.Add("Prefab/移动动画元件", Make.FlyPrefab());
             var finishGrid = Make.Go("结算网格", ui);
             Make.Add<QuestData_GameFinishInfo_Ice>(managers, f =>
             {
@@ -236,13 +236,6 @@ namespace Play
                 f.GameFinish_Grid = finishGrid.transform;
             });
             IceUpgrades.Build(ui, managers, kitchen);
-        }
-
-        static RectTransform Place(string name, GameObject parent, float x, float y)
-        {
-            var rect = Make.Go(name, parent).GetComponent<RectTransform>();
-            rect.anchoredPosition = new Vector2(x, y);
-            return rect;
         }
 
         static EventUnit_Inventory Inventory(GameObject go, string item, int count, int max) =>
@@ -505,13 +498,6 @@ namespace Play
         }
 
         /// <summary>"Prefab/移动动画元件": the icon that flies a collected coin to the HUD.</summary>
-        static GameObject FlyPrefab()
-        {
-            var fly = Make.Go("移动动画元件");
-            Make.Add<UI_ItemMoveAction>(fly, m => m.IconArt = Make.Image("图标", fly));
-            return Make.Prefab(fly);
-        }
-
         /// <summary>The day's result: takings, then the button back to the map.</summary>
         static GameObject ResultPrefab()
         {

@@ -80,8 +80,8 @@ namespace Play
             var players = Make.Add<PlayerDataManager>(managers, p =>
             {
                 p.Guest_Grid = guestGrid;
-                p.EnterPoint = Place("入口", area, -1100, 0);
-                p.ExitPoint = Place("出口", area, 1100, 0);
+                p.EnterPoint = Make.Place("入口", area, -1100, 0);
+                p.ExitPoint = Make.Place("出口", area, 1100, 0);
                 p.MaxLineGuestCount = 2;
                 p.GuestCreatTime = new Vector2(8, 12);
                 p.MinOrderCount = 1;
@@ -90,11 +90,11 @@ namespace Play
                 p.GuestInfoList = new List<GuestInfo> { new GuestInfo { GuestType = 0, Guest_Prefab = PlainGuest(), GuestRate = 3 } };
                 for (int i = 0; i < 3; i++)
                 {
-                    p.GuestLineList.Add(new GuestLine { LineCount = i, LinePoint = Place("队伍" + i, area, -400 + 400 * i, 0), LineSpace = new Vector2(0, 150) });
-                    p.CoinPoint.Add(Place("掉落点" + i, area, -400 + 400 * i, -150).gameObject);
+                    p.GuestLineList.Add(new GuestLine { LineCount = i, LinePoint = Make.Place("队伍" + i, area, -400 + 400 * i, 0), LineSpace = new Vector2(0, 150) });
+                    p.CoinPoint.Add(Make.Place("掉落点" + i, area, -400 + 400 * i, -150).gameObject);
                 }
             });
-            Place("收款区", area, 0, -150).gameObject.AddComponent<GuestAction_UI_CoinCollect>();
+            Make.Place("收款区", area, 0, -150).gameObject.AddComponent<GuestAction_UI_CoinCollect>();
 
             // 订单
             Make.Add<OrderManager>(managers, o =>
@@ -173,7 +173,7 @@ namespace Play
 
             // 货币缓存池的预制体
             Resources.Add("Prefab/Coin", CoinPrefab());
-            Resources.Add("Prefab/移动动画元件", FlyPrefab());
+            Resources.Add("Prefab/移动动画元件", Make.FlyPrefab());
 
             // 结算
             var finishGrid = Make.Go("结算网格", ui);
@@ -197,13 +197,6 @@ namespace Play
             if (data.SelectQuestData != null) return;
             data.SelectQuestData = data.AllQuestData[0];
             data.SelectScoreInfo = data.AllScoreInfo[0];
-        }
-
-        internal static RectTransform Place(string name, GameObject parent, float x, float y)
-        {
-            var rect = Make.Go(name, parent).GetComponent<RectTransform>();
-            rect.anchoredPosition = new Vector2(x, y);
-            return rect;
         }
 
         internal static Data_Trans Item(string id, int count, int max = 0) => new Data_Trans { ID = id, Count = count, MaxCount = max };
@@ -345,13 +338,6 @@ namespace Play
         }
 
         /// <summary>"Prefab/移动动画元件": the icon that flies a collected coin to the HUD.</summary>
-        static GameObject FlyPrefab()
-        {
-            var fly = Make.Go("移动动画元件");
-            Make.Add<UI_ItemMoveAction>(fly, m => m.IconArt = Make.Image("图标", fly));
-            return Make.Prefab(fly);
-        }
-
         public static GameObject HpPrefab()
         {
             var hp = Make.Go("血量图标");

@@ -36,6 +36,14 @@ namespace Play
             return t;
         }
 
+        /// <summary>An empty object at (x, y) in its parent: a point the code moves things to.</summary>
+        public static RectTransform Place(string name, GameObject parent, float x, float y)
+        {
+            var rect = Go(name, parent).GetComponent<RectTransform>();
+            rect.anchoredPosition = new Vector2(x, y);
+            return rect;
+        }
+
         public static Image Image(string name, GameObject parent, bool active = true) => Go(name, parent, active).AddComponent<Image>();
 
         public static Button Button(string name, GameObject parent, UnityAction onClick, bool active = true)
@@ -76,6 +84,14 @@ namespace Play
             }
             foreach (var k in skins) s.skeletonDataAsset.Data.Skins.Add(new Skin(k));
             return s;
+        }
+
+        /// <summary>The flying icon the game takes from Resources ("Prefab/移动动画元件").</summary>
+        public static GameObject FlyPrefab()
+        {
+            var fly = Go("移动动画元件");
+            Add<UI_ItemMoveAction>(fly, m => m.IconArt = Image("图标", fly));
+            return Prefab(fly);
         }
 
         public static GameObject Prefab(GameObject go) => PlayerLoop.MakePrefab(go);

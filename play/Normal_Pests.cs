@@ -90,7 +90,7 @@ namespace Play
                 t.GuestRect = go.GetComponent<RectTransform>();
                 t.EndPos = new Vector2(1200, -150);
                 t.MoveSpeed = 300;
-                t.ThiefRange = new[] { MainScene_Normal.Place("小偷_范围左", go, -80, 0).gameObject, MainScene_Normal.Place("小偷_范围右", go, 80, 0).gameObject };
+                t.ThiefRange = new[] { Make.Place("小偷_范围左", go, -80, 0).gameObject, Make.Place("小偷_范围右", go, 80, 0).gameObject };
                 t.CurrectAudio = new List<AudioClip> { Make.Clip("小偷_登场") };
             });
             return Make.Prefab(go);
@@ -100,10 +100,10 @@ namespace Play
         static GameObject Worm()
         {
             var go = Make.Go("蠕虫");
-            var body = MainScene_Normal.Place("蠕虫_身体", go, -500, -280).gameObject;
+            var body = Make.Place("蠕虫_身体", go, -500, -280).gameObject;
             var worm = Make.Add<WormActicon>(go, w =>
             {
-                w.MoveRange = new List<RectTransform> { MainScene_Normal.Place("蠕虫_左端", go, -500, -280), MainScene_Normal.Place("蠕虫_右端", go, 500, -280) };
+                w.MoveRange = new List<RectTransform> { Make.Place("蠕虫_左端", go, -500, -280), Make.Place("蠕虫_右端", go, 500, -280) };
                 w.MoveSpeed = 150;
                 w.WormRect = body.GetComponent<RectTransform>();
                 w.CurrectSpine = Make.Spine(Make.Go("蠕虫_形象", body), new[] { "移动", "被打死" });

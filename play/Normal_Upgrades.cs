@@ -109,7 +109,7 @@ namespace Play
                 s.CurrectLvUpInfoID = "小蜗";
                 s.Snail_Unit = snail;
                 s.Snail_Rect = snail.GetComponent<RectTransform>();
-                s.MovePoints = new List<RectTransform> { MainScene_Normal.Place("小蜗点位0", area, -600, -60), MainScene_Normal.Place("小蜗点位1", area, 600, -60) };
+                s.MovePoints = new List<RectTransform> { Make.Place("小蜗点位0", area, -600, -60), Make.Place("小蜗点位1", area, 600, -60) };
                 s.CurrectSpine = spine;
                 s.SnailMeowSE = Make.Clip("小蜗_喵");
                 s.BasicMoveSpeed = 200;
@@ -118,7 +118,7 @@ namespace Play
             });
 
             // 吸尘器：冷却后打开自动拾取金币一段时间
-            var vacuum = MainScene_Normal.Place("吸尘器", area, 600, -250).gameObject;
+            var vacuum = Make.Place("吸尘器", area, 600, -250).gameObject;
             var art = Make.Go("吸尘器造型", vacuum);
             var bar = Make.Go("冷却", art);
             Make.Add<LvUp_VacuumCleaner>(vacuum, v =>
